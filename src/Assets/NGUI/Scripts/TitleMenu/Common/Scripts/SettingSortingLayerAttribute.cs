@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// SortingLayerを選択可能にするAttribute
+/// フィールドに付けて使用する
+/// </summary>
+public class SettingSortingLayerAttribute : PropertyAttribute {
+
+	public SettingSortingLayerAttribute(){}
+}

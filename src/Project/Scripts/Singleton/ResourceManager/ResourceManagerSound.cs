@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public class ResourceLoadAudioClip
+{
+	public bool		LoadCompleted;
+	public AudioClip LoadAudioClip;
+}

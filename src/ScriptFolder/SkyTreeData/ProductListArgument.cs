@@ -1,0 +1,12 @@
+public class ProductListArgument : ContentsArgument
+{
+	protected int ageCategory;
+
+	public ProductListArgument() {}
+
+	public int AgeCategory
+	{
+		get { return ageCategory; }
+		set { ageCategory = value; }
+	}
+}
