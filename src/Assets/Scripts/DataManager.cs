@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using QuaratraUtil;
 using AssetBundles;
 
 public class DataManager : Singleton<DataManager> {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEditor;
 
 [System.Serializable]
 public class UnitDeckData

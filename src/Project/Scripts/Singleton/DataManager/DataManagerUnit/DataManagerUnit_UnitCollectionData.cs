@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEditor;
 
 [System.Serializable]
 public class UnitCollectionData : ISaveData
