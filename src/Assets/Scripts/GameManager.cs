@@ -91,15 +91,15 @@ public class GameManager : Singleton<GameManager> {
 
 	public void UpdateServerTimeAndContentDisabled(AppInfoResponse appInfo) {
 		serverTime = appInfo.ServerTime;
-		questEnable = appInfo.QuestDisabled;
-		gachaEnable = appInfo.GachaDisabled;
-		purchaseEnable = appInfo.PurchaseDisabled;
+		questEnable = !appInfo.QuestDisabled;
+		gachaEnable = !appInfo.GachaDisabled;
+		purchaseEnable = !appInfo.PurchaseDisabled;
 	}
 
 	public void UpdateContentDisabled(AppInfoResponse appInfo) {
-		questEnable = appInfo.QuestDisabled;
-		gachaEnable = appInfo.GachaDisabled;
-		purchaseEnable = appInfo.PurchaseDisabled;
+		questEnable = !appInfo.QuestDisabled;
+		gachaEnable = !appInfo.GachaDisabled;
+		purchaseEnable = !appInfo.PurchaseDisabled;
 	}
 
 	//===================================

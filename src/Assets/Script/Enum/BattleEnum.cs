@@ -34,6 +34,7 @@ public enum RandomMoveCoordinates
 // 毒の威力
 public enum PoisonTypes
 {
+    None = 0,
     Level1 = 1,
     Level2 = 2,
     Level3 = 3,

@@ -121,7 +121,7 @@ public class UIModalManager : Singleton<UIModalManager>
     /// ロード中...を表示する
     /// </summary>
     /// <param name="bgAlpha">背景の透明度</param>
-    public void StartLoadingAlpha(float bgAlpha)
+    public void StartLoadingAlpha(float bgAlpha = 0.2f)
     {
         loadingWindow.Show(bgAlpha);
     }

@@ -136,7 +136,7 @@ public class EvolutionContent : NLContents
             {
                 return;
             }
-            baseUnitIcon.SetupIcon(baseUnit, SlammerIconController.IconTextTypes.Level);
+            baseUnitIcon.SetupIcon(baseUnit, IconTextTypes.Level);
             baseNameText.text = baseUnit.UnitCharacter.CharacterParam.name;
             typeText.text = baseUnit.UnitCharacter.TypeParam.name;
             typeImage.sprite = Singleton<NLResourceManager>.Instance.GetUnitTypeIconImage(baseUnit.UnitCharacter.TypeParam.type_id);

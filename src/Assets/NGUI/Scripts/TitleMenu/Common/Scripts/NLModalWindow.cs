@@ -48,7 +48,7 @@ public class NLModalWindow : MonoBehaviour, IDisposable {
 	/// <summary>
 	/// ボタンが2つのウィンドウを表示
 	/// </summary>
-	public void ShowDoubleButtonWindow( string message, string okButtonText, string ngButtonText, onButtonTapped okCallback, onButtonTapped ngCallback ) {
+	public void ShowDoubleButtonWindow( string message, string okButtonText, string ngButtonText, onButtonTapped okCallback, onButtonTapped ngCallback = null ) {
 		
 		isDestroy = true;
 		
