@@ -63,6 +63,15 @@ namespace UnityEngine
 			foreach (GameObject go in built) FillTree(go, 0);
 			foreach (GameObject go in built) Wake(go);
 		}
+		/// <summary>A new prefab: an asset outside every scene, with its components and its serialized fields filled.</summary>
+		public static GameObject CreateAsset(string name, params Type[] components)
+		{
+			var go = new GameObject(name, false) { isAsset = true };
+			foreach (Type t in components) go.AddComponent(t);
+			FillTree(go, 0);
+			return go;
+		}
+
 		/// <summary>Marks an object as an asset (a prefab): outside the scene, it gets no messages.</summary>
 		public static GameObject MakeAsset(GameObject go)
 		{
@@ -71,6 +80,9 @@ namespace UnityEngine
 			FillTree(go, 0);
 			return go;
 		}
+
+		/// <summary>Fills the serialized fields of a scene object now, so that its table can wire what it holds.</summary>
+		public static GameObject Fill(GameObject go) { FillTree(go, 0); return go; }
 
 		static void FillTree(GameObject go, int depth)
 		{

@@ -12,6 +12,18 @@ namespace UnityEngine.Events
 	{
 		protected readonly List<Delegate> listeners = new List<Delegate>();
 		public void RemoveAllListeners() { listeners.Clear(); }
+
+		/// <summary>A copy for an instantiated object: listeners on the original's objects point at their copies, as a scene's wiring does.</summary>
+		internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
+		{
+			var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+			foreach (Delegate d in listeners)
+			{
+				Object target = d.Target as Object, mapped;
+				copy.listeners.Add(target != null && map.TryGetValue(target, out mapped) ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d);
+			}
+			return copy;
+		}
 		public int GetPersistentEventCount() { return 0; }
 		protected void Call(params object[] args)
 		{

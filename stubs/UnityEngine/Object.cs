@@ -111,7 +111,7 @@ namespace UnityEngine
 				Object mapped;
 				return map.TryGetValue((Object)v, out mapped) ? mapped : v;
 			}
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
+			if (v is Events.UnityEventBase) return ((Events.UnityEventBase)v).CloneFor(map);
 			if (depth > 3) return v;
 			if (v is Array)
 			{

@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// コンボ数の表示エフェクト.
+/// </summary>
+public class BattleComboWordEffect : MonoBehaviour
+{
+    [SerializeField]
+    private Text numberText;
+
+    // 表示時間.
+    [SerializeField]
+    private float lifeTime = 1.0f;
+
+    /// <summary>
+    /// コンボ数を設定.
+    /// </summary>
+    /// <param name="comboCount">コンボ数.</param>
+    public void SetNumber(int comboCount)
+    {
+        if (numberText == null)
+        {
+            numberText = GetComponentInChildren<Text>(true);
+        }
+        if (numberText == null)
+        {
+            numberText = gameObject.AddComponent<Text>();
+        }
+        numberText.text = comboCount.ToString();
+
+        iTween.PunchScale(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 0.5f));
+    }
+
+    void Start()
+    {
+        Invoke("Dead", lifeTime);
+    }
+
+    void Dead()
+    {
+        Destroy(gameObject);
+    }
+}

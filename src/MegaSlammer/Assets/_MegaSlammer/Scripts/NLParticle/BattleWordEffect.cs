@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 攻撃時の擬音・文字画像のエフェクト（リバース等）.
+/// </summary>
+public class BattleWordEffect : MonoBehaviour
+{
+    [SerializeField]
+    private Image wordImage;
+
+    // 表示時間.
+    [SerializeField]
+    private float lifeTime = 1.0f;
+
+    /// <summary>
+    /// 表示する文字画像を設定.
+    /// </summary>
+    /// <param name="wordSprite">文字画像.</param>
+    public void SetWordSprite(Sprite wordSprite)
+    {
+        if (wordImage == null)
+        {
+            wordImage = GetComponentInChildren<Image>(true);
+        }
+        if (wordImage == null)
+        {
+            wordImage = gameObject.AddComponent<Image>();
+        }
+        wordImage.sprite = wordSprite;
+
+        iTween.PunchScale(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 0.5f));
+    }
+
+    void Start()
+    {
+        Invoke("Dead", lifeTime);
+    }
+
+    void Dead()
+    {
+        Destroy(gameObject);
+    }
+}

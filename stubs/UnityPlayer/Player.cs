@@ -1,0 +1,163 @@
+// Stand-in for the Unity player (the host): loads the scenes from their tables, runs the player loop between
+// commands, and turns the user's commands into what Unity's input would give the scripts.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Lean;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Player
+{
+	/// <summary>Frames run at most after a command while something still waits (60 s of game time).</summary>
+	public const int MaxFrames = 3600;
+
+	/// <summary>A new start of the player: every object gone, PlayerPrefs read again, the Title scene loaded.</summary>
+	public static void Start()
+	{
+		Engine.Reset();
+		PlayerPrefs.Reload();
+		Scenes.Register();
+		SceneManager.LoadScene("Title");
+		Settle();
+	}
+
+	/// <summary>Runs frames until nothing waits on the network, a load or time, or the bound is reached.</summary>
+	public static void Settle(int maxFrames = MaxFrames)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			Engine.Step();
+			if (i >= 3 && !Engine.Waiting) break;
+			if (Engine.PendingRequests > 0) System.Threading.Thread.Sleep(1);
+		}
+	}
+
+	/// <summary>Runs a command line; answers what it prints.</summary>
+	public static string Run(string line)
+	{
+		string[] parts = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return "";
+		string verb = parts[0].ToLowerInvariant(), rest = parts.Length > 1 ? parts[1] : "";
+		switch (verb)
+		{
+			case "tap":
+				LeanTouch.SimulateTap(Position(rest, 0));
+				break;
+			case "swipe":
+				LeanTouch.SimulateSwipe(Position(rest, 0), Position(rest, 2));
+				break;
+			case "call":
+				Call(rest);
+				break;
+			case "type":
+				string[] t = rest.Split(new[] { ' ' }, 2);
+				InputField field = Find<InputField>(t[0]);
+				if (field == null) return "no input field " + t[0] + "\n";
+				field.Type(t.Length > 1 ? t[1] : "");
+				break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true);
+				Input.HeldKeys.Add(key);
+				Engine.Step();
+				Input.HeldKeys.Remove(key);
+				break;
+			case "wait":
+				float until = Time.time + float.Parse(rest, CultureInfo.InvariantCulture);
+				while (Time.time < until) Engine.Step();
+				break;
+			case "show":
+				return Screen();
+			default:
+				return "unknown command: " + verb + "\n";
+		}
+		Settle();
+		return "";
+	}
+
+	static Vector2 Position(string args, int index)
+	{
+		string[] a = args.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length < index + 2) return new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+		return new Vector2(float.Parse(a[index], CultureInfo.InvariantCulture), float.Parse(a[index + 1], CultureInfo.InvariantCulture));
+	}
+
+	/// <summary>The newest active component of that type, or on the active object of that name.</summary>
+	public static T Find<T>(string name) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(c => c.name == name || c.GetType().Name == name);
+	}
+
+	/// <summary>`call Type.Method args`: what a button's onClick does — the handler the scene wires, on the newest active one.</summary>
+	static void Call(string rest)
+	{
+		string[] a = rest.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		int dot = a[0].LastIndexOf('.');
+		string target = a[0].Substring(0, dot), method = a[0].Substring(dot + 1);
+		MonoBehaviour mb = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(c => c.GetType().Name == target || c.name == target && HasMethod(c, method));
+		if (mb == null) throw new ArgumentException("nothing active called " + target);
+		MethodInfo m = null;
+		for (Type ty = mb.GetType(); ty != null && m == null; ty = ty.BaseType)
+			m = ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == a.Length - 1);
+		if (m == null) throw new ArgumentException(target + " has no " + method + " with " + (a.Length - 1) + " arguments");
+		ParameterInfo[] ps = m.GetParameters();
+		object[] args = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+		{
+			Type pt = Nullable.GetUnderlyingType(ps[i].ParameterType) ?? ps[i].ParameterType;
+			args[i] = pt.IsEnum ? Enum.Parse(pt, a[i + 1], true) : Convert.ChangeType(a[i + 1], pt, CultureInfo.InvariantCulture);
+		}
+		try
+		{
+			object r = m.Invoke(mb, args);
+			if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
+		}
+		catch (TargetInvocationException e) { Engine.Report(e.InnerException); }
+	}
+
+	static bool HasMethod(MonoBehaviour c, string method)
+	{
+		for (Type t = c.GetType(); t != null; t = t.BaseType)
+			if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(x => x.Name == method)) return true;
+		return false;
+	}
+
+	/// <summary>What the player sees: the active objects that show something, in hierarchy order.</summary>
+	public static string Screen()
+	{
+		var sb = new StringBuilder();
+		sb.AppendLine("== " + SceneManager.GetActiveScene().name + " ==");
+		foreach (GameObject root in Engine.RootObjects.ToArray()) Print(root, 0, sb);
+		return sb.ToString();
+	}
+
+	static void Print(GameObject go, int depth, StringBuilder sb)
+	{
+		if (!go.activeSelf) return;
+		string shown = Describe(go);
+		if (shown != null) sb.Append(' ', depth * 2).AppendLine(shown);
+		foreach (Transform child in go.transform) Print(child.gameObject, shown != null ? depth + 1 : depth, sb);
+	}
+
+	static string Describe(GameObject go)
+	{
+		var parts = new List<string>();
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			if (c is Behaviour && !((Behaviour)c).enabled) continue;
+			if (c is InputField) parts.Add("[" + ((InputField)c).text + "]");
+			else if (c is Text && ((Text)c).text.Length > 0 && go.GetComponentInParent<InputField>() == null) parts.Add("\"" + ((Text)c).text.Replace("\n", "\\n") + "\"");
+			else if (c is Image && ((Image)c).sprite != null) parts.Add("<" + ((Image)c).sprite.name + ">");
+			else if (c is Toggle) parts.Add(((Toggle)c).isOn ? "[x]" : "[ ]");
+			else if (c is Slider) parts.Add(string.Format(CultureInfo.InvariantCulture, "{0:0.##}/{1:0.##}", ((Slider)c).value, ((Slider)c).maxValue));
+			else if (c is Button && !((Button)c).interactable) parts.Add("(disabled)");
+			else if (c is WebViewObject && ((WebViewObject)c).IsVisible) parts.Add("web: " + ((WebViewObject)c).Url);
+			else if (c is NLModalWindow) parts.Add("dialog:");
+		}
+		return parts.Count == 0 ? null : go.name + ": " + string.Join(" ", parts);
+	}
+}
