@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using AssetBundles;
+using UnityEngine;
+using Xunit;
+
+// GameManager.GameStart: the asset download against the stand-in, then the master and resource loads.
+public class AssetTests
+{
+	static void GameStart()
+	{
+		Singleton<GameManager>.Instance.StartCoroutine(Singleton<GameManager>.Instance.GameStart());
+		Player.Settle();
+	}
+
+	static DateTime Fetched(string bundle) => File.GetLastWriteTimeUtc(LocalAssetLoader.GetLocalPath(bundle));
+
+	[Fact]
+	public void BundlesAreFetchedOnceAndAgainAfterTheVersionsAreDeleted()
+	{
+		Game.NewDevice();
+		GameStart();
+		Assert.True(Singleton<GameManager>.Instance.GameStartReady);
+		Assert.True(Singleton<DataManager>.Instance.MasterLoadCompleted);
+		Assert.True(Singleton<NLResourceManager>.Instance.ResourceLoadCompleted);
+		Assert.NotNull(Singleton<DataManager>.Instance.GetUnitCharacterDataOfId(174));
+		DateTime first = Fetched("master/unit");
+
+		Game.Restart();
+		GameStart();
+		Assert.True(Singleton<DataManager>.Instance.MasterLoadCompleted);
+		Assert.Equal(first, Fetched("master/unit"));
+
+		Singleton<AssetBatchLoader>.Instance.DeleteLocalAssetVersion();
+		Game.Restart();
+		GameStart();
+		Assert.True(Singleton<GameManager>.Instance.GameStartReady);
+		Assert.True(Fetched("master/unit") > first);
+	}
+
+	[Fact]
+	public void ACorruptMasterFailsTheLoadAndIsFetchedAgain()
+	{
+		Game.NewDevice();
+		GameStart();
+		File.WriteAllText(LocalAssetLoader.GetLocalPath("master/unit"), "{\"assets\": {\"UnitMaster\": {\"param\": \"broken\"}}}");
+
+		Game.Restart();
+		GameStart();
+		Assert.False(Singleton<DataManager>.Instance.MasterLoadCompleted);
+		Assert.False(Singleton<GameManager>.Instance.GameStartReady);
+		Assert.Contains("データの読み込みに失敗しました", Scenes.Get<UnityEngine.UI.Text>(Player.Find<NLModalWindow>("NLModalWindow"), "MessageText").text);
+
+		Player.Run("call NLModalWindow.okButtonTapped");
+		Game.Restart();
+		GameStart();
+		Assert.True(Singleton<DataManager>.Instance.MasterLoadCompleted);
+	}
+}
