@@ -43,6 +43,14 @@ namespace SlammerServer
 				"QuestContinue" => QuestContinue,
 				"QuestResultClear" => QuestResultClear,
 				"QuestResultFailed" => QuestResultFailed,
+				"QuestStart" => QuestStart,
+				"GetQuestFriend" => GetQuestFriend,
+				"GachaPlay" => GachaPlay,
+				"FriendRequest" => FriendRequest,
+				"FriendPermit" => FriendPermit,
+				"FriendRelease" => FriendRelease,
+				"FriendCancel" => FriendCancel,
+				"UnitSell" => UnitSell,
 				_ => null,
 			};
 			if (api == null)
@@ -123,6 +131,8 @@ namespace SlammerServer
 		Dictionary<string, object> UserInfo(NameValueCollection form)
 		{
 			Player p = Me(form);
+			DateTime now = DateTime.Now;
+			p.UpdateStamina(now);
 			var a = Ok();
 			a["nickname"] = p.Nickname;
 			a["level"] = p.Level;
@@ -132,7 +142,7 @@ namespace SlammerServer
 			a["point"] = p.Point;
 			a["friend_point"] = p.FriendPoint;
 			a["stamina"] = p.Stamina;
-			a["next_update_stamina_sec"] = p.Stamina < p.MaxStamina ? p.UpdateStaminaSec : 0;
+			a["next_update_stamina_sec"] = p.NextStaminaSec(now);
 			a["max_stamina"] = p.MaxStamina;
 			a["update_stamina_sec"] = p.UpdateStaminaSec;
 			a["max_unit_count"] = p.MaxUnitCount;
@@ -225,6 +235,7 @@ namespace SlammerServer
 		Dictionary<string, object> RecoveryPtAct(NameValueCollection form)
 		{
 			Player p = Me(form);
+			p.UpdateStamina(DateTime.Now);
 			if (p.Stamina >= p.MaxStamina)
 			{
 				throw new ApiError(ErrorCodes.StaminaMax);
@@ -347,7 +358,7 @@ namespace SlammerServer
 			a["quest_list"] = seed.Events.Where(e => state.EventRestTime(e) > 0).Select(e => (object)new Dictionary<string, object>
 			{
 				["event_id"] = e.EventId,
-				["rest_time"] = state.EventRestTime(e),
+				["rest_time"] = state.EventRestTime(e) / 60, // minutes, as the client reads it
 				["quest"] = e.Quests.Select(q => (object)QuestJson(q, p.ClearedEventQuests, null)).ToList(),
 			}).ToList();
 			return a;
@@ -493,6 +504,43 @@ namespace SlammerServer
 			return a;
 		}
 
+		/// <summary>
+		/// Form: unit_ids (comma-separated), price (the sum of the units' UnitData.GetSellMoney, which the client reckons
+		/// from the masters, as UnitMixed's price). Removes the units and adds the price to the money. Locks live on the
+		/// device (UnitLockData), so a locked unit is refused only when the server knows the lock (Unit.Locked); a unit
+		/// in a deck that UnitDeckEdit sent is refused.
+		/// </summary>
+		Dictionary<string, object> UnitSell(NameValueCollection form)
+		{
+			Player p = Me(form);
+			List<long> ids = Longs(form, "unit_ids");
+			int price = Int(form, "price");
+			if (ids.Count == 0 || price < 0)
+			{
+				throw new ApiError(ErrorCodes.Parameter);
+			}
+			if (ids.Distinct().Count() != ids.Count)
+			{
+				throw new ApiError(ErrorCodes.InvalidUnitUniqueId);
+			}
+			List<Unit> units = ids.Select(id => p.FindUnit(id) ?? throw new ApiError(ErrorCodes.InvalidUnitUniqueId)).ToList();
+			if (units.Any(u => u.Locked || InDeck(p, u.UnitId)))
+			{
+				throw new ApiError(ErrorCodes.InvalidUnitUniqueId);
+			}
+			RemoveUnits(p, units);
+			p.Money = (int)Math.Min(int.MaxValue, (long)p.Money + price);
+			var a = Ok();
+			a["price"] = price;
+			a["money"] = p.Money;
+			return a;
+		}
+
+		static bool InDeck(Player p, long unitId)
+		{
+			return p.Decks.Any(d => d.Unit1 == unitId || d.Unit2 == unitId || d.Unit3 == unitId || d.Leader == unitId);
+		}
+
 		/// <summary>The player's units of these ids: each owned, once, and not the base.</summary>
 		static List<Unit> Materials(Player p, Unit baseUnit, List<long> ids)
 		{
@@ -519,7 +567,274 @@ namespace SlammerServer
 		}
 		#endregion
 
+		#region gacha
+		/// <summary>
+		/// Form: gacha_id. Spends the gacha's cost (cost_type 1: friend points, short: GachaPoint; 2: diamonds, free ones
+		/// first, short: DiaShortage) and adds lottery_count units drawn evenly from its line-up; no room for them in the
+		/// unit box: FrameMax; an unknown gacha: GachaTimeout.
+		/// </summary>
+		Dictionary<string, object> GachaPlay(NameValueCollection form)
+		{
+			Player p = Me(form);
+			int gachaId = Int(form, "gacha_id");
+			Gacha g = seed.Gachas.Find(x => x.GachaId == gachaId);
+			if (g == null || g.Units.Count == 0)
+			{
+				throw new ApiError(ErrorCodes.GachaTimeout);
+			}
+			int count = Math.Max(1, g.LotteryCount);
+			if (p.Units.Count + count > p.MaxUnitCount)
+			{
+				throw new ApiError(ErrorCodes.FrameMax);
+			}
+			switch (g.CostType)
+			{
+				case 1:
+					if (p.FriendPoint < g.CostNum)
+					{
+						throw new ApiError(ErrorCodes.GachaPoint);
+					}
+					p.FriendPoint -= g.CostNum;
+					break;
+				case 2:
+					if (p.Point < g.CostNum)
+					{
+						throw new ApiError(ErrorCodes.DiaShortage);
+					}
+					p.SpendPoint(g.CostNum);
+					break;
+				default:
+					throw new ApiError(ErrorCodes.Parameter);
+			}
+			var units = new List<object>();
+			for (int i = 0; i < count; i++)
+			{
+				Unit u = state.NewUnit(g.Units[Random.Shared.Next(g.Units.Count)]);
+				p.Units.Add(u);
+				units.Add(UnitJson(u));
+			}
+			var a = Ok();
+			a["unit_count"] = count;
+			a["effect_type"] = 0;
+			a["free_point"] = p.FreePoint;
+			a["paid_point"] = p.PaidPoint;
+			a["rest_point"] = p.Point;
+			a["friend_point"] = p.FriendPoint;
+			a["unit"] = units;
+			return a;
+		}
+		#endregion
+
+		#region friends
+		/// <summary>The other player that friend_player_id names (unknown, or the player: InvalidUser).</summary>
+		Player Other(Player p, NameValueCollection form)
+		{
+			Player o = state.FindPlayer(Int(form, "friend_player_id"));
+			if (o == null || o == p)
+			{
+				throw new ApiError(ErrorCodes.InvalidUser);
+			}
+			return o;
+		}
+
+		/// <summary>
+		/// Form: friend_player_id. Asks them to be friends (a second ask changes nothing). Friends already: AlreadyFriend;
+		/// they asked first: PermitFriend (invented: permit theirs instead; the client reloads the friend lists).
+		/// Invented: only friends count against max_friend_count (own full: FriendFrameMax, theirs: OppFriendFrameMax).
+		/// </summary>
+		Dictionary<string, object> FriendRequest(NameValueCollection form)
+		{
+			Player p = Me(form);
+			Player o = Other(p, form);
+			if (p.Friends.Contains(o.PlayerId))
+			{
+				throw new ApiError(ErrorCodes.AlreadyFriend);
+			}
+			if (p.Confirms.Contains(o.PlayerId))
+			{
+				throw new ApiError(ErrorCodes.PermitFriend);
+			}
+			if (!p.Requests.Contains(o.PlayerId))
+			{
+				CheckFriendFrames(p, o);
+				p.Requests.Add(o.PlayerId);
+				o.Confirms.Add(p.PlayerId);
+			}
+			return Ok();
+		}
+
+		/// <summary>Form: friend_player_id. Permits their ask: friends both ways. Friends already: AlreadyFriend; no ask (withdrawn): OppCancelFriend.</summary>
+		Dictionary<string, object> FriendPermit(NameValueCollection form)
+		{
+			Player p = Me(form);
+			Player o = Other(p, form);
+			if (p.Friends.Contains(o.PlayerId))
+			{
+				throw new ApiError(ErrorCodes.AlreadyFriend);
+			}
+			if (!p.Confirms.Contains(o.PlayerId))
+			{
+				throw new ApiError(ErrorCodes.OppCancelFriend);
+			}
+			CheckFriendFrames(p, o);
+			p.Confirms.Remove(o.PlayerId);
+			o.Requests.Remove(p.PlayerId);
+			p.Friends.Add(o.PlayerId);
+			o.Friends.Add(p.PlayerId);
+			var a = Ok();
+			a["friend_info"] = FriendJson(o);
+			return a;
+		}
+
+		/// <summary>Form: friend_player_id. Ends a friendship both ways, or else rejects their ask; neither: nothing to do.</summary>
+		Dictionary<string, object> FriendRelease(NameValueCollection form)
+		{
+			Player p = Me(form);
+			Player o = Other(p, form);
+			if (p.Friends.Remove(o.PlayerId))
+			{
+				o.Friends.Remove(p.PlayerId);
+			}
+			else if (p.Confirms.Remove(o.PlayerId))
+			{
+				o.Requests.Remove(p.PlayerId);
+			}
+			return Ok();
+		}
+
+		/// <summary>Form: friend_player_id. Withdraws the player's ask. They permitted it already: PermitFriend; no ask (rejected): nothing to do.</summary>
+		Dictionary<string, object> FriendCancel(NameValueCollection form)
+		{
+			Player p = Me(form);
+			Player o = Other(p, form);
+			if (p.Requests.Remove(o.PlayerId))
+			{
+				o.Confirms.Remove(p.PlayerId);
+			}
+			else if (p.Friends.Contains(o.PlayerId))
+			{
+				throw new ApiError(ErrorCodes.PermitFriend);
+			}
+			return Ok();
+		}
+
+		static void CheckFriendFrames(Player p, Player o)
+		{
+			if (p.Friends.Count >= p.MaxFriendCount)
+			{
+				throw new ApiError(ErrorCodes.FriendFrameMax);
+			}
+			if (o.Friends.Count >= o.MaxFriendCount)
+			{
+				throw new ApiError(ErrorCodes.OppFriendFrameMax);
+			}
+		}
+		#endregion
+
 		#region quests
+		/// <summary>
+		/// Helpers for a quest: the player's friends, then the players who aren't (invented: the OtherHelperCount who
+		/// logged in last), each with the leader of their selected deck and the friend points that clearing with them
+		/// gives (invented: FriendHelperPoint from a friend, OtherHelperPoint from another). Players with no unit are left out.
+		/// </summary>
+		Dictionary<string, object> GetQuestFriend(NameValueCollection form)
+		{
+			Player p = Me(form);
+			IEnumerable<Player> friends = p.Friends.Select(state.FindPlayer).Where(x => x != null);
+			IEnumerable<Player> others = state.Players.Where(x => x != p && !p.Friends.Contains(x.PlayerId)).OrderByDescending(x => x.LastLogin).Take(seed.OtherHelperCount);
+			var a = Ok();
+			a["friend_list"] = friends.Concat(others).Where(x => Leader(x) != null).Select(x => (object)new Dictionary<string, object>
+			{
+				["player_id"] = x.PlayerId, ["name"] = x.Nickname, ["level"] = x.Level, ["is_friend"] = Flag(p.Friends.Contains(x.PlayerId)),
+				["friend_point"] = HelperFriendPoint(p, x), ["leader_unit"] = UnitJson(Leader(x)),
+			}).ToList();
+			return a;
+		}
+
+		int HelperFriendPoint(Player p, Player helper)
+		{
+			return p.Friends.Contains(helper.PlayerId) ? seed.FriendHelperPoint : seed.OtherHelperPoint;
+		}
+
+		/// <summary>
+		/// Form: quest_id, deck_no (1-5), helper_player_id, is_event (0/1). Spends the quest's need_stamina (short:
+		/// StaminaShortage; stamina recovers with time first) and answers the quest's battle from the seed with a new
+		/// identifier, which QuestResultClear/Failed take back. An empty deck: Parameter; an unknown helper: InvalidUser.
+		/// </summary>
+		Dictionary<string, object> QuestStart(NameValueCollection form)
+		{
+			Player p = Me(form);
+			bool isEvent = Int(form, "is_event") == 1;
+			Quest quest = FindQuest(p, Int(form, "quest_id"), isEvent);
+			int deckNo = Int(form, "deck_no");
+			if (deckNo < 1 || deckNo > p.Decks.Length)
+			{
+				throw new ApiError(ErrorCodes.Parameter);
+			}
+			Deck deck = p.Decks[deckNo - 1];
+			if (!(deck.Unit1 ?? deck.Unit2 ?? deck.Unit3).HasValue)
+			{
+				throw new ApiError(ErrorCodes.Parameter);
+			}
+			Player helper = state.FindPlayer(Int(form, "helper_player_id"));
+			if (helper == null || helper == p || Leader(helper) == null)
+			{
+				throw new ApiError(ErrorCodes.InvalidUser);
+			}
+			SeedBattle battle = seed.Battles.Find(b => b.BattleId == quest.BattleId) ?? seed.Battles.FirstOrDefault() ?? throw new ApiError(ErrorCodes.InvalidQuestId);
+			DateTime now = DateTime.Now;
+			p.UpdateStamina(now);
+			if (p.Stamina < quest.NeedStamina)
+			{
+				throw new ApiError(ErrorCodes.StaminaShortage);
+			}
+			p.SpendStamina(quest.NeedStamina, now);
+			p.Playing = new QuestPlay
+			{
+				Identifier = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant(),
+				QuestId = quest.QuestId, IsEvent = isEvent, DeckNo = deckNo, HelperPlayerId = helper.PlayerId, FriendPoint = HelperFriendPoint(p, helper),
+			};
+
+			var stages = new List<object>();
+			for (int i = 0; i < battle.Stages.Count; i++)
+			{
+				stages.Add(new Dictionary<string, object>
+				{
+					["battle_no"] = i + 1,
+					["units"] = battle.Stages[i].Enemies.Select(e => (object)new Dictionary<string, object>
+					{
+						["unit_id"] = e.UnitId, ["position"] = new Dictionary<string, object> { ["x"] = e.X, ["y"] = e.Y }, ["size"] = e.Size,
+						["hp"] = e.Hp, ["atk"] = e.Atk, ["heal_count"] = e.HealCount,
+						["actions"] = e.Actions.Select(x => (object)new Dictionary<string, object> { ["type"] = x.Type, ["turn"] = x.Turn }).ToList(),
+						["drop_units"] = e.DropUnits.Select(x => (object)new Dictionary<string, object> { ["unit_id"] = x.UnitId, ["rate"] = x.Rate }).ToList(),
+						["is_boss"] = Flag(e.IsBoss), ["boss_name"] = e.BossName ?? "",
+					}).ToList(),
+				});
+			}
+			var a = Ok();
+			a["quest_id"] = quest.QuestId;
+			a["mode"] = 0;
+			a["nml_bgm"] = battle.NmlBgm;
+			a["boss_bgm"] = battle.BossBgm;
+			a["quest_bg"] = battle.QuestBg;
+			a["battle_count"] = stages.Count;
+			a["identifier"] = p.Playing.Identifier;
+			a["parameters"] = stages;
+			return a;
+		}
+
+		/// <summary>Ends the quest that QuestStart began: the form's identifier must be the one it gave for this quest (else InvalidQuestId).</summary>
+		static QuestPlay EndPlay(Player p, NameValueCollection form, int questId, bool isEvent)
+		{
+			QuestPlay play = p.Playing;
+			if (play == null || play.Identifier != (form["identifier"] ?? "") || play.QuestId != questId || play.IsEvent != isEvent)
+			{
+				throw new ApiError(ErrorCodes.InvalidQuestId);
+			}
+			p.Playing = null;
+			return play;
+		}
+
 		Dictionary<string, object> QuestContinue(NameValueCollection form)
 		{
 			Player p = Me(form);
@@ -541,17 +856,26 @@ namespace SlammerServer
 		}
 
 		/// <summary>
-		/// Form: quest_id, turn, mode, reserved, continue_count, ambition, is_event (0/1), identifier, drop_unit_ids (comma-separated unit ids).
+		/// Form: quest_id, turn, mode, reserved, continue_count, ambition, is_event (0/1), identifier (QuestStart's), drop_unit_ids (comma-separated unit ids).
 		/// Gives the quest's exp and money and a unit per drop; the achievement is gold without a continue, bronze with one.
+		/// Invented: the helper's friend points go to the player, and as many to the helper (handed over at their DailyCheck).
 		/// </summary>
 		Dictionary<string, object> QuestResultClear(NameValueCollection form)
 		{
 			Player p = Me(form);
 			bool isEvent = Int(form, "is_event") == 1;
 			Quest quest = FindQuest(p, Int(form, "quest_id"), isEvent);
+			int achievement = Int(form, "continue_count") == 0 ? 3 : 1;
+			List<long> drops = Longs(form, "drop_unit_ids");
+			QuestPlay play = EndPlay(p, form, quest.QuestId, isEvent);
+			p.FriendPoint += play.FriendPoint;
+			Player helper = state.FindPlayer(play.HelperPlayerId);
+			if (helper != null)
+			{
+				helper.HelpFriendPoint += play.FriendPoint;
+			}
 			Dictionary<int, int> cleared = isEvent ? p.ClearedEventQuests : p.ClearedQuests;
 			bool firstClear = !cleared.ContainsKey(quest.QuestId);
-			int achievement = Int(form, "continue_count") == 0 ? 3 : 1;
 			int old;
 			cleared[quest.QuestId] = cleared.TryGetValue(quest.QuestId, out old) ? Math.Max(old, achievement) : achievement;
 
@@ -564,7 +888,7 @@ namespace SlammerServer
 			}
 			p.Money += quest.Money;
 			var units = new List<object>();
-			foreach (long mstId in Longs(form, "drop_unit_ids").Where(id => id > 0))
+			foreach (long mstId in drops.Where(id => id > 0))
 			{
 				Unit u = state.NewUnit((int)mstId);
 				p.Units.Add(u);
@@ -608,11 +932,13 @@ namespace SlammerServer
 			return a;
 		}
 
-		/// <summary>Form: quest_id, continue_count, ambition, is_event (0/1), identifier.</summary>
+		/// <summary>Form: quest_id, continue_count, ambition, is_event (0/1), identifier (QuestStart's).</summary>
 		Dictionary<string, object> QuestResultFailed(NameValueCollection form)
 		{
 			Player p = Me(form);
-			FindQuest(p, Int(form, "quest_id"), Int(form, "is_event") == 1);
+			bool isEvent = Int(form, "is_event") == 1;
+			Quest quest = FindQuest(p, Int(form, "quest_id"), isEvent);
+			EndPlay(p, form, quest.QuestId, isEvent);
 			return Ok();
 		}
 
@@ -670,15 +996,21 @@ namespace SlammerServer
 			};
 		}
 
-		/// <summary>Another player as FriendData reads them, with the leader of their selected deck (or their first unit).</summary>
-		static Dictionary<string, object> FriendJson(Player o)
+		/// <summary>The leader of a player's selected deck (or their first unit; none: null).</summary>
+		static Unit Leader(Player o)
 		{
 			Deck deck = o.Decks[Math.Clamp(o.SelectedDeck, 1, 5) - 1];
-			Unit leader = (deck.Leader.HasValue ? o.FindUnit(deck.Leader.Value) : null) ?? o.Units.FirstOrDefault();
+			return (deck.Leader.HasValue ? o.FindUnit(deck.Leader.Value) : null) ?? o.Units.FirstOrDefault();
+		}
+
+		/// <summary>Another player as FriendData reads them, with their leader (Leader).</summary>
+		static Dictionary<string, object> FriendJson(Player o)
+		{
+			Unit leader = Leader(o);
 			return new Dictionary<string, object>
 			{
 				["player_id"] = o.PlayerId, ["user_id"] = o.UserId, ["name"] = o.Nickname, ["level"] = o.Level,
-				["elapsed_time"] = (int)(DateTime.Now - o.LastLogin).TotalSeconds,
+				["elapsed_time"] = (int)(DateTime.Now - o.LastLogin).TotalMinutes, // minutes, as the client reads it
 				["leader_unit"] = leader == null ? null : UnitJson(leader),
 			};
 		}

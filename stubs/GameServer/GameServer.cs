@@ -1,5 +1,7 @@
 // Stand-in for the game's server: HTTP on 127.0.0.1 only. POST /api/<Name> (form fields) answers the JSON that
-// the game's <Name>Response reads; GET /AssetBundles/<path> serves the asset bundle folder. State is in memory.
+// the game's <Name>Response reads; GET /AssetBundles/<path> serves the asset bundle folder. State is in memory,
+// saved as JSON to the state file (setting SLAMMER_SERVER_STATE, default server-state.json in the data folder
+// SLAMMER_DATA_DIR) after each request that changes it, and read from there at the start.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -21,7 +23,10 @@ namespace SlammerServer
 		readonly Thread thread;
 		readonly string assetRoot;
 		readonly GameState state;
+		readonly string statePath;
 		readonly object gate = new object();
+		/// <summary>The state as the state file last held it.</summary>
+		string savedJson;
 
 		static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -29,11 +34,15 @@ namespace SlammerServer
 		/// <summary>The server's base URL, ending in "/".</summary>
 		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 		public GameState State { get { return state; } }
+		/// <summary>The file that the state is saved to.</summary>
+		public string StatePath { get { return statePath; } }
 
 		GameServer(int port, string seedFile, string assetRoot)
 		{
 			Port = port;
-			state = new GameState(Seed.Load(seedFile ?? FindSeedFile()));
+			statePath = DefaultStatePath();
+			state = LoadState(Seed.Load(seedFile ?? FindSeedFile()), statePath);
+			savedJson = state.ToJson();
 			this.assetRoot = assetRoot ?? FindUp("AssetBundles", true);
 			listener.Prefixes.Add(Url);
 			thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
@@ -67,7 +76,7 @@ namespace SlammerServer
 				port = DefaultPort;
 			}
 			GameServer server = Start(port);
-			Console.WriteLine("GameServer listening on " + server.Url + " (assets: " + (server.assetRoot ?? "none") + ")");
+			Console.WriteLine("GameServer listening on " + server.Url + " (assets: " + (server.assetRoot ?? "none") + ", state: " + server.statePath + ")");
 			var stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
 			AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
@@ -115,6 +124,7 @@ namespace SlammerServer
 				lock (gate)
 				{
 					answer = Call(path.Substring("/api/".Length), HttpUtility.ParseQueryString(body));
+					SaveIfChanged();
 				}
 				if (answer == null)
 				{
@@ -136,6 +146,59 @@ namespace SlammerServer
 			else
 			{
 				TryWrite(context.Response, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+			}
+		}
+
+		/// <summary>SLAMMER_SERVER_STATE, else server-state.json in the data folder the engine uses (SLAMMER_DATA_DIR, else slammer-data in the temp folder).</summary>
+		static string DefaultStatePath()
+		{
+			string path = Environment.GetEnvironmentVariable("SLAMMER_SERVER_STATE");
+			if (!string.IsNullOrEmpty(path))
+			{
+				return Path.GetFullPath(path);
+			}
+			string dir = Environment.GetEnvironmentVariable("SLAMMER_DATA_DIR");
+			if (string.IsNullOrEmpty(dir))
+			{
+				dir = Path.Combine(Path.GetTempPath(), "slammer-data");
+			}
+			return Path.GetFullPath(Path.Combine(dir, "server-state.json"));
+		}
+
+		/// <summary>The saved state; an unreadable file is moved aside to <path>.bad and the state starts from the seed.</summary>
+		static GameState LoadState(Seed seed, string path)
+		{
+			try
+			{
+				return GameState.Load(seed, path);
+			}
+			catch (Exception e) when (e is JsonException || e is InvalidDataException || e is NotSupportedException)
+			{
+				Console.Error.WriteLine("GameServer: " + path + " can't be read (" + e.Message + "); it is moved to " + path + ".bad and the state starts from the seed");
+				File.Move(path, path + ".bad", true);
+				return new GameState(seed);
+			}
+		}
+
+		/// <summary>Writes the state file when the last request changed the state (a new file, then renamed over the old one).</summary>
+		void SaveIfChanged()
+		{
+			string json = state.ToJson();
+			if (json == savedJson)
+			{
+				return;
+			}
+			try
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(statePath));
+				string temp = statePath + ".tmp";
+				File.WriteAllText(temp, json, new UTF8Encoding(false));
+				File.Move(temp, statePath, true);
+				savedJson = json;
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+			{
+				Console.Error.WriteLine("GameServer: can't save the state to " + statePath + ": " + e.Message);
 			}
 		}
 
@@ -245,14 +308,23 @@ namespace SlammerServer
 	{
 		public const string Parameter = "E0002";
 		public const string Login = "E0004";
+		public const string GachaPoint = "E0005";
 		public const string Inconsistent = "E0006";
 		public const string Maintenance = "E0007";
+		public const string StaminaShortage = "E0013";
 		public const string EventQuestTimeout = "E0014";
 		public const string InvalidQuestId = "E0015";
 		public const string InvalidUnitUniqueId = "E0016";
 		public const string MoneyShortage = "E0017";
 		public const string StaminaMax = "E0018";
 		public const string DiaShortage = "E0019";
+		public const string GachaTimeout = "E0020";
+		public const string FrameMax = "E0021";
 		public const string InvalidUser = "E0022";
+		public const string AlreadyFriend = "E0023";
+		public const string FriendFrameMax = "E0024";
+		public const string OppFriendFrameMax = "E0025";
+		public const string PermitFriend = "E0026";
+		public const string OppCancelFriend = "E0028";
 	}
 }

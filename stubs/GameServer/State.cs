@@ -1,9 +1,12 @@
-// Stand-in for the game server's data: the seed file's shape (seed.json) and the state kept in memory.
+// Stand-in for the game server's data: the seed file's shape (seed.json) and the state kept in memory, which the
+// server saves to a JSON file (the state file) and reads back at its next start.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Encodings.Web;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace SlammerServer
 {
@@ -17,12 +20,18 @@ namespace SlammerServer
 		public int ExpPerLevel { get; set; } = 100;
 		public int StaminaRecoveryPoint { get; set; } = 1;
 		public int ContinuePoint { get; set; } = 1;
+		/// <summary>Friend points that a quest cleared with a friend's (or another player's) help gives the player and the helper (invented amounts).</summary>
+		public int FriendHelperPoint { get; set; } = 20;
+		public int OtherHelperPoint { get; set; } = 10;
+		/// <summary>How many players who aren't friends GetQuestFriend offers besides the friends (invented).</summary>
+		public int OtherHelperCount { get; set; } = 10;
 		public List<UnitMaster> UnitMaster { get; set; } = new List<UnitMaster>();
 		public List<Evolution> Evolutions { get; set; } = new List<Evolution>();
 		public SeedPlayer NewPlayer { get; set; } = new SeedPlayer();
 		public List<SeedPlayer> Users { get; set; } = new List<SeedPlayer>();
 		public List<Gacha> Gachas { get; set; } = new List<Gacha>();
 		public List<Area> Areas { get; set; } = new List<Area>();
+		public List<SeedBattle> Battles { get; set; } = new List<SeedBattle>();
 		public List<GameEvent> Events { get; set; } = new List<GameEvent>();
 		public List<LoginBonus> LoginBonuses { get; set; } = new List<LoginBonus>();
 
@@ -131,6 +140,53 @@ namespace SlammerServer
 		public int NeedStamina { get; set; }
 		public int Exp { get; set; }
 		public int Money { get; set; }
+		/// <summary>The battle that QuestStart answers (Battles' battle_id; missing: the first battle).</summary>
+		public int BattleId { get; set; }
+	}
+
+	/// <summary>A quest's battle as QuestStartResponse reads it: music, background and the stages of enemies.</summary>
+	public sealed class SeedBattle
+	{
+		public int BattleId { get; set; }
+		public string NmlBgm { get; set; } = "";
+		public string BossBgm { get; set; } = "";
+		public string QuestBg { get; set; } = "";
+		public List<SeedStage> Stages { get; set; } = new List<SeedStage>();
+	}
+
+	public sealed class SeedStage
+	{
+		public List<SeedEnemy> Enemies { get; set; } = new List<SeedEnemy>();
+	}
+
+	/// <summary>An enemy: a master unit id, its place on the board and its stats, actions and drops.</summary>
+	public sealed class SeedEnemy
+	{
+		public int UnitId { get; set; }
+		public double X { get; set; }
+		public double Y { get; set; }
+		public int Size { get; set; } = 1;
+		public int Hp { get; set; } = 1000;
+		public int Atk { get; set; } = 100;
+		public int HealCount { get; set; }
+		public List<SeedEnemyAction> Actions { get; set; } = new List<SeedEnemyAction>();
+		public List<SeedDrop> DropUnits { get; set; } = new List<SeedDrop>();
+		public bool IsBoss { get; set; }
+		public string BossName { get; set; } = "";
+	}
+
+	/// <summary>An enemy action: type is an EnemyActionTypes value (1 = Action1 …), turn its recast in turns.</summary>
+	public sealed class SeedEnemyAction
+	{
+		public int Type { get; set; }
+		public int Turn { get; set; }
+	}
+
+	/// <summary>A unit an enemy may drop, with the chance (0-1) that the battle rolls.</summary>
+	public sealed class SeedDrop
+	{
+		public int UnitId { get; set; }
+		public double Rate { get; set; }
 	}
 
 	public sealed class GameEvent
@@ -176,6 +232,14 @@ namespace SlammerServer
 		public DateTime Date;
 	}
 
+	/// <summary>A quest that QuestStart began and QuestResultClear/Failed end, named by its identifier.</summary>
+	public sealed class QuestPlay
+	{
+		public string Identifier;
+		public int QuestId, DeckNo, HelperPlayerId, FriendPoint;
+		public bool IsEvent;
+	}
+
 	public sealed class Player
 	{
 		public int PlayerId;
@@ -185,7 +249,11 @@ namespace SlammerServer
 		public int LoginBonusId, LoginDays;
 		public DateTime? LastDailyCheck;
 		public DateTime LastLogin;
+		/// <summary>While stamina is below the maximum: when the next point began to recover.</summary>
+		public DateTime StaminaAt;
 		public string TransferPassword;
+		/// <summary>The quest being played, if any.</summary>
+		public QuestPlay Playing;
 		public List<Unit> Units = new List<Unit>();
 		public Deck[] Decks = { new Deck(), new Deck(), new Deck(), new Deck(), new Deck() };
 		public List<Present> Presents = new List<Present>();
@@ -194,6 +262,7 @@ namespace SlammerServer
 		/// <summary>Cleared quests (normal and event) and their best achievement.</summary>
 		public Dictionary<int, int> ClearedQuests = new Dictionary<int, int>(), ClearedEventQuests = new Dictionary<int, int>();
 
+		[JsonIgnore]
 		public int Point { get { return FreePoint + PaidPoint; } }
 		public Unit FindUnit(long id) { return Units.Find(u => u.UnitId == id); }
 
@@ -204,6 +273,44 @@ namespace SlammerServer
 			FreePoint -= free;
 			PaidPoint -= n - free;
 		}
+
+		/// <summary>Recovers a stamina point every UpdateStaminaSec up to the maximum, as the client counts it.</summary>
+		public void UpdateStamina(DateTime now)
+		{
+			if (Stamina >= MaxStamina || UpdateStaminaSec <= 0)
+			{
+				return;
+			}
+			int points = (int)Math.Max(0, (now - StaminaAt).TotalSeconds / UpdateStaminaSec);
+			Stamina = Math.Min(MaxStamina, Stamina + points);
+			StaminaAt = StaminaAt.AddSeconds((double)points * UpdateStaminaSec);
+		}
+
+		/// <summary>Seconds until the next stamina point (0 at the maximum).</summary>
+		public int NextStaminaSec(DateTime now)
+		{
+			return Stamina >= MaxStamina ? 0 : Math.Max(1, (int)Math.Ceiling(UpdateStaminaSec - (now - StaminaAt).TotalSeconds));
+		}
+
+		public void SpendStamina(int n, DateTime now)
+		{
+			UpdateStamina(now);
+			if (Stamina >= MaxStamina)
+			{
+				StaminaAt = now;
+			}
+			Stamina -= n;
+		}
+	}
+
+	/// <summary>The state file: the state less the seed, which each start reads again.</summary>
+	public sealed class StateFile
+	{
+		public DateTime Started { get; set; }
+		public long NextUnitId { get; set; }
+		public int NextPresentId { get; set; }
+		public int NextUserNo { get; set; }
+		public List<Player> Players { get; set; } = new List<Player>();
 	}
 
 	/// <summary>Everything the server knows, in memory.</summary>
@@ -211,11 +318,20 @@ namespace SlammerServer
 	{
 		public readonly Seed Seed;
 		public readonly List<Player> Players = new List<Player>();
+		/// <summary>The first start (events run from it); a start from the state file keeps it.</summary>
 		public readonly DateTime Started = DateTime.Now;
 		long nextUnitId = 1;
 		int nextPresentId = 1;
 		int nextUserNo = 100000001;
 
+		static readonly JsonSerializerOptions FileOptions = new JsonSerializerOptions
+		{
+			IncludeFields = true,
+			WriteIndented = true,
+			Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+		};
+
+		/// <summary>A new state: the seed's users.</summary>
 		public GameState(Seed seed)
 		{
 			Seed = seed;
@@ -223,6 +339,35 @@ namespace SlammerServer
 			{
 				CreatePlayer(user, user.Nickname, user.UserId).LastLogin = Started;
 			}
+		}
+
+		/// <summary>The state that a state file saved (the seed's users are in it already).</summary>
+		GameState(Seed seed, StateFile saved)
+		{
+			Seed = seed;
+			Started = saved.Started;
+			nextUnitId = saved.NextUnitId;
+			nextPresentId = saved.NextPresentId;
+			nextUserNo = saved.NextUserNo;
+			Players.AddRange(saved.Players ?? new List<Player>());
+		}
+
+		/// <summary>The state saved in the file at path, or a new one when there is no file.</summary>
+		public static GameState Load(Seed seed, string path)
+		{
+			if (!File.Exists(path))
+			{
+				return new GameState(seed);
+			}
+			return new GameState(seed, JsonSerializer.Deserialize<StateFile>(File.ReadAllText(path), FileOptions)
+				?? throw new InvalidDataException(path + " is empty"));
+		}
+
+		/// <summary>The state as the state file holds it.</summary>
+		public string ToJson()
+		{
+			var file = new StateFile { Started = Started, NextUnitId = nextUnitId, NextPresentId = nextPresentId, NextUserNo = nextUserNo, Players = Players };
+			return JsonSerializer.Serialize(file, FileOptions);
 		}
 
 		public Player FindPlayer(int playerId) { return Players.Find(p => p.PlayerId == playerId); }
@@ -248,7 +393,7 @@ namespace SlammerServer
 				FriendPoint = from.FriendPoint, Stamina = from.Stamina, MaxStamina = from.MaxStamina, UpdateStaminaSec = from.UpdateStaminaSec,
 				MaxUnitCount = from.MaxUnitCount, MaxFriendCount = from.MaxFriendCount, SelectedDeck = from.SelectedDeck,
 				TutorialStatus = from.TutorialStatus, HelpFriendPoint = from.HelpFriendPoint, LoginBonusId = from.LoginBonusId,
-				LastLogin = DateTime.Now,
+				LastLogin = DateTime.Now, StaminaAt = DateTime.Now,
 			};
 			foreach (int mstId in from.Units)
 			{

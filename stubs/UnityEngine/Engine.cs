@@ -26,7 +26,7 @@ namespace UnityEngine
 		public static event Action BeforeCoroutines;
 		public static event Action FixedStep;
 
-		public sealed class Invocation { public string method; public float time; public float repeat; }
+		public sealed class Invocation { public string method; public float time; public float repeat; public bool called; }
 
 		/// <summary>Root objects of the loaded scenes (and of DontDestroyOnLoad), in order.</summary>
 		public static IList<GameObject> RootObjects { get { return roots.AsReadOnly(); } }
@@ -46,10 +46,11 @@ namespace UnityEngine
 			get
 			{
 				if (PendingRequests > 0 || operations.Count > 0) return true;
+				foreach (MonoBehaviour m in behaviours) if (!m.started && m.isActiveAndEnabled && !m.destroyed) return true;
 				foreach (Coroutine c in coroutines)
 					if (!c.done && (c.resumeTime > Time.time || c.waitOn != null)) return true;
 				foreach (MonoBehaviour m in behaviours)
-					foreach (Invocation i in m.invokes) if (i.repeat < 0) return true;
+					foreach (Invocation i in m.invokes) if (i.repeat < 0 || !i.called && m.isActiveAndEnabled) return true;
 				return false;
 			}
 		}
@@ -362,6 +363,7 @@ namespace UnityEngine
 				{
 					if (i.time > Time.time) continue;
 					if (i.repeat >= 0) i.time += Math.Max(i.repeat, FrameTime); else m.invokes.Remove(i);
+					i.called = true;
 					CallMessage(m, i.method);
 				}
 			}

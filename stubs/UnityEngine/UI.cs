@@ -136,11 +136,18 @@ namespace UnityEngine.UI
 		public bool isOn
 		{
 			get { return m_IsOn; }
-			set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+			set
+			{
+				if (m_IsOn == value) return;
+				m_IsOn = value;
+				// a group keeps one toggle on: the others of its group go off
+				if (value && group != null) foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group) t.isOn = false;
+				onValueChanged.Invoke(value);
+			}
 		}
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (IsActive() && interactable) isOn = !isOn;
+			if (IsActive() && interactable && !(isOn && group != null && !group.allowSwitchOff)) isOn = !isOn;
 		}
 	}
 

@@ -92,31 +92,51 @@ public static class Player
 		return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(c => c.name == name || c.GetType().Name == name);
 	}
 
-	/// <summary>`call Type.Method args`: what a button's onClick does — the handler the scene wires, on the newest active one.</summary>
+	/// <summary>`call Type.Method args`: what a button's onClick does — the handler the scene wires, on the newest active one.
+	/// The target is a component's type, an object's name or the end of its path ("IconNode0/icon2"). Arguments left out
+	/// take their defaults, and pointer event data is the host's. A component that takes presses (a long-press icon) is
+	/// pressed first, as the tap that the click ends.</summary>
 	static void Call(string rest)
 	{
 		string[] a = rest.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		int dot = a[0].LastIndexOf('.');
+		if (dot <= 0) throw new ArgumentException("call takes Target.Method");
 		string target = a[0].Substring(0, dot), method = a[0].Substring(dot + 1);
-		MonoBehaviour mb = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(c => c.GetType().Name == target || c.name == target && HasMethod(c, method));
+		MonoBehaviour mb = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(c => c.GetType().Name == target || Named(c.transform, target) && HasMethod(c, method));
 		if (mb == null) throw new ArgumentException("nothing active called " + target);
+		int given = a.Length - 1;
+		Func<ParameterInfo, bool> hostGives = p => typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(p.ParameterType);
 		MethodInfo m = null;
 		for (Type ty = mb.GetType(); ty != null && m == null; ty = ty.BaseType)
-			m = ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == a.Length - 1);
-		if (m == null) throw new ArgumentException(target + " has no " + method + " with " + (a.Length - 1) + " arguments");
+			m = ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method
+				&& x.GetParameters().Count(p => !hostGives(p) && !p.IsOptional) <= given && x.GetParameters().Count(p => !hostGives(p)) >= given);
+		if (m == null) throw new ArgumentException(target + " has no " + method + " with " + given + " arguments");
 		ParameterInfo[] ps = m.GetParameters();
 		object[] args = new object[ps.Length];
-		for (int i = 0; i < ps.Length; i++)
+		for (int i = 0, j = 1; i < ps.Length; i++)
 		{
 			Type pt = Nullable.GetUnderlyingType(ps[i].ParameterType) ?? ps[i].ParameterType;
-			args[i] = pt.IsEnum ? Enum.Parse(pt, a[i + 1], true) : Convert.ChangeType(a[i + 1], pt, CultureInfo.InvariantCulture);
+			if (hostGives(ps[i])) args[i] = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+			else if (j >= a.Length) args[i] = ps[i].DefaultValue;
+			else args[i] = pt.IsEnum ? Enum.Parse(pt, a[j++], true) : Convert.ChangeType(a[j++], pt, CultureInfo.InvariantCulture);
 		}
 		try
 		{
+			if (mb is UnityEngine.EventSystems.IPointerDownHandler && !method.StartsWith("OnPointer"))
+				((UnityEngine.EventSystems.IPointerDownHandler)mb).OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 			object r = m.Invoke(mb, args);
 			if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
 		}
 		catch (TargetInvocationException e) { Engine.Report(e.InnerException); }
+	}
+
+	/// <summary>Is the object called so, or does its path end so?</summary>
+	static bool Named(Transform t, string target)
+	{
+		string[] names = target.Split('/');
+		for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.name != names[i]) return false;
+		return true;
 	}
 
 	static bool HasMethod(MonoBehaviour c, string method)

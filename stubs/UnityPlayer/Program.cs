@@ -14,6 +14,7 @@ public static class Program
 			int port;
 			if (!int.TryParse(Environment.GetEnvironmentVariable("SLAMMER_SERVER_PORT"), out port)) port = 8765;
 			server = GameServer.Start(port);
+			Environment.SetEnvironmentVariable("SLAMMER_SERVER_URL", server.Url);
 		}
 		try
 		{

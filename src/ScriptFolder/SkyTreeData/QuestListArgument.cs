@@ -14,6 +14,8 @@ public class QuestListArgument : ContentsArgument
 
 	protected int? helperId;
 
+	protected int deckNo;
+
 	/// <summary>
 	/// イベントバナーの画像
 	/// </summary>
@@ -55,6 +57,12 @@ public class QuestListArgument : ContentsArgument
 	{
 		get{ return helperId; }
 		set{ helperId = value; }
+	}
+
+	public int DeckNo
+	{
+		get{ return deckNo; }
+		set{ deckNo = value; }
 	}
 	
 	public Sprite EventBannerImage

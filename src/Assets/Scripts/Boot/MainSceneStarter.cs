@@ -16,6 +16,9 @@ public class MainSceneStarter : MonoBehaviour {
 
     private IEnumerator Show()
     {
+        // シーン切り替えのNow Loading...終了
+        Singleton<UIModalManager>.Instance.StopLoading();
+
         // 助っ人報酬チェック
         if (Singleton<DataManager>.Instance.HelpFriendPoint > 0)
         {

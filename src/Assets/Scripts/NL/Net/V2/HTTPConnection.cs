@@ -284,9 +284,84 @@ public class HTTPConnection : Singleton<HTTPConnection>
 		form.AddField("cost", cost);
 		return RetryRequest<UnitEvolutionResponse>("UnitEvolution", form, timeout);
 	}
+
+	/// <summary>
+	/// ユニット売却 (price: 売却額の合計 UnitData.GetSellMoney)
+	/// </summary>
+	public IEnumerator RetryRequestUnitSell(int playerId, List<long> unitIds, int price, float timeout = DefaultTimeout)
+	{
+		WWWForm form = PlayerForm(playerId);
+		form.AddField("unit_ids", IdsText(unitIds));
+		form.AddField("price", price);
+		return RetryRequest<UnitSellResponse>("UnitSell", form, timeout);
+	}
+	#endregion
+
+	#region ガチャ
+	public IEnumerator RetryRequestGachaPlay(int playerId, int gachaId, float timeout = DefaultTimeout)
+	{
+		WWWForm form = PlayerForm(playerId);
+		form.AddField("gacha_id", gachaId);
+		return RetryRequest<GachaPlayResponse>("GachaPlay", form, timeout);
+	}
+	#endregion
+
+	#region フレンド
+	/// <summary>
+	/// フレンド申請 (friendPlayerId: 相手のプレイヤーID)
+	/// </summary>
+	public IEnumerator RetryRequestFriendRequest(int playerId, int friendPlayerId, float timeout = DefaultTimeout)
+	{
+		return RetryRequest<FriendRequestResponse>("FriendRequest", FriendForm(playerId, friendPlayerId), timeout);
+	}
+
+	/// <summary>
+	/// フレンド申請の許可
+	/// </summary>
+	public IEnumerator RetryRequestFriendPermit(int playerId, int friendPlayerId, float timeout = DefaultTimeout)
+	{
+		return RetryRequest<FriendPermitResponse>("FriendPermit", FriendForm(playerId, friendPlayerId), timeout);
+	}
+
+	/// <summary>
+	/// フレンド申請の拒否／フレンド解消
+	/// </summary>
+	public IEnumerator RetryRequestFriendRelease(int playerId, int friendPlayerId, float timeout = DefaultTimeout)
+	{
+		return RetryRequest<FriendReleaseResponse>("FriendRelease", FriendForm(playerId, friendPlayerId), timeout);
+	}
+
+	/// <summary>
+	/// フレンド申請の取り消し
+	/// </summary>
+	public IEnumerator RetryRequestFriendCancel(int playerId, int friendPlayerId, float timeout = DefaultTimeout)
+	{
+		return RetryRequest<FriendCancelResponse>("FriendCancel", FriendForm(playerId, friendPlayerId), timeout);
+	}
 	#endregion
 
 	#region クエスト
+	/// <summary>
+	/// 助っ人一覧 (フレンドとその他のプレイヤー)
+	/// </summary>
+	public IEnumerator RetryRequestGetQuestFriend(int playerId, float timeout = DefaultTimeout)
+	{
+		return RetryRequest<GetQuestFriendResponse>("GetQuestFriend", PlayerForm(playerId), timeout);
+	}
+
+	/// <summary>
+	/// クエスト開始 (deckNo: 出撃デッキ番号 1～5, helperPlayerId: 助っ人のプレイヤーID)
+	/// </summary>
+	public IEnumerator RetryRequestQuestStart(int playerId, int questId, int deckNo, int helperPlayerId, bool isEvent, float timeout = DefaultTimeout)
+	{
+		WWWForm form = PlayerForm(playerId);
+		form.AddField("quest_id", questId);
+		form.AddField("deck_no", deckNo);
+		form.AddField("helper_player_id", helperPlayerId);
+		form.AddField("is_event", isEvent ? 1 : 0);
+		return RetryRequest<QuestStartResponse>("QuestStart", form, timeout);
+	}
+
 	public IEnumerator RetryRequestQuestContinue(int playerId, int questId, float timeout)
 	{
 		WWWForm form = PlayerForm(playerId);
@@ -374,6 +449,13 @@ public class HTTPConnection : Singleton<HTTPConnection>
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("player_id", playerId);
+		return form;
+	}
+
+	protected static WWWForm FriendForm(int playerId, int friendPlayerId)
+	{
+		WWWForm form = PlayerForm(playerId);
+		form.AddField("friend_player_id", friendPlayerId);
 		return form;
 	}
 

@@ -1,0 +1,49 @@
+// Stand-in for the Main scene file, the quest screens: from the quest area to the quest start (QuestSchool,
+// QuestList, EventList, QuestHelper, DeckSelect, QuestDetail), their list node prefabs and buttons, and the quest
+// area's button to the event list.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static partial void QuestScreens(Dictionary<ContentTypes, ScreenBuilder> screens)
+	{
+		ScreenBuilder area = screens[ContentTypes.QuestArea];
+		screens[ContentTypes.QuestArea] = p =>
+		{
+			NLContents s = area(p);
+			QuestButton(s, "eventButton", "イベント", () => Singleton<ContentsManager>.Instance.ShowContents(ContentTypes.EventList));
+			return s;
+		};
+		screens[ContentTypes.QuestSchool] = p => ListScreen<QuestSchoolContent>(p, ContentTypes.QuestSchool, "SchoolNode", typeof(ListNodeController));
+		screens[ContentTypes.QuestList] = p => ListScreen<QuestListContent>(p, ContentTypes.QuestList, "QuestNode", typeof(QuestIndentListController));
+		screens[ContentTypes.EventList] = p => ListScreen<EventListContent>(p, ContentTypes.EventList, "EventNode", typeof(EventBannerListNodeController));
+		screens[ContentTypes.QuestHelper] = p => PlayerScreen<QuestHelperContent>(p, ContentTypes.QuestHelper);
+		screens[ContentTypes.DeckSelect] = p =>
+		{
+			var s = ListScreen<DeckSelectContent>(p, ContentTypes.DeckSelect, "DeckNode", typeof(DeckSelectListNodeController));
+			// a page a deck: as many nodes as decks
+			Set(Get<InfiniteScroll>(Get<DeckSelectListContent>(s, "listContent"), "scroll"), "maxItemCount", 5);
+			QuestButton(s, "prevButton", "<", s.PrevButtonTapped);
+			QuestButton(s, "nextButton", ">", s.NextButtonTapped);
+			QuestButton(s, "decideButton", "決定", s.DecideButtonTapped);
+			return s;
+		};
+		screens[ContentTypes.QuestDetail] = p =>
+		{
+			var s = Screen<QuestDetailContent>(p, ContentTypes.QuestDetail);
+			QuestButton(s, "startButton", "出撃", s.StartButtonTapped);
+			return s;
+		};
+	}
+
+	/// <summary>A labelled button on a screen, wired to its handler.</summary>
+	static void QuestButton(NLContents screen, string name, string label, UnityAction tapped)
+	{
+		GameObject button = Obj(name, screen.transform, typeof(Text), typeof(Button));
+		button.GetComponent<Text>().text = label;
+		button.GetComponent<Button>().onClick.AddListener(tapped);
+	}
+}
