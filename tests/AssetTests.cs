@@ -49,7 +49,7 @@ public class AssetTests
 		GameStart();
 		Assert.False(Singleton<DataManager>.Instance.MasterLoadCompleted);
 		Assert.False(Singleton<GameManager>.Instance.GameStartReady);
-		Assert.Contains("データの読み込みに失敗しました", Scenes.Get<UnityEngine.UI.Text>(Player.Find<NLModalWindow>("NLModalWindow"), "MessageText").text);
+		Assert.Contains("データの読み込みに失敗しました", Game.Message());
 
 		Player.Run("call NLModalWindow.okButtonTapped");
 		Game.Restart();

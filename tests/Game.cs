@@ -56,10 +56,35 @@ public static class Game
 		return Play("tap", "call UserTermsWindow.OkButtonTapped", "type nameInputField " + name, "call UserEntryWindow.OkButtonTapped");
 	}
 
-	/// <summary>The newest dialog's message.</summary>
-	public static string Dialog()
+	/// <summary>A request to the server stand-in as HTTPConnection sends it; answers the parsed JSON.</summary>
+	public static System.Collections.Generic.Dictionary<string, object> Api(string name, params string[] fields)
 	{
-		NLModalWindow w = UnityEngine.Object.FindObjectsOfType<NLModalWindow>().LastOrDefault();
-		return w == null ? null : w.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).FirstOrDefault(t => t.Length > 0 && t.Contains("\n"));
+		var form = new System.Collections.Generic.Dictionary<string, string>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using (var client = new System.Net.Http.HttpClient())
+		{
+			string text = client.PostAsync(Server.Url + "api/" + name, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+			return (System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(text);
+		}
 	}
+
+	public static int PlayerId { get { return Singleton<DataManager>.Instance.PlayerId.Value; } }
+
+	/// <summary>A registered player past the tutorial, started again and on the Main scene's home.</summary>
+	public static string OnMain(string name = "テスト")
+	{
+		NewDevice();
+		Register(name);
+		Api("TutorialEnd", "player_id", PlayerId.ToString(), "tutorial_status", "1");
+		Restart();
+		return Play("tap", "call UIModalManager.CloseWebView");
+	}
+
+	/// <summary>The message of the newest dialog.</summary>
+	public static string Message()
+	{
+		NLModalWindow w = Player.Find<NLModalWindow>("NLModalWindow");
+		return w == null ? null : Scenes.Get<UnityEngine.UI.Text>(w, "MessageText").text;
+	}
+
 }

@@ -53,7 +53,7 @@ public class HTTPConnectionTests
 			IEnumerator refused = Singleton<HTTPConnection>.Instance.RetryRequestUserInfo(player, 62f);
 			Singleton<HTTPConnection>.Instance.StartCoroutine(refused);
 			Player.Settle();
-			Assert.Contains("通信エラーが発生しました", Scenes.Get<UnityEngine.UI.Text>(Player.Find<NLModalWindow>("NLModalWindow"), "MessageText").text);
+			Assert.Contains("通信エラーが発生しました", Game.Message());
 			Player.Run("call NLModalWindow.ngButtonTapped");
 			Assert.Equal(NLHTTPError.Request, ((NLResponse<UserInfoResponse>)refused.Current).ErrorCode);
 			Assert.True(((NLResponse<UserInfoResponse>)refused.Current).IsRetryError);

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Net.Http;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -7,8 +6,6 @@ using Xunit;
 // The Title scene as the player builds it, played through the host's commands.
 public class TitleTests
 {
-	static string Message(NLModalWindow w) => Scenes.Get<UnityEngine.UI.Text>(w, "MessageText").text;
-	static NLModalWindow TopDialog() => Player.Find<NLModalWindow>("NLModalWindow");
 
 	[Fact]
 	public void TitleShowsTheVersionAndTheStartLogo()
@@ -54,14 +51,13 @@ public class TitleTests
 		Game.NewDevice();
 		Game.Register("ひきつぎ");
 		int player = Singleton<DataManager>.Instance.PlayerId.Value;
-		string answer = new HttpClient().PostAsync(Game.Server.Url + "api/TransferPassword", new FormUrlEncodedContent(new Dictionary<string, string> { { "player_id", player.ToString() } })).Result.Content.ReadAsStringAsync().Result;
-		string password = ((Dictionary<string, object>)MiniJSON.Json.Deserialize(answer))["password"].ToString();
+		string password = Game.Api("TransferPassword", "player_id", player.ToString())["password"].ToString();
 
 		Game.NewDevice();
 		Game.Play("call GameStarter.TransferButtonTapped", "type passwordInputField 0000", "call TransferWindow.OkButtonTapped");
-		Assert.Contains("無効なパスワードです", Message(TopDialog()));
+		Assert.Contains("無効なパスワードです", Game.Message());
 		Game.Play("call NLModalWindow.okButtonTapped", "wait 1", "call GameStarter.TransferButtonTapped", "type passwordInputField " + password, "call TransferWindow.OkButtonTapped");
-		Assert.Contains("機種変更が完了しました", Message(TopDialog()));
+		Assert.Contains("機種変更が完了しました", Game.Message());
 		Assert.Equal(player, Singleton<DataManager>.Instance.PlayerId);
 
 		string screen = Game.Play("call NLModalWindow.okButtonTapped", "wait 1", "tap");
@@ -79,7 +75,7 @@ public class TitleTests
 
 		Game.Restart();
 		Game.Play("call GameStarter.CacheClearButtonTapped");
-		Assert.Contains("キャッシュをクリアします", Message(TopDialog()));
+		Assert.Contains("キャッシュをクリアします", Game.Message());
 		Game.Play("call NLModalWindow.okButtonTapped", "call NLModalWindow.okButtonTapped", "wait 1");
 		Assert.False(File.Exists(master));
 		Assert.StartsWith("== Tutorial ==", Game.Play("tap"));
@@ -91,8 +87,7 @@ public class TitleTests
 	{
 		Game.NewDevice();
 		Game.Play("key Escape");
-		Assert.NotNull(TopDialog());
-		Assert.Contains("終了", Message(TopDialog()));
+		Assert.Contains("終了", Game.Message());
 	}
 
 	[Fact]
@@ -120,7 +115,7 @@ public class TitleTests
 		try
 		{
 			Game.Play("tap");
-			Assert.Contains("メンテナンス中", Message(TopDialog()));
+			Assert.Contains("メンテナンス中", Game.Message());
 			Assert.Equal("Title", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		}
 		finally { System.Environment.SetEnvironmentVariable("SLAMMER_MAINTENANCE", null); }

@@ -13,8 +13,8 @@ using UnityEngine.UI;
 
 public static class Player
 {
-	/// <summary>Frames run at most after a command while something still waits (60 s of game time).</summary>
-	public const int MaxFrames = 3600;
+	/// <summary>Frames run at most after a command while something still waits (10 s of game time).</summary>
+	public const int MaxFrames = 600;
 
 	/// <summary>A new start of the player: every object gone, PlayerPrefs read again, the Title scene loaded.</summary>
 	public static void Start()
