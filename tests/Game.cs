@@ -71,13 +71,20 @@ public static class Game
 	public static int PlayerId { get { return Singleton<DataManager>.Instance.PlayerId.Value; } }
 
 	/// <summary>A registered player past the tutorial, started again and on the Main scene's home.</summary>
-	public static string OnMain(string name = "テスト")
+	public static string OnMain(string name = "テスト", Action<SlammerServer.Player> setup = null)
 	{
 		NewDevice();
 		Register(name);
 		Api("TutorialEnd", "player_id", PlayerId.ToString(), "tutorial_status", "1");
+		if (setup != null) setup(Server.State.FindPlayer(PlayerId));
 		Restart();
 		return Play("tap", "call UIModalManager.CloseWebView");
+	}
+
+	/// <summary>The unique id of the player's n-th unit of that master id.</summary>
+	public static long Unit(int unitId, int nth = 0)
+	{
+		return Singleton<DataManager>.Instance.UnitList.FindAll(u => u.UnitID == unitId)[nth].UnitUniqueID;
 	}
 
 	/// <summary>The message of the newest dialog.</summary>

@@ -87,18 +87,16 @@ public class MainTests
 	[Fact]
 	public void EvolutionNeedsAUnitAtItsTopLevelAndThenEvolvesIt()
 	{
-		Game.NewDevice();
-		Game.Register();
-		Game.Api("TutorialEnd", "player_id", Game.PlayerId.ToString(), "tutorial_status", "1");
-		var base5 = Game.Server.State.FindPlayer(Game.PlayerId).Units.Find(u => u.MstUnitId == 5);
-
-		Game.Restart();
-		Game.Play("tap", "call UIModalManager.CloseWebView", "call ContentsManager.ShowContents EvolutionBaseSelect", "call HelpWindow.CloseButtonTapped");
+		SlammerServer.Player player = null;
+		Game.OnMain(setup: p => player = p);
+		var base5 = player.Units.Find(u => u.MstUnitId == 5);
+		Game.Play("call ContentsManager.ShowContents EvolutionBaseSelect", "call HelpWindow.CloseButtonTapped");
 		Assert.Contains("messageText: \"レベル不足\"", Show("call IconNode0/icon5.OnClick"));
 
 		base5.Level = 20;
 		Game.Restart();
-		Game.Play("tap", "call UIModalManager.CloseWebView", "call ContentsManager.ShowContents EvolutionBaseSelect", "call IconNode0/icon5.OnClick", "call confirmButton.OnPointerClick", "call NLModalWindow.okButtonTapped", "wait 10");
+		string screen = Game.Play("tap", "call UIModalManager.CloseWebView", "call ContentsManager.ShowContents EvolutionBaseSelect", "call IconNode0/icon5.OnClick", "call confirmButton.OnPointerClick", "call NLModalWindow.okButtonTapped", "wait 10");
+		Assert.Contains("nameText: \"ツムジ・極\"", screen);
 		Assert.Equal(8000, Singleton<DataManager>.Instance.Money);
 		Assert.Contains(Singleton<DataManager>.Instance.UnitList, u => u.UnitID == 6);
 		Assert.DoesNotContain(Singleton<DataManager>.Instance.UnitList, u => u.UnitID == 7);
