@@ -1,69 +1,10 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 下に落ちて消えていく文字（能力ダウン等）.
 /// </summary>
-public class BattleFlyDownText : MonoBehaviour
+public class BattleFlyDownText : BattleFlyText
 {
-    [SerializeField]
-    private Text messageText;
-
-    // 表示時間.
-    [SerializeField]
-    private float lifeTime = 1.0f;
-
-    // 落ちる速さ（スクリーン座標/秒）.
-    [SerializeField]
-    private float flySpeed = 80.0f;
-
-    private Color baseColor = Color.white;
-    private float startTime;
-
-    /// <summary>
-    /// 表示する文字を設定.
-    /// </summary>
-    /// <param name="message">文字列.</param>
-    /// <param name="textColor">色.</param>
-    /// <param name="fontSize">文字の大きさ.</param>
-    public void SetText(string message, Color textColor, int fontSize)
-    {
-        if (messageText == null)
-        {
-            messageText = GetComponentInChildren<Text>(true);
-        }
-        if (messageText == null)
-        {
-            messageText = gameObject.AddComponent<Text>();
-        }
-        baseColor = textColor;
-        messageText.text = message;
-        messageText.color = textColor;
-        messageText.fontSize = fontSize;
-    }
-
-    void Start()
-    {
-        startTime = Time.time;
-        Invoke("Dead", lifeTime);
-    }
-
-    void Update()
-    {
-        transform.position += Vector3.down * flySpeed * Time.deltaTime;
-
-        // 後半で薄くする.
-        if (messageText != null && lifeTime > 0)
-        {
-            float rate = (Time.time - startTime) / lifeTime;
-            Color color = baseColor;
-            color.a = baseColor.a * Mathf.Clamp01((1.0f - rate) * 2.0f);
-            messageText.color = color;
-        }
-    }
-
-    void Dead()
-    {
-        Destroy(gameObject);
-    }
+    // 落ちる向き.
+    protected override Vector3 FlyDirection { get { return Vector3.down; } }
 }

@@ -18,6 +18,9 @@ public class BattleFlyText : MonoBehaviour
     private float flySpeed = 80.0f;
 
     private Color baseColor = Color.white;
+
+    // 飛ぶ向き.
+    protected virtual Vector3 FlyDirection { get { return Vector3.up; } }
     private float startTime;
 
     /// <summary>
@@ -48,9 +51,9 @@ public class BattleFlyText : MonoBehaviour
         Invoke("Dead", lifeTime);
     }
 
-    void Update()
+    protected void Update()
     {
-        transform.position += Vector3.up * flySpeed * Time.deltaTime;
+        transform.position += FlyDirection * flySpeed * Time.deltaTime;
 
         // 後半で薄くする.
         if (messageText != null && lifeTime > 0)
