@@ -24,7 +24,8 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		/// <summary>Called after each frame's Update, before coroutines: physics and tweens hook in here.</summary>
 		public static event Action BeforeCoroutines;
-		public static event Action FixedStep;
+		/// <summary>Called each frame before FixedUpdate: the physics step (Physics.Simulate) hooks in here.</summary>
+		public static event Action FixedStep = Physics.Simulate;
 
 		public sealed class Invocation { public string method; public float time; public float repeat; public bool called; }
 
@@ -48,7 +49,9 @@ namespace UnityEngine
 				if (PendingRequests > 0 || operations.Count > 0) return true;
 				foreach (MonoBehaviour m in behaviours) if (!m.started && m.isActiveAndEnabled && !m.destroyed) return true;
 				foreach (Coroutine c in coroutines)
-					if (!c.done && (c.resumeTime > Time.time || c.waitOn != null)) return true;
+					// waiting on time, a load or another coroutine, or in its first frames after a frame's yield (a step
+					// between waits; a poll of many frames waits no more)
+					if (!c.done && (c.resumeTime > Time.time || c.waitOn != null || c.frames > 0 && c.frames <= 2)) return true;
 				foreach (MonoBehaviour m in behaviours)
 					foreach (Invocation i in m.invokes) if (i.repeat < 0 || !i.called && m.isActiveAndEnabled) return true;
 				return false;
@@ -313,15 +316,16 @@ namespace UnityEngine
 					if (y is Coroutine)
 					{
 						if (((Coroutine)y).done) continue;
-						c.waitOn = y; return;
+						c.waitOn = y; c.frames = 0; return;
 					}
-					if (y is WaitForSeconds) { c.resumeTime = Time.time + ((WaitForSeconds)y).seconds; return; }
-					if (y is WaitForEndOfFrame) { c.endOfFrame = true; return; }
+					if (y is WaitForSeconds) { c.resumeTime = Time.time + ((WaitForSeconds)y).seconds; c.frames = 0; return; }
+					if (y is WaitForEndOfFrame) { c.endOfFrame = true; c.frames++; return; }
 					if (y is AsyncOperation)
 					{
 						if (((AsyncOperation)y).isDone) continue;
-						c.waitOn = y; return;
+						c.waitOn = y; c.frames = 0; return;
 					}
+					c.frames++;
 					return;
 				}
 			}
@@ -394,6 +398,8 @@ namespace UnityEngine
 		internal IEnumerator top;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, endOfFrame;
+		/// <summary>Frames yielded one after another (null, WaitForEndOfFrame).</summary>
+		internal int frames;
 		internal float resumeTime;
 		internal object waitOn;
 	}

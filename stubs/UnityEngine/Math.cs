@@ -239,7 +239,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random();
+		/// <summary>Starts the sequence again from the seed (the same seed, the same values).</summary>
+		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
@@ -249,11 +251,12 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		public int value;
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		// the built-in layers, then the project's own (its tag manager settings)
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "PlayerSlammer", "EnemySlammer", "TargetSlammer", "Item" };
 		public static int NameToLayer(string name)
 		{
 			int i = Array.IndexOf(names, name);
-			return i >= 0 ? i : 8 + (Math.Abs(name.GetHashCode()) % 24);
+			return i >= 0 ? i : -1;
 		}
 		public static int GetMask(params string[] layers) { int m = 0; foreach (string l in layers) m |= 1 << NameToLayer(l); return m; }
 		public static implicit operator int(LayerMask m) { return m.value; }

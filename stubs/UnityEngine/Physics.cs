@@ -1,4 +1,7 @@
-// Stand-in for Unity's physics: rigidbodies, colliders and the queries the battle makes, against collider bounds.
+// Stand-in for Unity's physics: rigidbodies and colliders against their bounds (boxes aligned to the axes; rotation is
+// not simulated), stepped by Engine.FixedStep: gravity, drag, contact with no bounce and a little friction on what a body
+// rests on, OnCollisionEnter to the MonoBehaviours of both objects when a contact begins, sleep, the layer collision
+// matrix (Physics.IgnoreLayerCollision), and the queries the battle makes. No more than the battle needs.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,12 +13,20 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		internal static readonly List<Rigidbody> all = new List<Rigidbody>();
+		public Rigidbody() { all.Add(this); }
+		internal override void ResetClone(GameObject newOwner, int id) { base.ResetClone(newOwner, id); all.Add(this); }
+
+		internal Vector3 v;
+		/// <summary>Setting a velocity wakes the body, as in Unity.</summary>
+		public Vector3 velocity { get { return v; } set { v = value; if (value != Vector3.zero) WakeUp(); } }
+		public Vector3 angularVelocity;
 		public float mass = 1, drag, angularDrag = 0.05f, sleepThreshold = 0.005f;
 		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
 		public RigidbodyConstraints constraints;
 		public CollisionDetectionMode collisionDetectionMode;
 		internal bool sleeping;
+		internal int slowSteps;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -23,32 +34,43 @@ namespace UnityEngine
 			if (isKinematic) return;
 			switch (mode)
 			{
-				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
+				case ForceMode.Force: v += force * (Time.fixedDeltaTime / mass); break;
+				case ForceMode.Acceleration: v += force * Time.fixedDeltaTime; break;
+				case ForceMode.Impulse: v += force / mass; break;
+				default: v += force; break;
 			}
-			sleeping = false;
+			WakeUp();
 		}
 		public void AddTorque(Vector3 torque) { }
 		public void AddTorque(Vector3 torque, ForceMode mode) { }
 		public void MovePosition(Vector3 p) { transform.position = p; }
 		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public bool IsSleeping() { return sleeping || isKinematic; }
-		public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
+		public void Sleep() { sleeping = true; v = Vector3.zero; angularVelocity = Vector3.zero; }
+		public void WakeUp() { sleeping = false; slowSteps = 0; }
 	}
 
 	public class Collider : Component
 	{
+		internal static readonly List<Collider> all = new List<Collider>();
+		public Collider() { all.Add(this); }
+		internal override void ResetClone(GameObject newOwner, int id) { base.ResetClone(newOwner, id); all.Add(this); }
 		public bool enabled = true;
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		public Material material;
 	}
-	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center; public float radius = 0.5f;
+		public override Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z)))); } }
+	}
 	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2; }
 	public class MeshCollider : Collider { public bool convex; }
 
@@ -88,6 +110,117 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		/// <summary>Deceleration (m/s²) of a body that slides on what it rests on.</summary>
+		public static float friction = 6f;
+		/// <summary>Fixed steps that a body's energy must stay under its sleepThreshold before it sleeps.</summary>
+		public const int SleepSteps = 10;
+		static readonly HashSet<int> ignoredLayers = new HashSet<int>();
+		static HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>The layer collision matrix of the project's settings.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			foreach (int k in new[] { layer1 * 32 + layer2, layer2 * 32 + layer1 }) if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k);
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(layer1 * 32 + layer2); }
+
+		static bool Live(Component c) { return !c.destroyed && c.gameObject.IsLive && c.gameObject.activeInHierarchy; }
+
+		/// <summary>One fixed step (Engine.FixedStep): moves the awake bodies, resolves their contacts, sends OnCollisionEnter, puts slow bodies to sleep.</summary>
+		internal static void Simulate()
+		{
+			Rigidbody.all.RemoveAll(b => b.destroyed);
+			Collider.all.RemoveAll(c => c.destroyed);
+			var bodies = Rigidbody.all.FindAll(b => Live(b) && !b.isKinematic && b.detectCollisions);
+			if (bodies.Count == 0 && contacts.Count == 0) return;
+			float dt = Time.fixedDeltaTime;
+			foreach (Rigidbody b in bodies)
+			{
+				if (b.sleeping) continue;
+				Vector3 v = b.v;
+				if (b.useGravity) v += gravity * dt;
+				v *= 1f / (1f + b.drag * dt);
+				b.v = v;
+				b.transform.position += v * dt;
+			}
+			var colliders = Collider.all.FindAll(c => c.enabled && !c.isTrigger && Live(c));
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			var entered = new List<KeyValuePair<Collider, Collider>>();
+			foreach (Rigidbody b in bodies)
+				foreach (Collider mine in b.GetComponents<Collider>())
+				{
+					if (!colliders.Contains(mine)) continue;
+					foreach (Collider other in colliders)
+					{
+						if (other.gameObject == mine.gameObject || ignoredLayers.Contains(mine.gameObject.layer * 32 + other.gameObject.layer)) continue;
+						Rigidbody ob = other.attachedRigidbody;
+						if (ob != null && !ob.detectCollisions) continue;
+						var key = mine.instanceId < other.instanceId ? new KeyValuePair<Collider, Collider>(mine, other) : new KeyValuePair<Collider, Collider>(other, mine);
+						if (now.Contains(key) || !Resolve(b, mine, ob != null && !ob.isKinematic && Live(ob) ? ob : null, other)) continue;
+						now.Add(key);
+						if (!contacts.Contains(key)) entered.Add(key);
+					}
+				}
+			foreach (Rigidbody b in bodies)
+			{
+				if (b.sleeping) continue;
+				if (0.5f * b.v.sqrMagnitude < b.sleepThreshold) { if (++b.slowSteps >= SleepSteps) b.Sleep(); }
+				else b.slowSteps = 0;
+			}
+			contacts = now;
+			foreach (var pair in entered)
+			{
+				SendEnter(pair.Key, pair.Value);
+				SendEnter(pair.Value, pair.Key);
+			}
+		}
+
+		/// <summary>Pushes the body out of the other collider along the axis of least overlap (half each when both move) and stops their approach; true when they touch.</summary>
+		static bool Resolve(Rigidbody b, Collider mine, Rigidbody ob, Collider other)
+		{
+			const float skin = 0.01f;
+			Bounds x = mine.bounds, y = other.bounds;
+			Vector3 d = x.center - y.center, e = x.extents + y.extents;
+			float px = e.x - System.Math.Abs(d.x), py = e.y - System.Math.Abs(d.y), pz = e.z - System.Math.Abs(d.z);
+			if (px < -skin || py < -skin || pz < -skin) return false;
+			Vector3 n = py <= px && py <= pz ? new Vector3(0, d.y >= 0 ? 1 : -1, 0) : px <= pz ? new Vector3(d.x >= 0 ? 1 : -1, 0, 0) : new Vector3(0, 0, d.z >= 0 ? 1 : -1);
+			float depth = System.Math.Max(0, System.Math.Min(py, System.Math.Min(px, pz)));
+			Vector3 vo = ob != null ? ob.v : Vector3.zero;
+			float approach = Vector3.Dot(b.v - vo, n);
+			if (ob != null)
+			{
+				if (ob.sleeping && approach < 0) ob.WakeUp();
+				b.transform.position += n * (depth / 2);
+				ob.transform.position -= n * (depth / 2);
+				if (approach < 0) { b.v -= n * (approach / 2); ob.v += n * (approach / 2); }
+			}
+			else
+			{
+				b.transform.position += n * depth;
+				if (approach < 0) b.v -= n * approach;
+			}
+			if (n.y > 0)
+			{
+				// sliding on what it rests on
+				Vector3 v = b.v, h = new Vector3(v.x, 0, v.z);
+				float speed = h.magnitude, slowed = System.Math.Max(0, speed - friction * Time.fixedDeltaTime);
+				if (speed > 0) b.v = new Vector3(v.x * slowed / speed, v.y, v.z * slowed / speed);
+			}
+			return true;
+		}
+
+		static void SendEnter(Collider self, Collider other)
+		{
+			Rigidbody a = self.attachedRigidbody, o = other.attachedRigidbody;
+			var collision = new Collision
+			{
+				collider = other,
+				relativeVelocity = (o != null ? o.velocity : Vector3.zero) - (a != null ? a.velocity : Vector3.zero),
+				contacts = new[] { new ContactPoint { point = (self.bounds.center + other.bounds.center) / 2, normal = (self.bounds.center - other.bounds.center).normalized, thisCollider = self, otherCollider = other } },
+			};
+			foreach (MonoBehaviour m in self.gameObject.GetComponents<MonoBehaviour>())
+				if (m.awoken && !m.destroyed) Engine.CallMessage(m, "OnCollisionEnter", collision);
+		}
 
 		static IEnumerable<Collider> Candidates(int layerMask)
 		{

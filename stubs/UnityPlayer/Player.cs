@@ -29,11 +29,13 @@ public static class Player
 	/// <summary>Runs frames until nothing waits on the network, a load or time, or the bound is reached.</summary>
 	public static void Settle(int maxFrames = MaxFrames)
 	{
-		for (int i = 0; i < maxFrames; i++)
+		// Frames spent waiting on the network don't count: a request ends on the wall clock (at most 2 minutes).
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; i < maxFrames && clock.Elapsed.TotalMinutes < 2; )
 		{
 			Engine.Step();
-			if (i >= 3 && !Engine.Waiting) break;
-			if (Engine.PendingRequests > 0) System.Threading.Thread.Sleep(1);
+			if (Engine.PendingRequests > 0) { System.Threading.Thread.Sleep(1); continue; }
+			if (++i > 3 && !Engine.Waiting) break;
 		}
 	}
 
@@ -177,7 +179,15 @@ public static class Player
 			else if (c is Button && !((Button)c).interactable) parts.Add("(disabled)");
 			else if (c is WebViewObject && ((WebViewObject)c).IsVisible) parts.Add("web: " + ((WebViewObject)c).Url);
 			else if (c is NLModalWindow) parts.Add("dialog:");
+			else if (c is SlammerComponent && !((SlammerComponent)c).IsHide) parts.Add(Disc(go.transform.position));
 		}
 		return parts.Count == 0 ? null : go.name + ": " + string.Join(" ", parts);
+	}
+
+	/// <summary>A battle disc in sight: where it is on the screen (where a tap aims at it).</summary>
+	static string Disc(Vector3 position)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(position);
+		return string.Format(CultureInfo.InvariantCulture, "disc at {0:0},{1:0}", p.x, p.y);
 	}
 }

@@ -428,6 +428,11 @@ public class BattleBridgeManager : Singleton<BattleBridgeManager>
     /// </summary>
     public void ShowInitializeLoading(string stageName, string questName)
     {
+        // シーン切り替えのローディングから、バトルのローディングへ
+        if (UIModalManager.Instance)
+        {
+            UIModalManager.Instance.StopLoading();
+        }
         if (loadingStageNameText)
         {
             loadingStageNameText.text = stageName;
