@@ -146,43 +146,27 @@ public class BattleController : MonoBehaviour {
 	}
 
 	void OnFingerTap(LeanFinger finger) {
-		if (!CanControl) {
-			return;
-		}
-
-		// アイコンのタップ：攻撃するスラマーの切り替え
-		BattlePlayerIcon icon = GetIcon(finger.ScreenPosition);
-		if (icon != null) {
-			ChangeAttacker(icon.PlayerNo);
-			return;
-		}
-		if (finger.IsOverGui) {
-			return;
-		}
-
-		// フィールドのタップ：その位置に攻撃
-		Vector3 point;
-		if (ScreenToField(finger, out point)) {
-			Attack(point);
-		}
+		// アイコンのタップ：攻撃するスラマーの切り替え、フィールドのタップ：その位置に攻撃
+		Touched(finger, finger.ScreenPosition, ChangeAttacker);
 	}
 
 	void OnFingerSwipe(LeanFinger finger) {
+		// アイコンからのスワイプ：スキル発動、フィールドのフリック：指を離した位置に攻撃
+		Touched(finger, finger.StartScreenPosition, SkillFire);
+	}
+
+	void Touched(LeanFinger finger, Vector2 iconPosition, System.Action<int> iconTouched) {
 		if (!CanControl) {
 			return;
 		}
-
-		// アイコンからのスワイプ：スキル発動
-		BattlePlayerIcon icon = GetIcon(finger.StartScreenPosition);
+		BattlePlayerIcon icon = GetIcon(iconPosition);
 		if (icon != null) {
-			SkillFire(icon.PlayerNo);
+			iconTouched(icon.PlayerNo);
 			return;
 		}
 		if (finger.IsOverGui) {
 			return;
 		}
-
-		// フィールドのフリック：指を離した位置に攻撃
 		Vector3 point;
 		if (ScreenToField(finger, out point)) {
 			Attack(point);
