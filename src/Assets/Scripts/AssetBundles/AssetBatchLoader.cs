@@ -12,12 +12,6 @@ namespace AssetBundles
 	/// </summary>
 	public class AssetBatchLoader : Singleton<AssetBatchLoader>
 	{
-		/// <summary>
-		/// ゲームサーバーのURLの設定 (環境変数) と、設定が無い場合のURL
-		/// </summary>
-		private const string ServerUrlSetting = "SLAMMER_SERVER_URL";
-		private const string DefaultServerUrl = "http://127.0.0.1:8765/";
-
 		private bool assetBundlesLoadCompleted = false;
 
 		public bool AssetBundlesLoadCompleted
@@ -27,15 +21,7 @@ namespace AssetBundles
 
 		private static string AssetBundlesUrl
 		{
-			get
-			{
-				string url = System.Environment.GetEnvironmentVariable(ServerUrlSetting);
-				if (string.IsNullOrEmpty(url))
-				{
-					url = DefaultServerUrl;
-				}
-				return url.TrimEnd('/') + "/" + Utility.AssetBundlesOutputPath + "/";
-			}
+			get { return HTTPConnection.ServerURL + Utility.AssetBundlesOutputPath + "/"; }
 		}
 
 		void Awake()
