@@ -15,7 +15,7 @@ using Xunit;
 // status rules of SlammerComponent that the battle rests on.
 public class BattleTests
 {
-	const string Skip = "call TutorialManager.MessageSkipTapped";
+	const string Skip = "call skipObject.OnPointerClick";
 
 	[Fact]
 	public void TheTutorialRunsFromItsFirstMessageToItsEndAndMain()
@@ -24,13 +24,13 @@ public class BattleTests
 		Assert.Contains("message0: \"ようこそ、スラマーバトルへ！\"", Game.Register());
 		Game.Play("wait 5", Skip, Skip, Skip);
 		Assert.Equal(3, EnemiesInSight());
-		Assert.Contains("やったね！敵を倒したよ！", Game.Play("call TutorialManager.FirstTapped"));
+		Assert.Contains("やったね！敵を倒したよ！", Game.Play("call firstTapObject.OnPointerClick"));
 		Assert.Equal(2, EnemiesInSight());
 		Game.Play(Skip, Skip);
-		Assert.Contains("DamageText", Game.Play("call TutorialManager.SecondTapped"));
+		Assert.Contains("DamageText", Game.Play("call secondTapObject.OnPointerClick"));
 		// the enemy turn, after which the third player's skill is ready
-		Assert.Contains("SKILL OK", Game.Play(Skip, Skip, Skip, "wait 10", Skip, Skip, "call TutorialManager.ThirdTapped", Skip,
-			"call TutorialManager.FourthTapped", Skip, Skip, Skip, Skip));
+		Assert.Contains("SKILL OK", Game.Play(Skip, Skip, Skip, "wait 10", Skip, Skip, "call thirdTapObject.OnPointerClick", Skip,
+			"call fourthTapObject.OnPointerClick", Skip, Skip, Skip, Skip));
 		string screen = Game.Play("swipe 450 150 450 400");
 		Assert.Contains("すごい！", screen);
 		Assert.Equal(0, EnemiesInSight());
@@ -39,7 +39,7 @@ public class BattleTests
 
 		Assert.Contains("endDialogWindow: \"チュートリアル完了！\"", Game.Play(Skip, Skip, Skip, Skip, "wait 5", Skip));
 		Assert.Equal(1, Game.Server.State.FindPlayer(Game.PlayerId).TutorialStatus);
-		Assert.StartsWith("== Main ==", Game.Play("call TutorialManager.GameStartButtonTapped"));
+		Assert.StartsWith("== Main ==", Game.Play("call GameStartButton.OnPointerClick"));
 	}
 
 	[Fact]
@@ -150,7 +150,7 @@ public class BattleTests
 	public void TheMenuRetiresFromTheQuest()
 	{
 		StartQuest();
-		Game.Play("call BattleManager.MenuButtonTapped");
+		Game.Play("call MenuButton.OnPointerClick");
 		Assert.Contains("クエストリタイア", Game.Message());
 		Game.Play("call NLModalWindow.okButtonTapped");
 		Assert.Contains("本当によろしいですか", Game.Message());

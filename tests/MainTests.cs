@@ -56,13 +56,13 @@ public class MainTests
 	public void TheUnitListSortsAndFiltersAndKeepsIt()
 	{
 		Game.OnMain();
-		Assert.Contains("countText: \"9 / 60\"", Show("call ContentsManager.ShowContents SlammerList"));
-		string screen = Show("call SlammerListContent.OrderButtonTapped", "call sortRare.OnPointerClick", "call attributeSuzaku.OnPointerClick", "call okButton.OnPointerClick");
+		Assert.Contains("countText: \"9 / 60\"", Show("call SlammerMainTab.OnPointerClick", "call slammerListButton.OnPointerClick"));
+		string screen = Show("call orderText.OnPointerClick", "call sortRare.OnPointerClick", "call attributeSuzaku.OnPointerClick", "call okButton.OnPointerClick");
 		Assert.Contains("表示順変更\\nレア", screen);
 		int filtered = Singleton<DataManager>.Instance.GetSortFilterUnitList().Count;
 		Assert.True(filtered < 9);
 
-		screen = Show("call SlammerListContent.OrderButtonTapped", "call type0.OnPointerClick", "call type1.OnPointerClick", "call type2.OnPointerClick", "call okButton.OnPointerClick");
+		screen = Show("call orderText.OnPointerClick", "call type0.OnPointerClick", "call type1.OnPointerClick", "call type2.OnPointerClick", "call okButton.OnPointerClick");
 		Assert.Contains("okButton: (disabled)", screen);
 
 		Game.Restart();
@@ -74,14 +74,14 @@ public class MainTests
 	public void AUnitsDetailLocksItAndTheLockIsKept()
 	{
 		Game.OnMain();
-		Show("call ContentsManager.ShowContents SlammerList", "call IconNode1/icon3.OnClick");
-		Assert.Contains("lockText: \"ロック中\"", Show("call SlammerDetailContent.LockButtonTapped"));
-		Show("call SlammerDetailContent.ReturnButtonTapped");
+		Show("call SlammerMainTab.OnPointerClick", "call slammerListButton.OnPointerClick", "call IconNode1/icon3.OnClick");
+		Assert.Contains("lockText: \"ロック中\"", Show("call lockButton.OnPointerClick"));
+		Show("call backButton.OnPointerClick");
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "locklist.txt")));
 
 		Game.Restart();
 		Game.Play("tap", "call UIModalManager.CloseWebView");
-		Assert.Contains("lockText: \"ロック中\"", Show("call ContentsManager.ShowContents SlammerList", "call IconNode1/icon3.OnClick"));
+		Assert.Contains("lockText: \"ロック中\"", Show("call SlammerMainTab.OnPointerClick", "call slammerListButton.OnPointerClick", "call IconNode1/icon3.OnClick"));
 	}
 
 	[Fact]
@@ -90,12 +90,12 @@ public class MainTests
 		SlammerServer.Player player = null;
 		Game.OnMain(setup: p => player = p);
 		var base5 = player.Units.Find(u => u.MstUnitId == 5);
-		Game.Play("call ContentsManager.ShowContents EvolutionBaseSelect", "call HelpWindow.CloseButtonTapped");
+		Game.Play("call SlammerMainTab.OnPointerClick", "call evolutionButton.OnPointerClick", "call closeButton.OnPointerClick");
 		Assert.Contains("messageText: \"レベル不足\"", Show("call IconNode0/icon5.OnClick"));
 
 		base5.Level = 20;
 		Game.Restart();
-		string screen = Game.Play("tap", "call UIModalManager.CloseWebView", "call ContentsManager.ShowContents EvolutionBaseSelect", "call IconNode0/icon5.OnClick", "call confirmButton.OnPointerClick", "call NLModalWindow.okButtonTapped", "wait 10");
+		string screen = Game.Play("tap", "call UIModalManager.CloseWebView", "call SlammerMainTab.OnPointerClick", "call evolutionButton.OnPointerClick", "call IconNode0/icon5.OnClick", "call confirmButton.OnPointerClick", "call NLModalWindow.okButtonTapped", "wait 10");
 		Assert.Contains("nameText: \"ツムジ・極\"", screen);
 		Assert.Equal(8000, Singleton<DataManager>.Instance.Money);
 		Assert.Contains(Singleton<DataManager>.Instance.UnitList, u => u.UnitID == 6);

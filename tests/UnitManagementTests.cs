@@ -9,7 +9,7 @@ public class UnitManagementTests
 	{
 		Game.OnMain();
 		long leader = Game.Unit(174), member = Game.Unit(1), newcomer = Game.Unit(3);
-		Game.Play("call ContentsManager.ShowContents DeckEdit", "call DeckEditContent.Sub2UnitTapped -1", "call IconListContent.OnSelectedIcon " + newcomer, "call DeckEditContent.MainUnitTapped -1", "call IconListContent.OnSelectedIcon " + member);
+		Game.Play("call SlammerMainTab.OnPointerClick", "call deckEditButton.OnPointerClick", "call DeckEditContent.Sub2UnitTapped -1", "call IconListContent.OnSelectedIcon " + newcomer, "call DeckEditContent.MainUnitTapped -1", "call IconListContent.OnSelectedIcon " + member);
 		Game.Play("call DeckEditContent.NextDeckButtonTapped", "call DeckEditContent.ResetButtonTapped", "call DeckEditContent.PrevDeckButtonTapped", "call ContentsManager.ReturnContents");
 
 		var decks = Game.Server.State.FindPlayer(Game.PlayerId).Decks;
@@ -24,7 +24,7 @@ public class UnitManagementTests
 	{
 		Game.OnMain();
 		long baseUnit = Game.Unit(174), inDeck = Game.Unit(1), first = Game.Unit(4), second = Game.Unit(7);
-		Game.Play("call ContentsManager.ShowContents MixedBaseSelect", "call IconListContent.OnSelectedIcon " + baseUnit, "call MixedContent.SelectButtonTapped");
+		Game.Play("call SlammerMainTab.OnPointerClick", "call mixedButton.OnPointerClick", "call IconListContent.OnSelectedIcon " + baseUnit, "call selectButton.OnPointerClick");
 		string screen = Game.Play("call IconListContent.OnSelectedIcon " + inDeck, "call IconListContent.OnSelectedIcon " + first, "call IconListContent.OnSelectedIcon " + second);
 		Assert.Contains("selectCountText: \"2 / 10\"", screen);
 
@@ -43,7 +43,7 @@ public class UnitManagementTests
 	{
 		Game.OnMain();
 		long locked = Game.Unit(3), inDeck = Game.Unit(174), first = Game.Unit(7, 0), second = Game.Unit(7, 1);
-		Game.Play("call ContentsManager.ShowContents SellSlammer", "call IconListContent.OnLongPressIcon " + locked, "call SlammerDetailContent.LockButtonTapped", "call SlammerDetailContent.ReturnButtonTapped");
+		Game.Play("call SlammerMainTab.OnPointerClick", "call sellSlammerButton.OnPointerClick", "call IconListContent.OnLongPressIcon " + locked, "call lockButton.OnPointerClick", "call backButton.OnPointerClick");
 		string screen = Game.Play("call IconListContent.OnSelectedIcon " + locked, "call IconListContent.OnSelectedIcon " + inDeck, "call IconListContent.OnSelectedIcon " + first, "call IconListContent.OnSelectedIcon " + second);
 		Assert.Contains("selectCountText: \"2 / 10\"", screen);
 		Assert.Contains("totalPriceText: \"100\"", screen);

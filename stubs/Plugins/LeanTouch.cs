@@ -32,13 +32,20 @@ namespace Lean
 			return finger;
 		}
 
-		/// <summary>A swipe from one position to another: OnFingerDown at the start, then OnFingerSwipe at the end.</summary>
+		/// <summary>How far (pixels) a finger must move for a swipe.</summary>
+		public const float SwipeThreshold = 50f;
+
+		/// <summary>A swipe from one position to another: OnFingerDown at the start, then OnFingerSwipe at the end,
+		/// if the finger moved at least SwipeThreshold.</summary>
 		public static LeanFinger SimulateSwipe(Vector2 from, Vector2 to, bool overGui = false)
 		{
 			var finger = new LeanFinger(from, from, overGui);
 			Raise(OnFingerDown, finger);
 			finger.ScreenPosition = to;
-			Raise(OnFingerSwipe, finger);
+			if (Vector2.Distance(from, to) >= SwipeThreshold)
+			{
+				Raise(OnFingerSwipe, finger);
+			}
 			return finger;
 		}
 

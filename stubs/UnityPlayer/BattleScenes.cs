@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -40,12 +41,15 @@ public static partial class Scenes
 		Set(messages.GetComponent<TutorialMessageController>(), "MessageItems", items.ToArray());
 		messages.SetActive(false);
 
-		Mark(Get<GameObject>(manager, "skipObject"), "▼ 次へ");
-		foreach (string tap in new[] { "firstTapObject", "secondTapObject", "thirdTapObject", "fourthTapObject" }) Mark(Get<GameObject>(manager, tap), "ここをタップ");
+		TutorialManager tutorial = (TutorialManager)manager;
+		Mark(Get<GameObject>(manager, "skipObject"), "▼ 次へ").AddComponent<Button>().onClick.AddListener(tutorial.MessageSkipTapped);
+		string[] marks = { "firstTapObject", "secondTapObject", "thirdTapObject", "fourthTapObject" };
+		UnityAction[] tapped = { tutorial.FirstTapped, tutorial.SecondTapped, tutorial.ThirdTapped, tutorial.FourthTapped };
+		for (int i = 0; i < marks.Length; i++) Mark(Get<GameObject>(manager, marks[i]), "ここをタップ").AddComponent<Button>().onClick.AddListener(tapped[i]);
 		Mark(Get<GameObject>(manager, "swipeObject"), "アイコンを上にスワイプ");
 		Get<Transform>(manager, "swipeTransform").position = PlayerIconPositions[2];
 		GameObject end = Mark(Get<GameObject>(manager, "endDialogWindow"), "チュートリアル完了！");
-		Obj("GameStartButton", end.transform, typeof(Button), typeof(Text)).GetComponent<Text>().text = "ゲームスタート";
+		LabelledButton(Obj("GameStartButton", end.transform), "ゲームスタート", tutorial.GameStartButtonTapped);
 	}
 
 	static void Battle()
@@ -57,7 +61,7 @@ public static partial class Scenes
 		Get<GameObject>(manager, "Prefab_Treasure").GetComponent<Image>().sprite = (Sprite)Asset.Blank(typeof(Sprite), "treasure");
 		Get<GameObject>(manager, "Prefab_TreasureRare").GetComponent<Image>().sprite = (Sprite)Asset.Blank(typeof(Sprite), "treasure_rare");
 		Get<Text>(manager, "HighModeText").text = "HIGH MODE";
-		Obj("MenuButton", manager.transform, typeof(Button), typeof(Text)).GetComponent<Text>().text = "MENU";
+		LabelledButton(Obj("MenuButton", manager.transform), "MENU", ((BattleManager)manager).MenuButtonTapped);
 
 		BattleResultController result = Obj("BattleResultController", null, typeof(BattleResultController)).GetComponent<BattleResultController>();
 		Engine.Fill(result.gameObject);

@@ -101,7 +101,6 @@ public static partial class Scenes
 	static void OtherButton(Component parent, string name, string label, UnityAction tapped)
 	{
 		GameObject button = name == null ? parent.gameObject : Obj(name, parent.transform);
-		button.AddComponent<Text>().text = label;
-		button.AddComponent<Button>().onClick.AddListener(tapped);
+		LabelledButton(button, label, tapped);
 	}
 }

@@ -42,8 +42,6 @@ public static partial class Scenes
 	/// <summary>A labelled button on a screen, wired to its handler.</summary>
 	static void QuestButton(NLContents screen, string name, string label, UnityAction tapped)
 	{
-		GameObject button = Obj(name, screen.transform, typeof(Text), typeof(Button));
-		button.GetComponent<Text>().text = label;
-		button.GetComponent<Button>().onClick.AddListener(tapped);
+		LabelledButton(Obj(name, screen.transform), label, tapped);
 	}
 }

@@ -9,6 +9,16 @@ public static partial class Scenes
 {
 	static partial void UnitScreens(Dictionary<ContentTypes, ScreenBuilder> screens)
 	{
+		screens[ContentTypes.SlammerMain] = p =>
+		{
+			var s = Screen<NLContents>(p, ContentTypes.SlammerMain);
+			OtherButton(s, "slammerListButton", "スラマー一覧", GoTo(ContentTypes.SlammerList));
+			OtherButton(s, "deckEditButton", "デッキ編成", GoTo(ContentTypes.DeckEdit));
+			OtherButton(s, "mixedButton", "合成", GoTo(ContentTypes.MixedBaseSelect));
+			OtherButton(s, "evolutionButton", "進化", GoTo(ContentTypes.EvolutionBaseSelect));
+			OtherButton(s, "sellSlammerButton", "売却", GoTo(ContentTypes.SellSlammer));
+			return s;
+		};
 		screens[ContentTypes.DeckEdit] = p =>
 		{
 			var s = UnitIconScreen<DeckEditContent>(p, ContentTypes.DeckEdit);
@@ -16,18 +26,15 @@ public static partial class Scenes
 			Get<SlammerIconController>(s, "mainUnitIcon").OnItemPress.AddListener(s.MainUnitTapped);
 			Get<SlammerIconController>(s, "sub1UnitIcon").OnItemPress.AddListener(s.Sub1UnitTapped);
 			Get<SlammerIconController>(s, "sub2UnitIcon").OnItemPress.AddListener(s.Sub2UnitTapped);
-			UnitButton(Obj("prevDeckButton", s.transform), "<", s.PrevDeckButtonTapped);
-			UnitButton(Obj("nextDeckButton", s.transform), ">", s.NextDeckButtonTapped);
-			UnitButton(Obj("resetButton", s.transform), "リセット", s.ResetButtonTapped);
-			HelpWindow help = Get<HelpWindow>(s, "helpWindow");
-			UnitButton(Get<GameObject>(help, "closeButton"), "閉じる", help.CloseButtonTapped);
-			help.gameObject.SetActive(false);
+			LabelledButton(Obj("prevDeckButton", s.transform), "<", s.PrevDeckButtonTapped);
+			LabelledButton(Obj("nextDeckButton", s.transform), ">", s.NextDeckButtonTapped);
+			LabelledButton(Obj("resetButton", s.transform), "リセット", s.ResetButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.MixedSelect] = p =>
 		{
 			var s = UnitIconScreen<MixedSelectContent>(p, ContentTypes.MixedSelect);
-			UnitButton(Obj("decideButton", s.transform), "決定", s.DecideButtonTapped);
+			LabelledButton(Obj("decideButton", s.transform), "決定", s.DecideButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.MixedEffect] = p =>
@@ -49,7 +56,7 @@ public static partial class Scenes
 		screens[ContentTypes.SellSlammer] = p =>
 		{
 			var s = UnitIconScreen<SellSlammerContent>(p, ContentTypes.SellSlammer);
-			UnitButton(Get<Button>(s, "sellButton").gameObject, "売却する", s.SellButtonTapped);
+			LabelledButton(Get<Button>(s, "sellButton").gameObject, "売却する", s.SellButtonTapped);
 			return s;
 		};
 	}
@@ -62,12 +69,5 @@ public static partial class Scenes
 		foreach (IconController icon in Nodes(list, "IconNode", typeof(IconListNodeController)).GetComponentsInChildren<IconController>(true))
 			Press(icon, list.OnSelectedIcon, list.OnLongPressIcon);
 		return screen;
-	}
-
-	/// <summary>Makes an object a button with a label.</summary>
-	static void UnitButton(GameObject go, string label, UnityAction tapped)
-	{
-		(go.GetComponent<Text>() ?? go.AddComponent<Text>()).text = label;
-		(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(tapped);
 	}
 }

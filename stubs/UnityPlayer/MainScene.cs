@@ -36,6 +36,9 @@ public static partial class Scenes
 		GameObject back = Get<GameObject>(contentHeader, "returnButton");
 		back.AddComponent<Text>().text = "戻る";
 		back.AddComponent<Button>().onClick.AddListener(() => contents.ReturnContents());
+		HeaderController headerController = header.GetComponent<HeaderController>();
+		LabelledButton(Obj("consumptionButton", header.transform), "スタミナ消費", headerController.ConsumptionButtonTapped);
+		LabelledButton(Obj("repairButton", header.transform), "スタミナ全回復", headerController.RepairButtonTapped);
 
 		Dictionary<ContentTypes, ScreenBuilder> builders = Screens();
 		foreach (ContentTypes type in Enum.GetValues(typeof(ContentTypes)))
@@ -68,13 +71,15 @@ public static partial class Scenes
 	// ---- the screens that have a class ----
 	static partial void MainScreens(Dictionary<ContentTypes, ScreenBuilder> screens)
 	{
-		screens[ContentTypes.SlammerList] = p => IconScreen<SlammerListContent>(p, ContentTypes.SlammerList);
-		screens[ContentTypes.MixedBaseSelect] = p => IconScreen<MixedBaseSelectContent>(p, ContentTypes.MixedBaseSelect);
-		screens[ContentTypes.EvolutionBaseSelect] = p => IconScreen<EvolutionBaseSelectContent>(p, ContentTypes.EvolutionBaseSelect);
+		screens[ContentTypes.SlammerList] = p => IconScreen<SlammerListContent>(p, ContentTypes.SlammerList, s => s.OrderButtonTapped);
+		screens[ContentTypes.MixedBaseSelect] = p => IconScreen<MixedBaseSelectContent>(p, ContentTypes.MixedBaseSelect, s => s.OrderButtonTapped);
+		screens[ContentTypes.EvolutionBaseSelect] = p => IconScreen<EvolutionBaseSelectContent>(p, ContentTypes.EvolutionBaseSelect, s => s.OrderButtonTapped);
 		screens[ContentTypes.SlammerDetail] = p =>
 		{
 			var s = Screen<SlammerDetailContent>(p, ContentTypes.SlammerDetail);
 			Set(s, "modalContents", true);
+			LabelledButton(Get<GameObject>(Get<SlammerDetailController>(s, "detailController"), "lockButton"), "ロック", s.LockButtonTapped);
+			LabelledButton(Obj("backButton", s.transform), "戻る", s.ReturnButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.Mixed] = p =>
@@ -82,6 +87,7 @@ public static partial class Scenes
 			var s = Screen<MixedContent>(p, ContentTypes.Mixed);
 			Press(Get<SlammerIconController>(s, "baseUnitIcon"), s.BaseUnitTapped, s.LongPressIcon);
 			for (int i = 1; i <= 10; i++) Press(Get<SlammerIconController>(s, "materialUnitIcon" + i), s.SelectedMaterialIcon, s.LongPressIcon);
+			LabelledButton(Obj("selectButton", s.transform), "素材選択", s.SelectButtonTapped);
 			Get<Button>(s, "confirmButton").onClick.AddListener(s.ConfirmButtonTapped);
 			return s;
 		};
@@ -98,9 +104,19 @@ public static partial class Scenes
 		screens[ContentTypes.FriendList] = p => PlayerScreen<FriendListContent>(p, ContentTypes.FriendList);
 		screens[ContentTypes.FriendPermit] = p => PlayerScreen<FriendPermitContent>(p, ContentTypes.FriendPermit);
 		screens[ContentTypes.FriendRequest] = p => PlayerScreen<FriendRequestContent>(p, ContentTypes.FriendRequest);
-		screens[ContentTypes.FriendSearch] = p => Screen<FriendSearchContent>(p, ContentTypes.FriendSearch);
+		screens[ContentTypes.FriendSearch] = p =>
+		{
+			var s = Screen<FriendSearchContent>(p, ContentTypes.FriendSearch);
+			LabelledButton(Obj("searchButton", s.transform), "検索", s.SearchButtonTapped);
+			return s;
+		};
 		screens[ContentTypes.GachaMain] = p => ListScreen<GachaContent>(p, ContentTypes.GachaMain, "GachaBanner", typeof(BannerListNodeController));
-		screens[ContentTypes.PresentList] = p => ListScreen<PresentListContent>(p, ContentTypes.PresentList, "PresentNode", typeof(PresentPageListNodeController));
+		screens[ContentTypes.PresentList] = p =>
+		{
+			var s = ListScreen<PresentListContent>(p, ContentTypes.PresentList, "PresentNode", typeof(PresentPageListNodeController));
+			LabelledButton(Obj("allGetButton", s.transform), "一括受け取り", s.AllGetButtonTapped);
+			return s;
+		};
 		screens[ContentTypes.MissionList] = p =>
 		{
 			var s = ListScreen<MissionListContent>(p, ContentTypes.MissionList, "MissionNode", typeof(MissionPageListNodeController));
@@ -113,14 +129,25 @@ public static partial class Scenes
 		screens[ContentTypes.EventQuestList] = p => ListScreen<EventQuestListContent>(p, ContentTypes.EventQuestList, "EventQuestNode", typeof(QuestIndentListController));
 		screens[ContentTypes.QuestArea] = p => ListScreen<QuestAreaContent>(p, ContentTypes.QuestArea, "AreaNode", typeof(ListNodeController));
 		screens[ContentTypes.TransferPassword] = p => Screen<TransferPasswordContent>(p, ContentTypes.TransferPassword);
-		screens[ContentTypes.UserInfoEdit] = p => Screen<UserInfoEditContent>(p, ContentTypes.UserInfoEdit);
+		screens[ContentTypes.UserInfoEdit] = p =>
+		{
+			var s = Screen<UserInfoEditContent>(p, ContentTypes.UserInfoEdit);
+			LabelledButton(Obj("okButton", s.transform), "変更する", s.OkButtonTapped);
+			return s;
+		};
 		screens[ContentTypes.ProductList] = p =>
 		{
 			var s = ListScreen<ProductListContent>(p, ContentTypes.ProductList, "ProductNode", typeof(PurchaseListNodeController));
 			Set(s, "isStack", false);
 			GameObject loading = Get<GameObject>(s, "loadingPanel"), age = Get<GameObject>(s, "ageVerification");
 			loading.AddComponent<Text>().text = "Now Loading...";
-			age.AddComponent<Text>().text = "年齢を選択してください (0:16歳未満 1:16〜19歳 2:20歳以上)";
+			age.AddComponent<Text>().text = "年齢を選択してください";
+			string[] ages = { "16歳未満", "16〜19歳", "20歳以上" };
+			for (int i = 0; i < ages.Length; i++)
+			{
+				int category = i;
+				LabelledButton(Obj("ageButton" + i, age.transform), ages[i], () => s.AgeVerificationButtonTapped(category));
+			}
 			loading.SetActive(false);
 			age.SetActive(false);
 			return s;
@@ -129,11 +156,15 @@ public static partial class Scenes
 
 	// ---- building helpers, for any screen builder ----
 	/// <summary>A screen's object (named after its type) under the contents, its serialized fields filled so that the builder
-	/// can wire them; its help window, if any, closed.</summary>
+	/// can wire them; its help window, if any, closed, with its close button.</summary>
 	public static T Screen<T>(Transform parent, ContentTypes type) where T : NLContents
 	{
 		T screen = Engine.Fill(Obj(type.ToString(), parent, typeof(T))).GetComponent<T>();
-		foreach (HelpWindow help in screen.GetComponentsInChildren<HelpWindow>(true)) help.gameObject.SetActive(false);
+		foreach (HelpWindow help in screen.GetComponentsInChildren<HelpWindow>(true))
+		{
+			LabelledButton(Get<GameObject>(help, "closeButton"), "閉じる", help.CloseButtonTapped);
+			help.gameObject.SetActive(false);
+		}
 		return screen;
 	}
 
@@ -163,13 +194,11 @@ public static partial class Scenes
 		button.OnItemLongPress.AddListener(longPress);
 	}
 
-	/// <summary>A screen of the player's unit icons (IconListContent, five a row) with the sort window.</summary>
-	static T IconScreen<T>(Transform parent, ContentTypes type) where T : NLContents
+	/// <summary>A screen of the player's unit icons (IconListContent, five a row) with the sort window, which its order button opens.</summary>
+	static T IconScreen<T>(Transform parent, ContentTypes type, Func<T, UnityAction> orderButtonTapped) where T : NLContents
 	{
-		T screen = Screen<T>(parent, type);
-		IconListContent list = Get<IconListContent>(screen, "listContent");
-		foreach (IconController icon in Nodes(list, "IconNode", typeof(IconListNodeController)).GetComponentsInChildren<IconController>(true))
-			Press(icon, list.OnSelectedIcon, list.OnLongPressIcon);
+		T screen = UnitIconScreen<T>(parent, type);
+		Get<Text>(screen, "orderText").gameObject.AddComponent<Button>().onClick.AddListener(orderButtonTapped(screen));
 		SlammerSortWindow sort = Get<SlammerSortWindow>(screen, "sortWindow");
 		ToggleGroup order = sort.gameObject.AddComponent<ToggleGroup>();
 		foreach (FieldInfo f in typeof(SlammerSortWindow).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Toggle)))

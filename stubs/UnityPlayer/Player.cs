@@ -94,7 +94,7 @@ public static class Player
 		return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(c => c.name == name || c.GetType().Name == name);
 	}
 
-	/// <summary>`call Type.Method args`: what a button's onClick does — the handler the scene wires, on the newest active one.
+	/// <summary>`call Type.Method args`: what a button's onClick does — the public handler a scene can wire, on the newest active one.
 	/// The target is a component's type, an object's name or the end of its path ("IconNode0/icon2"). Arguments left out
 	/// take their defaults, and pointer event data is the host's. A component that takes presses (a long-press icon) is
 	/// pressed first, as the tap that the click ends.</summary>
@@ -110,7 +110,7 @@ public static class Player
 		Func<ParameterInfo, bool> hostGives = p => typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(p.ParameterType);
 		MethodInfo m = null;
 		for (Type ty = mb.GetType(); ty != null && m == null; ty = ty.BaseType)
-			m = ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method
+			m = ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method
 				&& x.GetParameters().Count(p => !hostGives(p) && !p.IsOptional) <= given && x.GetParameters().Count(p => !hostGives(p)) >= given);
 		if (m == null) throw new ArgumentException(target + " has no " + method + " with " + given + " arguments");
 		ParameterInfo[] ps = m.GetParameters();
@@ -144,7 +144,7 @@ public static class Player
 	static bool HasMethod(MonoBehaviour c, string method)
 	{
 		for (Type t = c.GetType(); t != null; t = t.BaseType)
-			if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(x => x.Name == method)) return true;
+			if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Any(x => x.Name == method)) return true;
 		return false;
 	}
 
