@@ -88,7 +88,7 @@ public static partial class Scenes
 			Press(Get<SlammerIconController>(s, "baseUnitIcon"), s.BaseUnitTapped, s.LongPressIcon);
 			for (int i = 1; i <= 10; i++) Press(Get<SlammerIconController>(s, "materialUnitIcon" + i), s.SelectedMaterialIcon, s.LongPressIcon);
 			LabelledButton(Obj("selectButton", s.transform), "素材選択", s.SelectButtonTapped);
-			Get<Button>(s, "confirmButton").onClick.AddListener(s.ConfirmButtonTapped);
+			LabelOnButton(s, "confirmButton", "confirmButtonText", s.ConfirmButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.Evolution] = p =>
@@ -98,7 +98,7 @@ public static partial class Scenes
 			var evolved = Get<EvolutionIconController>(s, "evolutionUnitIcon");
 			evolved.OnItemPress_Int.AddListener(s.EvolutionIconTapped);
 			evolved.OnItemLongPress_Int.AddListener(s.EvolutiionLongPressIcon);
-			Get<Button>(s, "confirmButton").onClick.AddListener(s.ConfirmButtonTapped);
+			LabelledButton(Get<Button>(s, "confirmButton").gameObject, "進化する", s.ConfirmButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.FriendList] = p => PlayerScreen<FriendListContent>(p, ContentTypes.FriendList);
@@ -208,8 +208,8 @@ public static partial class Scenes
 			else if (f.Name.StartsWith("type")) toggle.onValueChanged.AddListener(sort.OnValueChangedType);
 			else { toggle.onValueChanged.AddListener(sort.OnValueChangedButton); toggle.group = order; }
 		}
-		Get<Button>(sort, "okButton").onClick.AddListener(sort.OkButtonTapped);
-		Get<Button>(sort, "defaultButton").onClick.AddListener(sort.DefaultButtonTapped);
+		LabelledButton(Get<Button>(sort, "okButton").gameObject, "OK", sort.OkButtonTapped);
+		LabelledButton(Get<Button>(sort, "defaultButton").gameObject, "初期設定に戻す", sort.DefaultButtonTapped);
 		sort.gameObject.SetActive(false);
 		return screen;
 	}
