@@ -52,8 +52,9 @@ public class GachaOpenEffectContent : NLContents
 	public void FinishOpenAnimation()
 	{
 		this.effectController.Hide();
-		Singleton<ContentsManager>.Instance.HideModalContents(this.param);
+		var arg = this.param;
 		this.ContentDeactive(ContentTypes.None);
+		Singleton<ContentsManager>.Instance.HideModalContents(arg);
 	}
 
 	/// <summary>
