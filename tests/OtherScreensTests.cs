@@ -39,6 +39,17 @@ public class OtherScreensTests
 	}
 
 	[Fact]
+	public void AMultiDrawOpensEachUnitAndListsThemAll()
+	{
+		Game.OnMain();
+		Game.Play("call TabController.ChangeTab 4", "call GachaBanner2.CellTapped", "call GachaDetailContent.PlayButtonTapped");
+		string screen = Game.Play("call NLModalWindow.okButtonTapped", "wait 60");
+		Assert.Contains("titleText: \"GachaResult\"", screen);
+		Assert.Equal(10, Scenes.Get<UnityEngine.UI.Text>(Object.FindObjectOfType<GachaResultContent>(), "resultText").text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Length);
+		Assert.Equal(19, Singleton<DataManager>.Instance.UnitList.Count);
+	}
+
+	[Fact]
 	public void AGachaIsRefusedWithoutPointsOrRoom()
 	{
 		Game.OnMain(setup: p => p.FriendPoint = 100);
