@@ -26,6 +26,7 @@ namespace SlammerServer
 				"MissionList" => MissionList,
 				"PresentList" => PresentList,
 				"PresentAllGet" => PresentAllGet,
+				"PresentGet" => PresentGet,
 				"GachaList" => GachaList,
 				"QuestList" => QuestList,
 				"EventQuestList" => EventQuestList,
@@ -37,6 +38,7 @@ namespace SlammerServer
 				"UnitMixed" => UnitMixed,
 				"UnitEvolution" => UnitEvolution,
 				"RecoveryPtAct" => RecoveryPtAct,
+				"SlammerBoxExtension" => SlammerBoxExtension,
 				"TransferPassword" => TransferPassword,
 				"Transfer" => Transfer,
 				"TutorialEnd" => TutorialEnd,
@@ -253,6 +255,23 @@ namespace SlammerServer
 			a["stamina"] = p.Stamina;
 			return a;
 		}
+
+		/// <summary>Spends SlammerBoxExtensionPoint diamonds for SlammerBoxExtensionCount more unit places, up to SlammerBoxMaxExtension; answers as UserInfo.</summary>
+		Dictionary<string, object> SlammerBoxExtension(NameValueCollection form)
+		{
+			Player p = Me(form);
+			if (p.MaxUnitCount >= seed.SlammerBoxMaxExtension)
+			{
+				throw new ApiError(ErrorCodes.FrameMax);
+			}
+			if (p.Point < seed.SlammerBoxExtensionPoint)
+			{
+				throw new ApiError(ErrorCodes.DiaShortage);
+			}
+			p.SpendPoint(seed.SlammerBoxExtensionPoint);
+			p.MaxUnitCount = Math.Min(seed.SlammerBoxMaxExtension, p.MaxUnitCount + seed.SlammerBoxExtensionCount);
+			return UserInfo(form);
+		}
 		#endregion
 
 		#region lists
@@ -278,13 +297,31 @@ namespace SlammerServer
 			return a;
 		}
 
-		/// <summary>Receives every present: type 0 adds num units of unit id, 1 money, 2 (free) diamonds, 3 friend points.</summary>
 		Dictionary<string, object> PresentAllGet(NameValueCollection form)
 		{
 			Player p = Me(form);
+			return Receive(p, p.Presents.ToList());
+		}
+
+		/// <summary>Receives the present of the form's present_id (one received before: ReceivePresent, else unknown: InvalidPresentId).</summary>
+		Dictionary<string, object> PresentGet(NameValueCollection form)
+		{
+			Player p = Me(form);
+			int id = Int(form, "present_id");
+			Present present = p.Presents.Find(x => x.PresentId == id);
+			if (present == null)
+			{
+				throw new ApiError(p.ReceivedPresents.Contains(id) ? ErrorCodes.ReceivePresent : ErrorCodes.InvalidPresentId);
+			}
+			return Receive(p, new List<Present> { present });
+		}
+
+		/// <summary>Receives the presents: type 0 adds num units of unit id, 1 money, 2 (free) diamonds, 3 friend points.</summary>
+		Dictionary<string, object> Receive(Player p, List<Present> presents)
+		{
 			int money = 0, point = 0, friendPoint = 0;
 			var units = new List<object>();
-			foreach (Present x in p.Presents)
+			foreach (Present x in presents)
 			{
 				switch (x.Type)
 				{
@@ -301,7 +338,8 @@ namespace SlammerServer
 					case 3: friendPoint += x.Num; break;
 				}
 			}
-			p.Presents.Clear();
+			p.Presents.RemoveAll(presents.Contains);
+			p.ReceivedPresents.UnionWith(presents.Select(x => x.PresentId));
 			p.Money += money;
 			p.FreePoint += point;
 			p.FriendPoint += friendPoint;

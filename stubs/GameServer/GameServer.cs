@@ -311,6 +311,8 @@ namespace SlammerServer
 		public const string GachaPoint = "E0005";
 		public const string Inconsistent = "E0006";
 		public const string Maintenance = "E0007";
+		public const string InvalidPresentId = "E0011";
+		public const string ReceivePresent = "E0012";
 		public const string StaminaShortage = "E0013";
 		public const string EventQuestTimeout = "E0014";
 		public const string InvalidQuestId = "E0015";

@@ -20,6 +20,10 @@ namespace SlammerServer
 		public int ExpPerLevel { get; set; } = 100;
 		public int StaminaRecoveryPoint { get; set; } = 1;
 		public int ContinuePoint { get; set; } = 1;
+		/// <summary>One unit box extension's diamonds and places, and the largest box (as master/setting names them).</summary>
+		public int SlammerBoxExtensionPoint { get; set; } = 1;
+		public int SlammerBoxExtensionCount { get; set; } = 5;
+		public int SlammerBoxMaxExtension { get; set; } = 300;
 		/// <summary>Friend points that a quest cleared with a friend's (or another player's) help gives the player and the helper (invented amounts).</summary>
 		public int FriendHelperPoint { get; set; } = 20;
 		public int OtherHelperPoint { get; set; } = 10;
@@ -257,6 +261,7 @@ namespace SlammerServer
 		public List<Unit> Units = new List<Unit>();
 		public Deck[] Decks = { new Deck(), new Deck(), new Deck(), new Deck(), new Deck() };
 		public List<Present> Presents = new List<Present>();
+		public HashSet<int> ReceivedPresents = new HashSet<int>();
 		public List<Mission> Missions = new List<Mission>();
 		public HashSet<int> Friends = new HashSet<int>(), Requests = new HashSet<int>(), Confirms = new HashSet<int>();
 		/// <summary>Cleared quests (normal and event) and their best achievement.</summary>

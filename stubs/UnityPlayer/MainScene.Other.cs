@@ -17,12 +17,18 @@ public static partial class Scenes
 			OtherButton(s, "missionButton", "ミッション", GoTo(ContentTypes.MissionList));
 			return s;
 		};
-		screens[ContentTypes.PresentDetail] = p => Screen<PresentDetailContent>(p, ContentTypes.PresentDetail);
+		screens[ContentTypes.PresentDetail] = p =>
+		{
+			var s = Screen<PresentDetailContent>(p, ContentTypes.PresentDetail);
+			OtherButton(s, "receiveButton", "受け取る", s.ReceiveButtonTapped);
+			return s;
+		};
 		screens[ContentTypes.ShopMain] = p =>
 		{
 			var s = Screen<ShopContent>(p, ContentTypes.ShopMain);
 			OtherButton(s, "purchaseButton", "ダイヤ購入", s.PurchaseButtonTapped);
 			OtherButton(s, "staminaButton", "スタミナ回復", s.StaminaRepairButtonTapped);
+			OtherButton(s, "boxExtensionButton", "BOX拡張", s.BoxExtensionButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.GachaDetail] = p =>

@@ -103,23 +103,8 @@ public class PresentListContent : NLContents {
 		Singleton<DataManager>.Instance.ReceivePresent(presentGetResponse.Data);
 		Singleton<DataManager>.Instance.RemoveAllPresent();
 
-		var builder = new StringBuilder();
-		builder.AppendLine("プレゼントを受け取りました");
-		if (presentGetResponse.Data.PresentPoint > 0) {
-			builder.AppendLine(string.Format ("ダイヤ {0}個", presentGetResponse.Data.PresentPoint));
-		}
-		if (presentGetResponse.Data.PresentMoney > 0) {
-			builder.AppendLine(string.Format ("お金 {0}G", presentGetResponse.Data.PresentMoney));
-		}
-		if (presentGetResponse.Data.PresentFriendPoint > 0) {
-			builder.AppendLine(string.Format ("フレンドP {0}P", presentGetResponse.Data.PresentFriendPoint));
-		}
-		if (presentGetResponse.Data.UnitList.Count > 0) {
-			builder.AppendLine(string.Format ("スラマー {0}体", presentGetResponse.Data.UnitList.Count));
-		}
-
 		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow()) {
-			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(builder.ToString(), "OK"));
+			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(ReceivedMessage(presentGetResponse.Data), "OK"));
 		}
 
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
@@ -148,5 +133,24 @@ public class PresentListContent : NLContents {
 		requestCoroutine = null;
 
 		Singleton<ContentsManager>.Instance.ShowContents(ContentTypes.PresentList, null, true);
+	}
+
+	/// <summary>受け取ったプレゼントのメッセージ (一括受け取りと詳細からの受け取りで共通).</summary>
+	public static string ReceivedMessage(PresentGetResponse data) {
+		var builder = new StringBuilder();
+		builder.AppendLine("プレゼントを受け取りました");
+		if (data.PresentPoint > 0) {
+			builder.AppendLine(string.Format ("ダイヤ {0}個", data.PresentPoint));
+		}
+		if (data.PresentMoney > 0) {
+			builder.AppendLine(string.Format ("お金 {0}G", data.PresentMoney));
+		}
+		if (data.PresentFriendPoint > 0) {
+			builder.AppendLine(string.Format ("フレンドP {0}P", data.PresentFriendPoint));
+		}
+		if (data.UnitList.Count > 0) {
+			builder.AppendLine(string.Format ("スラマー {0}体", data.UnitList.Count));
+		}
+		return builder.ToString();
 	}
 }

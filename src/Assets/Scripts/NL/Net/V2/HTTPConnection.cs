@@ -189,6 +189,14 @@ public class HTTPConnection : Singleton<HTTPConnection>
 	{
 		return RetryRequest<RecoveryPtActResponse>("RecoveryPtAct", PlayerForm(playerId), timeout);
 	}
+
+	/// <summary>
+	/// スラマーBOX拡張 (答えは拡張後のユーザー情報)
+	/// </summary>
+	public IEnumerator RetryRequestSlammerBoxExtension(int playerId, float timeout = DefaultTimeout)
+	{
+		return RetryRequest<UserInfoResponse>("SlammerBoxExtension", PlayerForm(playerId), timeout);
+	}
 	#endregion
 
 	#region 一覧
@@ -205,6 +213,13 @@ public class HTTPConnection : Singleton<HTTPConnection>
 	public IEnumerator RetryRequestPresentAllGet(int playerId, float timeout = DefaultTimeout)
 	{
 		return RetryRequest<PresentGetResponse>("PresentAllGet", PlayerForm(playerId), timeout);
+	}
+
+	public IEnumerator RetryRequestPresentGet(int playerId, int presentId, float timeout = DefaultTimeout)
+	{
+		WWWForm form = PlayerForm(playerId);
+		form.AddField("present_id", presentId);
+		return RetryRequest<PresentGetResponse>("PresentGet", form, timeout);
 	}
 
 	public IEnumerator RetryRequestGachaList(int playerId, float timeout)

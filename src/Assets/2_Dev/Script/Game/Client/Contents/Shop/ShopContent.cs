@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// ショップ (ダイヤ購入・スタミナ回復).
+/// ショップ (ダイヤ購入・スタミナ回復・スラマーBOX拡張).
 /// </summary>
 public class ShopContent : NLContents
 {
@@ -73,5 +73,100 @@ public class ShopContent : NLContents
 
 		yield return StartCoroutine(Singleton<DataManager>.Instance.StaminaRepairEnumerator());
 		repairCoroutine = null;
+	}
+
+	/// <summary>
+	/// スラマーBOX拡張ボタン.
+	/// </summary>
+	public void BoxExtensionButtonTapped()
+	{
+		if (repairCoroutine != null)
+		{
+			return;
+		}
+		Singleton<NLSoundManager>.Instance.SEButtonPlay();
+		repairCoroutine = StartCoroutine(this.BoxExtension());
+	}
+
+	/// <summary>
+	/// ダイヤを使ってスラマーBOXを拡張する.
+	/// </summary>
+	private IEnumerator BoxExtension()
+	{
+		int point = Singleton<DataManager>.Instance.SlammerBoxExtensionPoint;
+		string refusal = null;
+		if (Singleton<DataManager>.Instance.IsSlammerBoxMaxExtension)
+		{
+			refusal = Utility.GetAPIErrorMessage(APIErrorCode.FrameMax);
+		}
+		else if (!Singleton<DataManager>.Instance.IsCheckDia(point))
+		{
+			refusal = "\nダイヤが足りません。\n";
+		}
+		if (refusal != null)
+		{
+			using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
+			{
+				yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(refusal, "OK"));
+			}
+
+			repairCoroutine = null;
+			yield break;
+		}
+
+		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
+		{
+			yield return StartCoroutine(window.ShowDoubleButtonWindowEnumerator(string.Format("\nダイヤを{0}個使って\nスラマーBOXを{1}枠拡張しますか？", point, Singleton<DataManager>.Instance.SlammerBoxExtensionCount), "はい", "いいえ"));
+			if (window.ButtonIndex != 0)
+			{
+				repairCoroutine = null;
+				yield break;
+			}
+		}
+
+		yield return StartCoroutine(this.BoxExtensionRequest());
+		repairCoroutine = null;
+	}
+
+	/// <summary>
+	/// スラマーBOX拡張の通信 (拡張後の枠数とダイヤはユーザー情報で受け取る).
+	/// </summary>
+	private IEnumerator BoxExtensionRequest()
+	{
+		Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
+		var extensionRequest = Singleton<HTTPConnection>.Instance.RetryRequestSlammerBoxExtension(Singleton<DataManager>.Instance.PlayerId.Value);
+		yield return StartCoroutine(extensionRequest);
+		Singleton<UIModalManager>.Instance.StopLoading();
+		var userInfoResponse = extensionRequest.Current as NLResponse<UserInfoResponse>;
+
+		if (userInfoResponse.IsError)
+		{
+			using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
+			{
+				yield return StartCoroutine(window.ShowApiErrorWindowEnumerator(userInfoResponse.ErrorCode, userInfoResponse.ResponseErrorCode, "Extension"));
+			}
+			// 致命的なエラーは終了
+			if (userInfoResponse.IsFatalError)
+			{
+				StartCoroutine(Singleton<GameManager>.Instance.ChangeScene("Title"));
+				yield break;
+			}
+			if (HTTPConnection.IsDataUpdateError(userInfoResponse.ResponseErrorCode))
+			{
+				var recoveryApiRequest = Singleton<GameManager>.Instance.RecoveryAPIError(userInfoResponse.ResponseErrorCode, false);
+				yield return StartCoroutine(recoveryApiRequest);
+				if ((recoveryApiRequest.Current as RecoveryAPIErrorResponse).ChangeTitleScene)
+				{
+					StartCoroutine(Singleton<GameManager>.Instance.ChangeScene("Title"));
+				}
+			}
+			yield break;
+		}
+
+		Singleton<DataManager>.Instance.SetUserInfo(userInfoResponse.Data);
+		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
+		{
+			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(string.Format("\nスラマーBOXを拡張しました。\n(最大{0}体)", Singleton<DataManager>.Instance.MaxUnitCount), "OK"));
+		}
 	}
 }
