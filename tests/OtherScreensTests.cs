@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The shop's stamina refill, the gacha, a present's detail, friend actions and the settings (screens that had no class).
+// The shop's stamina refill and box extension, the gacha, a present's detail and its receipt, friend actions and the settings (screens that had no class).
 public class OtherScreensTests
 {
 	[Fact]
@@ -25,6 +25,29 @@ public class OtherScreensTests
 		Game.Play("call TabController.ChangeTab 3", "call ShopContent.StaminaRepairButtonTapped", "call NLModalWindow.okButtonTapped");
 		Assert.Contains("MAX", Game.Message());
 		Assert.Equal(10, Singleton<DataManager>.Instance.Dia);
+	}
+
+	[Fact]
+	public void TheFullBoxLeadsToTheShopWhereItIsExtendedForADiamond()
+	{
+		Game.OnMain(setup: p => p.MaxUnitCount = 8);
+		Game.Play("call TabController.ChangeTab 1", "call AreaNode0.CellTapped", "call SchoolNode0.CellTapped", "call QuestNode0.CellTapped", "call NLModalWindow.okButtonTapped", "call boxExtensionButton.OnPointerClick", "call NLModalWindow.okButtonTapped");
+		Assert.Contains("スラマーBOXを拡張しました", Game.Message());
+		Assert.Contains("countText: \"9 / 13\"", Game.Play("call NLModalWindow.okButtonTapped", "call ContentsManager.ShowContents SlammerList"));
+		Assert.Equal(9, Singleton<DataManager>.Instance.Dia);
+	}
+
+	[Fact]
+	public void TheBoxExtensionIsRefusedWithoutDiamondsOrAtTheLimit()
+	{
+		Game.OnMain(setup: p => { p.FreePoint = 0; p.PaidPoint = 0; });
+		Game.Play("call TabController.ChangeTab 3", "call boxExtensionButton.OnPointerClick");
+		Assert.Contains("ダイヤが足りません", Game.Message());
+
+		Game.OnMain(setup: p => p.MaxUnitCount = 300);
+		Game.Play("call TabController.ChangeTab 3", "call boxExtensionButton.OnPointerClick");
+		Assert.Contains("既に最大まで拡張しています", Game.Message());
+		Assert.Equal(300, Game.Server.State.FindPlayer(Game.PlayerId).MaxUnitCount);
 	}
 
 	[Fact]
@@ -58,6 +81,24 @@ public class OtherScreensTests
 		string screen = Game.Play("call ContentsManager.ShowContents PresentList", "call PresentNode2.CellTapped");
 		Assert.Contains("シズク", screen);
 		Assert.Contains("<iconimage9>", screen);
+	}
+
+	[Fact]
+	public void OnePresentIsReceivedFromItsDetailAndOneReceivedElsewhereIsRefused()
+	{
+		Game.OnMain();
+		Game.Play("call ContentsManager.ShowContents PresentList", "call PresentNode1.CellTapped", "call PresentDetailContent.ReceiveButtonTapped");
+		Assert.Contains("お金 5000G", Game.Message());
+		Assert.Contains("titleText: \"PresentList\"", Game.Play("call NLModalWindow.okButtonTapped"));
+		Assert.Equal(15000, Singleton<DataManager>.Instance.Money);
+		Assert.Equal(3, Singleton<DataManager>.Instance.PresentList.Count);
+
+		Game.Play("call PresentNode0.CellTapped");
+		Game.Api("PresentGet", "player_id", Game.PlayerId.ToString(), "present_id", Singleton<DataManager>.Instance.PresentList[0].PresentID.ToString());
+		Game.Play("call PresentDetailContent.ReceiveButtonTapped");
+		Assert.Contains("受取済のプレゼントです", Game.Message());
+		Assert.Contains("titleText: \"PresentList\"", Game.Play("call NLModalWindow.okButtonTapped"));
+		Assert.Equal(2, Singleton<DataManager>.Instance.PresentList.Count);
 	}
 
 	[Fact]
