@@ -92,7 +92,7 @@ public class PresentDetailContent : NLContents {
 		Singleton<DataManager>.Instance.RemovePresent(presentId);
 
 		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow()) {
-			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(PresentListContent.ReceivedMessage(presentGetResponse.Data), "OK"));
+			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(PresentListContent.ReceivedMessage(presentGetResponse), "OK"));
 		}
 
 		requestCoroutine = null;

@@ -104,7 +104,7 @@ public class PresentListContent : NLContents {
 		Singleton<DataManager>.Instance.RemoveAllPresent();
 
 		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow()) {
-			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(ReceivedMessage(presentGetResponse.Data), "OK"));
+			yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(ReceivedMessage(presentGetResponse), "OK"));
 		}
 
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
@@ -136,20 +136,20 @@ public class PresentListContent : NLContents {
 	}
 
 	/// <summary>受け取ったプレゼントのメッセージ (一括受け取りと詳細からの受け取りで共通).</summary>
-	public static string ReceivedMessage(PresentGetResponse data) {
+	public static string ReceivedMessage(NLResponse<PresentGetResponse> presentGetResponse) {
 		var builder = new StringBuilder();
 		builder.AppendLine("プレゼントを受け取りました");
-		if (data.PresentPoint > 0) {
-			builder.AppendLine(string.Format ("ダイヤ {0}個", data.PresentPoint));
+		if (presentGetResponse.Data.PresentPoint > 0) {
+			builder.AppendLine(string.Format ("ダイヤ {0}個", presentGetResponse.Data.PresentPoint));
 		}
-		if (data.PresentMoney > 0) {
-			builder.AppendLine(string.Format ("お金 {0}G", data.PresentMoney));
+		if (presentGetResponse.Data.PresentMoney > 0) {
+			builder.AppendLine(string.Format ("お金 {0}G", presentGetResponse.Data.PresentMoney));
 		}
-		if (data.PresentFriendPoint > 0) {
-			builder.AppendLine(string.Format ("フレンドP {0}P", data.PresentFriendPoint));
+		if (presentGetResponse.Data.PresentFriendPoint > 0) {
+			builder.AppendLine(string.Format ("フレンドP {0}P", presentGetResponse.Data.PresentFriendPoint));
 		}
-		if (data.UnitList.Count > 0) {
-			builder.AppendLine(string.Format ("スラマー {0}体", data.UnitList.Count));
+		if (presentGetResponse.Data.UnitList.Count > 0) {
+			builder.AppendLine(string.Format ("スラマー {0}体", presentGetResponse.Data.UnitList.Count));
 		}
 		return builder.ToString();
 	}
