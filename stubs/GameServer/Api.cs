@@ -435,7 +435,7 @@ namespace SlammerServer
 			return DeckAnswer(p);
 		}
 
-		/// <summary>Form: base_unit_id, material_unit_ids (comma-separated), price. Each material gives the base 100 exp.</summary>
+		/// <summary>Form: base_unit_id, material_unit_ids (comma-separated), price. The base grows as the game forecasts it (UnitData.GetAttainedParameter).</summary>
 		Dictionary<string, object> UnitMixed(NameValueCollection form)
 		{
 			Player p = Me(form);
@@ -454,13 +454,27 @@ namespace SlammerServer
 			{
 				throw new ApiError(ErrorCodes.MoneyShortage);
 			}
+			UnitData before = GameUnit(baseUnit);
+			List<UnitData> materialData = materials.Select(GameUnit).ToList();
+			AttainedParameter attained = before.GetAttainedParameter(materialData.Sum(m => m.GetGainExp(before.UnitCharacter.CharacterParam.attribute)), materialData);
+			if (attained.IsError)
+			{
+				throw new ApiError(ErrorCodes.Parameter);
+			}
 			p.Money -= price;
 			RemoveUnits(p, materials);
-			baseUnit.Exp += 100 * materials.Count;
-			baseUnit.Level = Math.Min(99, 1 + baseUnit.Exp / seed.ExpPerLevel);
+			baseUnit.Exp = attained.Exp;
+			baseUnit.Level = attained.Level;
+			baseUnit.Hp += attained.Hp;
+			baseUnit.Atk += attained.Attack;
+			baseUnit.Heal += attained.Heal;
+			baseUnit.HpAdd += attained.HpAdd;
+			baseUnit.AtkAdd += attained.AttackAdd;
+			baseUnit.HealAdd += attained.HealAdd;
+			baseUnit.Ambition = attained.Ambition;
 			var a = Ok();
 			a["money"] = p.Money;
-			a["result_type"] = 0;
+			a["result_type"] = 1;
 			a["unit"] = UnitJson(baseUnit);
 			return a;
 		}
@@ -489,6 +503,11 @@ namespace SlammerServer
 			p.Money -= cost;
 			Unit evolved = state.NewUnit(evolution.EvolutionId);
 			evolved.Locked = baseUnit.Locked;
+			// what EvolutionContent shows as kept: the bonuses and the ambition
+			evolved.HpAdd = baseUnit.HpAdd;
+			evolved.AtkAdd = baseUnit.AtkAdd;
+			evolved.HealAdd = baseUnit.HealAdd;
+			evolved.Ambition = baseUnit.Ambition;
 			p.Units.Add(evolved);
 			foreach (Deck d in p.Decks)
 			{
