@@ -94,11 +94,13 @@ public class MainTests
 		Assert.Contains("messageText: \"レベル不足\"", Show("call IconNode0/icon5.OnClick"));
 
 		base5.Level = 20;
+		base5.HpAdd = 20;
+		base5.Ambition = 3;
 		Game.Restart();
 		string screen = Game.Play("tap", "call UIModalManager.CloseWebView", "call ContentsManager.ShowContents EvolutionBaseSelect", "call IconNode0/icon5.OnClick", "call confirmButton.OnPointerClick", "call NLModalWindow.okButtonTapped", "wait 10");
 		Assert.Contains("nameText: \"ツムジ・極\"", screen);
 		Assert.Equal(8000, Singleton<DataManager>.Instance.Money);
-		Assert.Contains(Singleton<DataManager>.Instance.UnitList, u => u.UnitID == 6);
+		Assert.Contains(Singleton<DataManager>.Instance.UnitList, u => u.UnitID == 6 && u.HpAdd == 20 && u.Ambition == 3);
 		Assert.DoesNotContain(Singleton<DataManager>.Instance.UnitList, u => u.UnitID == 7);
 	}
 

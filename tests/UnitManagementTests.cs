@@ -28,10 +28,16 @@ public class UnitManagementTests
 		string screen = Game.Play("call IconListContent.OnSelectedIcon " + inDeck, "call IconListContent.OnSelectedIcon " + first, "call IconListContent.OnSelectedIcon " + second);
 		Assert.Contains("selectCountText: \"2 / 10\"", screen);
 
-		Game.Play("call MixedSelectContent.DecideButtonTapped", "call MixedContent.ConfirmButtonTapped");
+		screen = Game.Play("call MixedSelectContent.DecideButtonTapped");
+		Assert.Contains("afterLevelText: \"6\"", screen);
+		Assert.Contains("afterHpText: \"2566\"", screen);
+		Game.Play("call MixedContent.ConfirmButtonTapped");
 		screen = Game.Play("call NLModalWindow.okButtonTapped");
-		Assert.Contains("levelText: \"3\"", screen);
+		Assert.Contains("levelText: \"6\"", screen);
+		Assert.Contains("hpText: \"2566\"", screen);
+		Assert.Contains("resultText: \"強化成功 レベルアップ！\"", screen);
 		DataManager data = Singleton<DataManager>.Instance;
+		Assert.Equal(20, data.GetUnitDataOfId(baseUnit).HpAdd);
 		Assert.Equal(9800, data.Money);
 		Assert.Equal(7, data.UnitList.Count);
 		Assert.DoesNotContain(data.UnitList, u => u.UnitUniqueID == first || u.UnitUniqueID == second);
