@@ -34,8 +34,6 @@ namespace SlammerServer
 		/// <summary>The server's base URL, ending in "/".</summary>
 		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 		public GameState State { get { return state; } }
-		/// <summary>The file that the state is saved to.</summary>
-		public string StatePath { get { return statePath; } }
 
 		GameServer(int port, string seedFile, string assetRoot)
 		{

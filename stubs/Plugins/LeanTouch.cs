@@ -1,6 +1,6 @@
 // Stand-in for Lean Touch (the touch input plug-in): the static finger events that the scripts hook into,
 // and a LeanFinger with what they read. No touch screen here: the host raises taps, presses and swipes
-// at a screen position through LeanTouch.SimulateDown / SimulateTap / SimulateSwipe.
+// at a screen position through LeanTouch.SimulateTap / SimulateSwipe.
 using System;
 using UnityEngine;
 
@@ -14,14 +14,6 @@ namespace Lean
 		public static event Action<LeanFinger> OnFingerTap;
 		/// <summary>A finger moved quickly across the screen and left it.</summary>
 		public static event Action<LeanFinger> OnFingerSwipe;
-
-		/// <summary>A finger touches the screen at the position (pixels, origin bottom left).</summary>
-		public static LeanFinger SimulateDown(Vector2 position, bool overGui = false)
-		{
-			var finger = new LeanFinger(position, position, overGui);
-			Raise(OnFingerDown, finger);
-			return finger;
-		}
 
 		/// <summary>A tap at the position: OnFingerDown, then OnFingerTap, with the same finger.</summary>
 		public static LeanFinger SimulateTap(Vector2 position, bool overGui = false)

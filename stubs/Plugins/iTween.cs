@@ -21,7 +21,6 @@ public class iTween : MonoBehaviour
 	public string type { get; private set; }
 	/// <summary>What it changes: "" for a value, "position" or "scale".</summary>
 	public string method { get; private set; }
-	public bool isRunning { get { return configured && !stopped; } }
 
 	bool configured, begun, stopped;
 	float beginTime, duration;

@@ -24,9 +24,8 @@ namespace UnityEngine
 		public static bool isShowingSplashScreen { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string version { get { return "1.0"; } }
-		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested { get; private set; }
-		public static void OpenURL(string url) { OpenedUrls.Add(url); Console.WriteLine("[open url] " + url); }
+		public static void OpenURL(string url) { Console.WriteLine("[open url] " + url); }
 		public static void Quit() { QuitRequested = true; }
 		public static void CancelQuit() { QuitRequested = false; }
 
@@ -40,7 +39,6 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string temporaryCachePath { get { return persistentDataPath; } }
 
 		internal static void Log(string message, LogType type)
 		{
@@ -55,16 +53,11 @@ namespace UnityEngine
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write(message, LogType.Log); }
 		public static void Log(object message, Object context) { Write(message, LogType.Log); }
-		public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
 		public static void LogWarning(object message) { Write(message, LogType.Warning); }
 		public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Warning); }
 		public static void LogError(object message) { Write(message, LogType.Error); }
 		public static void LogError(object message, Object context) { Write(message, LogType.Error); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
 		public static void LogException(Exception e) { Console.Error.WriteLine("[exception] " + e); Application.Log(e.Message, LogType.Exception); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 		static void Write(object message, LogType type)
 		{
 			if (!Quiet || type == LogType.Error) Console.Error.WriteLine("[" + type + "] " + message);
@@ -101,7 +94,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
 		public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
@@ -118,7 +110,7 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	/// <summary>Keys held this frame are set by the host from its commands.</summary>
 	public static class Input
@@ -126,9 +118,6 @@ namespace UnityEngine
 		public static readonly HashSet<KeyCode> HeldKeys = new HashSet<KeyCode>();
 		public static bool multiTouchEnabled { get; set; }
 		public static bool GetKey(KeyCode key) { return HeldKeys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return HeldKeys.Contains(key); }
-		public static Vector3 mousePosition { get; set; }
-		public static int touchCount { get { return 0; } }
 	}
 
 	public static class Resources
@@ -140,12 +129,5 @@ namespace UnityEngine
 	public static class Profiler
 	{
 		public static long usedHeapSize { get { return GC.GetTotalMemory(false); } }
-	}
-
-	public static class SystemInfo
-	{
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
-		public static string deviceModel { get { return "console"; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's AssetBundle: a bundle is a JSON file {"assets": {"Name": data, ...}}. Data assets
-// (ScriptableObject, TextAsset) are built from their JSON; art (sprites, textures, audio, prefabs) is a blank placeholder.
+// (ScriptableObject) are built from their JSON; art (sprites, textures, audio, prefabs) is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,6 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		readonly Dictionary<string, JsonElement> assets = new Dictionary<string, JsonElement>(StringComparer.OrdinalIgnoreCase);
-		static readonly List<AssetBundle> loaded = new List<AssetBundle>();
 
 		internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions
 		{
@@ -24,7 +23,6 @@ namespace UnityEngine
 		{
 			return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path), Path.GetFileName(path)) : null;
 		}
-		public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, "bundle"); }
 		static AssetBundle LoadFromMemory(byte[] binary, string name)
 		{
 			var bundle = new AssetBundle { name = name };
@@ -39,15 +37,10 @@ namespace UnityEngine
 				Debug.LogError("AssetBundle " + name + " is not a bundle: " + e.Message);
 				return null;
 			}
-			loaded.Add(bundle);
 			return bundle;
 		}
-		public static AssetBundle[] GetAllLoadedAssetBundles() { return loaded.ToArray(); }
 
-		public string[] GetAllAssetNames() { return new List<string>(assets.Keys).ToArray(); }
-		public bool Contains(string name) { return assets.ContainsKey(name); }
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		/// <summary>Null when the bundle has no such asset; throws JsonException when its data doesn't fit the type.</summary>
 		public Object LoadAsset(string name, Type type)
 		{
@@ -61,16 +54,13 @@ namespace UnityEngine
 			foreach (var kv in assets) list.Add((T)Build(kv.Key, kv.Value, typeof(T)));
 			return list.ToArray();
 		}
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(name) }; }
-		public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
+		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 
 		static Object Build(string name, JsonElement data, Type type)
 		{
 			Object o;
 			if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject))
 				o = (Object)JsonSerializer.Deserialize(data.GetRawText(), type, Options);
-			else if (type == typeof(TextAsset))
-				o = new TextAsset(data.ValueKind == JsonValueKind.String ? data.GetString() : data.GetRawText());
 			else
 				o = Asset.Blank(type == typeof(Object) ? typeof(GameObject) : type, name);
 			o.name = name;
@@ -97,11 +87,5 @@ namespace UnityEngine
 			}
 			public override void Write(Utf8JsonWriter writer, T value, JsonSerializerOptions options) { writer.WriteStringValue(value.name); }
 		}
-	}
-
-	public class AssetBundleRequest : AsyncOperation
-	{
-		public Object asset { get; internal set; }
-		public Object[] allAssets { get { return new[] { asset }; } }
 	}
 }

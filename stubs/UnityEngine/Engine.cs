@@ -20,10 +20,6 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
 		/// <summary>Polls an operation each frame until it is done, as Unity does for loads that nobody waits on.</summary>
 		public static void Track(AsyncOperation op) { operations.Add(op); }
-		/// <summary>Messages of the scripts that ended in an exception, as Unity logs them.</summary>
-		public static readonly List<Exception> Exceptions = new List<Exception>();
-		/// <summary>Called after each frame's Update, before coroutines: physics and tweens hook in here.</summary>
-		public static event Action BeforeCoroutines;
 		/// <summary>Called each frame before FixedUpdate: the physics step (Physics.Simulate) hooks in here.</summary>
 		public static event Action FixedStep = Physics.Simulate;
 
@@ -37,7 +33,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in roots.ToArray()) DestroyNow(go);
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
-			Exceptions.Clear(); PendingRequests = 0; operations.Clear();
+			PendingRequests = 0; operations.Clear();
 			Time.time = 0; Time.frameCount = 0;
 		}
 
@@ -183,7 +179,6 @@ namespace UnityEngine
 
 		public static void Report(Exception e)
 		{
-			Exceptions.Add(e);
 			Debug.LogException(e);
 		}
 
@@ -289,10 +284,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines) if (c.owner == (object)owner && (c == routine || (e != null && c.top == e))) c.done = true;
 		}
-		internal static void StopCoroutineByName(MonoBehaviour owner, string name)
-		{
-			foreach (Coroutine c in coroutines) if (c.owner == (object)owner && c.top.GetType().Name.Contains("<" + name + ">")) c.done = true;
-		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines) if (c.owner == (object)owner) c.done = true;
@@ -353,9 +344,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.frameCount++;
-			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += FrameTime;
 			foreach (MonoBehaviour m in behaviours.ToArray())
 				if (!m.started && m.isActiveAndEnabled && !m.destroyed) { m.started = true; CallMessage(m, "Start"); }
 			if (FixedStep != null) FixedStep();
@@ -372,7 +361,6 @@ namespace UnityEngine
 				}
 			}
 			Each("Update");
-			if (BeforeCoroutines != null) BeforeCoroutines();
 			foreach (Coroutine c in coroutines.ToArray()) if (Ready(c)) Advance(c);
 			Each("LateUpdate");
 			foreach (Coroutine c in coroutines.ToArray())
@@ -410,7 +398,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -427,19 +414,14 @@ namespace UnityEngine
 		public bool isDone { get { return doneWhen == null || doneWhen(); } }
 		public virtual float progress { get { return isDone ? 1f : progressValue; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public static class Time
 	{
 		public static float time { get; internal set; }
-		public static float deltaTime { get; internal set; } = Engine.FrameTime;
-		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
+		public static float deltaTime { get { return Engine.FrameTime; } }
 		public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
-		public static int captureFramerate { get; set; } = 60;
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}

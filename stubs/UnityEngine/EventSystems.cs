@@ -7,36 +7,22 @@ namespace UnityEngine.EventSystems
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem) { }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position;
-		public Vector2 delta;
-		public Vector2 pressPosition;
-		public int pointerId;
-		public int clickCount = 1;
-		public GameObject pointerPress;
-		public GameObject pointerEnter;
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
-		public float distance;
-		public int depth;
 	}
 
 	public class EventSystem : MonoBehaviour
@@ -55,6 +41,5 @@ namespace UnityEngine.EventSystems
 				if (g.rectTransform.rect.Contains(local)) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
 			}
 		}
-		public bool IsPointerOverGameObject() { return false; }
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		protected readonly List<Delegate> listeners = new List<Delegate>();
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		/// <summary>A copy for an instantiated object: listeners on the original's objects point at their copies, as a scene's wiring does.</summary>
 		internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
@@ -24,18 +23,12 @@ namespace UnityEngine.Events
 			}
 			return copy;
 		}
-		public int GetPersistentEventCount() { return 0; }
-		protected void Call(params object[] args)
-		{
-			foreach (Delegate d in listeners.ToArray()) d.DynamicInvoke(args);
-		}
 	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() { foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)(); }
 	}
 
@@ -43,7 +36,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0); }
 	}
 
@@ -51,7 +43,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
 	}
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
 			}
 		}
 		internal bool IsLive { get { return !isAsset && !destroyed && !transform.root.gameObject.isAsset; } }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{
@@ -69,13 +68,7 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
-		public Component[] GetComponents(Type type) { return Collect<Component>(false, true, false).FindAll(type.IsInstanceOfType).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
@@ -89,7 +82,6 @@ namespace UnityEngine
 			List<T> l = Collect<T>(false, false, true);
 			return l.Count > 0 ? l[0] : default(T);
 		}
-		public T[] GetComponentsInParent<T>() { return Collect<T>(false, true, true).ToArray(); }
 
 		List<T> Collect<T>(bool children, bool includeInactive, bool parents)
 		{
@@ -114,16 +106,10 @@ namespace UnityEngine
 			foreach (Transform c in go.transform.children.ToArray()) Walk(c.gameObject, true, includeInactive, result, false);
 		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour) Engine.CallMessage((MonoBehaviour)c, method, value);
-		}
-		public void BroadcastMessage(string method, object value = null)
-		{
-			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>()) Engine.CallMessage(m, method, value);
 		}
 
 		public static GameObject Find(string name)
@@ -142,19 +128,13 @@ namespace UnityEngine
 			foreach (Transform c in t.children) { Transform r = FindDeep(c, name); if (r != null) return r; }
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.FindAll(typeof(Transform), false).ConvertAll(o => ((Transform)o).gameObject).FindAll(g => g.tag == tag).ToArray();
+			return Engine.FindAll(typeof(Transform), false).ConvertAll(o => ((Transform)o).gameObject).Find(g => g.tag == tag);
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -166,17 +146,12 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return owner.CompareTag(t); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
-		public void SendMessage(string method) { owner.SendMessage(method); }
-		public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
-		public void BroadcastMessage(string method, object value = null) { owner.BroadcastMessage(method, value); }
 
 		internal virtual void ResetClone(GameObject newOwner, int id)
 		{
@@ -219,24 +194,11 @@ namespace UnityEngine
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return Engine.StartCoroutine(this, routine);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var m = Engine.FindMethod(GetType(), methodName);
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-		}
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutineByName(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopAll(this); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
 	}
 
 	public sealed class WWW : CustomYieldInstruction, IDisposable
@@ -23,7 +22,6 @@ namespace UnityEngine
 		string errorText;
 		bool finished, disposed;
 		public string url { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
@@ -42,7 +40,6 @@ namespace UnityEngine
 				using (HttpResponseMessage res = await client.SendAsync(req).ConfigureAwait(false))
 				{
 					body = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					foreach (var h in res.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 					if (!res.IsSuccessStatusCode) errorText = (int)res.StatusCode + " " + res.ReasonPhrase;
 				}
 			}
@@ -73,7 +70,5 @@ namespace UnityEngine
 			if (errorText == null && !finished) errorText = "Aborted";
 			Finish();
 		}
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }

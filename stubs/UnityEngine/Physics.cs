@@ -6,10 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-	public enum RigidbodyConstraints { None = 0, FreezePositionY = 4, FreezeRotation = 112, FreezeAll = 126 }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+	public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
 	public class Rigidbody : Component
 	{
@@ -20,33 +17,23 @@ namespace UnityEngine
 		internal Vector3 v;
 		/// <summary>Setting a velocity wakes the body, as in Unity.</summary>
 		public Vector3 velocity { get { return v; } set { v = value; if (value != Vector3.zero) WakeUp(); } }
-		public Vector3 angularVelocity;
 		public float mass = 1, drag, angularDrag = 0.05f, sleepThreshold = 0.005f;
-		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
-		public RigidbodyConstraints constraints;
-		public CollisionDetectionMode collisionDetectionMode;
+		public bool useGravity = true, isKinematic, detectCollisions = true;
 		internal bool sleeping;
 		internal int slowSteps;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
 			switch (mode)
 			{
-				case ForceMode.Force: v += force * (Time.fixedDeltaTime / mass); break;
-				case ForceMode.Acceleration: v += force * Time.fixedDeltaTime; break;
 				case ForceMode.Impulse: v += force / mass; break;
 				default: v += force; break;
 			}
 			WakeUp();
 		}
-		public void AddTorque(Vector3 torque) { }
-		public void AddTorque(Vector3 torque, ForceMode mode) { }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public bool IsSleeping() { return sleeping || isKinematic; }
-		public void Sleep() { sleeping = true; v = Vector3.zero; angularVelocity = Vector3.zero; }
+		public void Sleep() { sleeping = true; v = Vector3.zero; }
 		public void WakeUp() { sleeping = false; slowSteps = 0; }
 	}
 
@@ -59,7 +46,6 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public Material material;
 	}
 	public class BoxCollider : Collider
 	{
@@ -71,44 +57,23 @@ namespace UnityEngine
 		public Vector3 center; public float radius = 0.5f;
 		public override Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z)))); } }
 	}
-	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2; }
-	public class MeshCollider : Collider { public bool convex; }
-
-	public struct ContactPoint
-	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
-	}
+	public class MeshCollider : Collider { }
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-	}
-
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		/// <summary>Deceleration (m/s²) of a body that slides on what it rests on.</summary>
 		public static float friction = 6f;
@@ -122,7 +87,6 @@ namespace UnityEngine
 		{
 			foreach (int k in new[] { layer1 * 32 + layer2, layer2 * 32 + layer1 }) if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k);
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(layer1 * 32 + layer2); }
 
 		static bool Live(Component c) { return !c.destroyed && c.gameObject.IsLive && c.gameObject.activeInHierarchy; }
 
@@ -211,13 +175,7 @@ namespace UnityEngine
 
 		static void SendEnter(Collider self, Collider other)
 		{
-			Rigidbody a = self.attachedRigidbody, o = other.attachedRigidbody;
-			var collision = new Collision
-			{
-				collider = other,
-				relativeVelocity = (o != null ? o.velocity : Vector3.zero) - (a != null ? a.velocity : Vector3.zero),
-				contacts = new[] { new ContactPoint { point = (self.bounds.center + other.bounds.center) / 2, normal = (self.bounds.center - other.bounds.center).normalized, thisCollider = self, otherCollider = other } },
-			};
+			var collision = new Collision { collider = other };
 			foreach (MonoBehaviour m in self.gameObject.GetComponents<MonoBehaviour>())
 				if (m.awoken && !m.destroyed) Engine.CallMessage(m, "OnCollisionEnter", collision);
 		}
@@ -237,7 +195,6 @@ namespace UnityEngine
 			return Mathf.Sqrt(dx * dx + dy * dy + dz * dz);
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, DefaultRaycastLayers); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			var result = new List<Collider>();
@@ -283,18 +240,10 @@ namespace UnityEngine
 					float d = maxDistance * i / steps;
 					Vector3 p = origin + dir * d;
 					if (!touches(c, p)) continue;
-					result.Add(new RaycastHit { collider = c, point = p, distance = d, normal = -dir });
+					result.Add(new RaycastHit { collider = c, point = p });
 					break;
 				}
 			return result.ToArray();
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
-		{
-			RaycastHit[] hits = Sweep(origin, direction, maxDistance, layerMask, (c, p) => DistanceToBounds(c.bounds, p) <= 0);
-			hit = hits.Length > 0 ? hits[0] : default(RaycastHit);
-			foreach (RaycastHit h in hits) if (h.distance < hit.distance) hit = h;
-			return hits.Length > 0;
 		}
 	}
 }

@@ -10,18 +10,15 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded { get { return !string.IsNullOrEmpty(name); } }
 	}
 
 	public static class SceneManager
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static Scene active;
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		/// <summary>The host's table for a scene: builds its root objects (between Engine.BeginBuild and EndBuild).</summary>
 		public static void Register(string name, Action build) { builders[name] = build; }
-		public static void Clear() { active = new Scene(); }
 
 		public static Scene GetActiveScene() { return active; }
 
@@ -40,13 +37,11 @@ namespace UnityEngine.SceneManagement
 			Engine.BeginBuild();
 			try { build(); }
 			finally { Engine.EndBuild(new List<GameObject>(Engine.RootObjects).FindAll(g => !before.Contains(g)).ToArray()); }
-			if (sceneLoaded != null) sceneLoaded(active, mode);
 		}
 
-		public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
+		public static AsyncOperation LoadSceneAsync(string name)
 		{
-			var op = new SceneLoad { scene = name, mode = mode };
+			var op = new SceneLoad { scene = name, mode = LoadSceneMode.Single };
 			op.progressValue = 0.9f;
 			op.doneWhen = () => op.Finish();
 			Engine.Track(op);
