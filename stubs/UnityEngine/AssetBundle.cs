@@ -41,12 +41,17 @@ namespace UnityEngine
 		}
 
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-		/// <summary>Null when the bundle has no such asset; throws JsonException when its data doesn't fit the type.</summary>
+		/// <summary>Null when the bundle has no such asset or its data doesn't fit the type.</summary>
 		public Object LoadAsset(string name, Type type)
 		{
 			JsonElement data;
 			if (!assets.TryGetValue(name, out data)) return null;
-			return Build(name, data, type);
+			try { return Build(name, data, type); }
+			catch (JsonException e)
+			{
+				Debug.LogError("AssetBundle " + this.name + ": " + name + " doesn't fit " + type.Name + ": " + e.Message);
+				return null;
+			}
 		}
 		public T[] LoadAllAssets<T>() where T : Object
 		{

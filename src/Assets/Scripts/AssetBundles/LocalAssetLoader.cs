@@ -42,16 +42,7 @@ namespace AssetBundles
 			{
 				return null;
 			}
-			T asset = null;
-			try
-			{
-				asset = assetBundle.LoadAsset<T>(assetName);
-			}
-			catch (System.Exception e)
-			{
-				// データが型に合わない (壊れている)
-				Debug.LogError(string.Format("{0} {1}: {2}", assetBundleName, assetName, e.Message));
-			}
+			T asset = assetBundle.LoadAsset<T>(assetName);
 			if (asset == null)
 			{
 				// 読めなかったアセットバンドルは残さない (ダウンロードし直したものを次に読む)

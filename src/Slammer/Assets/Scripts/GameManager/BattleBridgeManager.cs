@@ -244,34 +244,14 @@ public class BattleBridgeManager : Singleton<BattleBridgeManager>
     }
 
     /// <summary>
-    /// プレハブからスラマーを生成し、必須コンポーネントを揃える
+    /// プレハブからスラマーを生成
     /// </summary>
     private SlammerComponent InstantiateSlammer(GameObject prefab, Transform parent, string slammerTag)
     {
-        GameObject go = prefab != null ? Instantiate(prefab) : new GameObject(slammerTag);
+        GameObject go = Instantiate(prefab);
         go.transform.SetParent(parent);
         go.tag = slammerTag;
-
-        // RequireComponent相当
-        if (go.GetComponent<MeshRenderer>() == null)
-        {
-            go.AddComponent<MeshRenderer>();
-        }
-        if (go.GetComponent<MeshCollider>() == null)
-        {
-            go.AddComponent<MeshCollider>();
-        }
-        if (go.GetComponent<Rigidbody>() == null)
-        {
-            go.AddComponent<Rigidbody>();
-        }
-
-        var slammer = go.GetComponent<SlammerComponent>();
-        if (slammer == null)
-        {
-            slammer = go.AddComponent<SlammerComponent>();
-        }
-        return slammer;
+        return go.GetComponent<SlammerComponent>();
     }
 
     /// <summary>

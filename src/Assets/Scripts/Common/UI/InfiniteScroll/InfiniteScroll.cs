@@ -127,10 +127,6 @@ public class InfiniteScroll : MonoBehaviour
 			while (count < maxItemCount)
 			{
 				NodeController node = (count < nodeList.Count) ? nodeList[count] : CreateNode(count);
-				if (node == null)
-				{
-					break;
-				}
 				node.ObjectActivate();
 				onUpdateItem(count, node);
 				if (!node.gameObject.activeSelf)
@@ -153,12 +149,6 @@ public class InfiniteScroll : MonoBehaviour
 	/// </summary>
 	private NodeController CreateNode(int index)
 	{
-		if (itemPrefab == null || itemPrefab.GetComponent<NodeController>() == null)
-		{
-			Debug.LogWarning(name + ": InfiniteScroll has no node prefab with a NodeController");
-			return null;
-		}
-
 		GameObject item = Instantiate(itemPrefab, transform, false);
 		item.name = string.Format("{0}{1}", itemPrefab.name, index);
 		NodeController node = item.GetComponent<NodeController>();

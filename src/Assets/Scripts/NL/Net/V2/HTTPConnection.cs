@@ -424,16 +424,11 @@ public class HTTPConnection : Singleton<HTTPConnection>
 					response.SetResponseJson(www.text);
 				}
 			}
-			if (!response.IsRetryError || Singleton<UIModalManager>.Instance == null)
+			if (!response.IsRetryError)
 			{
 				break;
 			}
-			NLModalWindow window = Singleton<UIModalManager>.Instance.CreateModalWindow();
-			if (window == null)
-			{
-				break;
-			}
-			using (window)
+			using (NLModalWindow window = Singleton<UIModalManager>.Instance.CreateModalWindow())
 			{
 				yield return StartCoroutine(window.ShowRetryApiErrorWindowEnumerator(response.ErrorCode));
 				if (window.ButtonIndex != 0)

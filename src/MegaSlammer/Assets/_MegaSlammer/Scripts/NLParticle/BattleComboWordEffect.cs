@@ -19,14 +19,6 @@ public class BattleComboWordEffect : MonoBehaviour
     /// <param name="comboCount">コンボ数.</param>
     public void SetNumber(int comboCount)
     {
-        if (numberText == null)
-        {
-            numberText = GetComponentInChildren<Text>(true);
-        }
-        if (numberText == null)
-        {
-            numberText = gameObject.AddComponent<Text>();
-        }
         numberText.text = comboCount.ToString();
 
         iTween.PunchScale(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 0.5f));

@@ -31,14 +31,6 @@ public class BattleFlyText : MonoBehaviour
     /// <param name="fontSize">文字の大きさ.</param>
     public void SetText(string message, Color textColor, int fontSize)
     {
-        if (messageText == null)
-        {
-            messageText = GetComponentInChildren<Text>(true);
-        }
-        if (messageText == null)
-        {
-            messageText = gameObject.AddComponent<Text>();
-        }
         baseColor = textColor;
         messageText.text = message;
         messageText.color = textColor;

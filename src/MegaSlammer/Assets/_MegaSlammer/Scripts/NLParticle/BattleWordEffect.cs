@@ -19,14 +19,6 @@ public class BattleWordEffect : MonoBehaviour
     /// <param name="wordSprite">文字画像.</param>
     public void SetWordSprite(Sprite wordSprite)
     {
-        if (wordImage == null)
-        {
-            wordImage = GetComponentInChildren<Image>(true);
-        }
-        if (wordImage == null)
-        {
-            wordImage = gameObject.AddComponent<Image>();
-        }
         wordImage.sprite = wordSprite;
 
         iTween.PunchScale(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 0.5f));
