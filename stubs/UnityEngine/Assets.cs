@@ -10,16 +10,11 @@ namespace UnityEngine
 		public int width { get; set; } = 1;
 		public int height { get; set; } = 1;
 	}
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
+	public class Texture2D : Texture { }
 	public sealed class Sprite : Object
 	{
 		public Texture2D texture { get; internal set; } = new Texture2D();
 		public Rect rect { get { return new Rect(0, 0, texture.width, texture.height); } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture != null ? texture.name : "" }; }
 	}
 	public class Material : Object
 	{

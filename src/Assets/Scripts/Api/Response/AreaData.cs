@@ -38,15 +38,6 @@ public class AreaData
 	}
 
 	/// <summary>
-	/// Gets the index.
-	/// </summary>
-	/// <value>1until,2until,3...index.</value>
-	public int Index
-	{
-		get { return this.index; }
-	}
-
-	/// <summary>
 	/// エリアID
 	/// </summary>
 	public int AreaID

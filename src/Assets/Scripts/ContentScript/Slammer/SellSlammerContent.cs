@@ -114,7 +114,7 @@ public class SellSlammerContent : NLContents
 
 		NLModalWindow window = Singleton<UIModalManager>.Instance.CreateModalWindow();
 		string message = string.Format("{0}体のスラマーを売却して\n{1}Gを獲得します。\n\n本当によろしいですか？", selected.Count, totalPrice);
-		window.ShowDoubleButtonWindow(message, "売却する", "キャンセル", CallbackOKButtonTapped, CallBackNGButtonTapped);
+		window.ShowDoubleButtonWindow(message, "売却する", "キャンセル", CallbackOKButtonTapped, null);
 	}
 
 	public void CallbackOKButtonTapped()
@@ -125,10 +125,6 @@ public class SellSlammerContent : NLContents
 		}
 		isSell = true;
 		StartCoroutine(Sell());
-	}
-
-	public void CallBackNGButtonTapped()
-	{
 	}
 
 	/// <summary>所持スラマーリストを作り直す</summary>

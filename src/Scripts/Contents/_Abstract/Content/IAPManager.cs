@@ -108,7 +108,6 @@ public class IAPManager : Singleton<IAPManager> {
 				var dataManager = Singleton<DataManager>.Instance;
 				dataManager.SetDiamond(dataManager.Dia + result.Product.Count, dataManager.FreeDia, dataManager.PaidDia + result.Product.Count);
 				dataManager.SetBillingAmount(dataManager.BillingAmount + result.Product.Price);
-				dataManager.IsUpdateUserInfo = true;
 				message = string.Format(NLText.SHOP_PURCHASE_COMPLETE, result.Product.Title);
 			}
 		}

@@ -24,8 +24,6 @@ public class ListNodeData
 	public int Badge;
 	/// <summary>クリア状態</summary>
 	public bool IsClear;
-	/// <summary>表示するコンテンツ種別</summary>
-	public ContentTypes ContentType;
 
 	/// <summary>全部初期化されたデータを生成.</summary>
 	public ListNodeData(int index, int id, string title, Sprite iconSprite, bool isNew, string subTitle, bool isLock, bool isDisable, int badge, bool isClear, ContentTypes contentType)
@@ -40,6 +38,5 @@ public class ListNodeData
 		IsDisable = isDisable;
 		Badge = badge;
 		IsClear = isClear;
-		ContentType = contentType;
 	}
 }
