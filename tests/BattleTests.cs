@@ -78,7 +78,7 @@ public class BattleTests
 					Vector2 at = Scenes.PlayerIconPositions[ready.PlayerNo - 1];
 					Game.Play(string.Format(CultureInfo.InvariantCulture, "swipe {0} {1} {0} 400", at.x, at.y));
 					Assert.False(SkillOk(icon));
-					Assert.Contains("強化1", Scenes.Get<Text>(icon, "statusText").text);
+					Assert.Contains("強化1", Scenes.Get<Text>(Scenes.Get<BattleStatusInfo>(icon, "statusInfo"), "statusText").text);
 					skilled = ready.PlayerNo;
 				}
 				for (int tap = 0; tap < 4 && screen.Contains("▶ NEXT") && EnemiesInSight() > 0; tap++)

@@ -134,8 +134,8 @@ public static partial class Scenes
 			if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("Prefab_")) f.SetValue(particles, Prefab(f.Name.Substring(7), typeof(AutoDestroy)));
 		particles.Prefab_FlyText = Prefab("FlyText", typeof(BattleFlyText));
 		particles.Prefab_FlyDownText = Prefab("FlyDownText", typeof(BattleFlyDownText));
-		particles.Prefab_WordEffect = Prefab("WordEffect", typeof(BattleWordEffect));
-		particles.Prefab_ComboWordEffect = Prefab("ComboWordEffect", typeof(BattleComboWordEffect));
+		particles.Prefab_WordEffect = Prefab("WordEffect", typeof(BattleWordEffect), typeof(AutoDestroy));
+		particles.Prefab_ComboWordEffect = Prefab("ComboWordEffect", typeof(BattleComboWordEffect), typeof(AutoDestroy));
 		particles.Prefab_ComboEffect = Prefab("ComboEffect");
 		particles.Prefab_ComboEffect2x = Prefab("ComboEffect2x");
 		particles.Prefab_DummySlammer = Disc("DummySlammer", typeof(DummySlammerComponent));

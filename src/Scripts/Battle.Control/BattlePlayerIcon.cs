@@ -31,23 +31,11 @@ public class BattlePlayerIcon : MonoBehaviour {
 	/// </summary>
 	[SerializeField]
 	GameObject buffAttackObject;
-	[SerializeField]
-	Image poisonImage;
-	[SerializeField]
-	Image paralysisImage;
-	[SerializeField]
-	Image stunImage;
-	[SerializeField]
-	Image buffImage;
-	[SerializeField]
-	Image debuffImage;
-	[SerializeField]
-	Image enchantImage;
 	/// <summary>
-	///   状態の文字表示
+	///   状態異常・強化の表示（スラマーの上の状態表示と同じもの）
 	/// </summary>
 	[SerializeField]
-	Text statusText;
+	BattleStatusInfo statusInfo;
 
 	int playerNo;
 	int skillCount;
@@ -74,15 +62,7 @@ public class BattlePlayerIcon : MonoBehaviour {
 		}
 		SetSkillCountNoAnimation(turn);
 		SetActive(buffAttackObject, false);
-		SetActive(poisonImage, false);
-		SetActive(paralysisImage, false);
-		SetActive(stunImage, false);
-		SetActive(buffImage, false);
-		SetActive(debuffImage, false);
-		SetActive(enchantImage, false);
-		if (statusText) {
-			statusText.text = string.Empty;
-		}
+		statusInfo.HideStatus();
 		Reset();
 	}
 
@@ -173,29 +153,8 @@ public class BattlePlayerIcon : MonoBehaviour {
 	///   状態異常の表示更新
 	/// </summary>
 	public void UpdateStatus(SlammerComponent slammer) {
-		if (slammer == null) {
-			return;
-		}
-		NLParticleManager particle = Singleton<NLParticleManager>.Instance;
-		if (poisonImage) {
-			if (slammer.IsPoison && particle) {
-				poisonImage.sprite = particle.GetPoisonIconImage(slammer.PoisonLevel);
-			}
-			poisonImage.gameObject.SetActive(slammer.IsPoison);
-		}
-		if (paralysisImage) {
-			if (slammer.IsParalysis && particle) {
-				paralysisImage.sprite = particle.ParalysisSprite;
-			}
-			paralysisImage.gameObject.SetActive(slammer.IsParalysis);
-		}
-		if (stunImage) {
-			if (slammer.IsStun && particle) {
-				stunImage.sprite = particle.StunSprite;
-			}
-			stunImage.gameObject.SetActive(slammer.IsStun);
-		}
-		UpdateStatusText(slammer);
+		statusInfo.ShowStatus();
+		statusInfo.UpdateStatus(slammer);
 	}
 
 	/// <summary>
@@ -205,7 +164,6 @@ public class BattlePlayerIcon : MonoBehaviour {
 		if (slammer == null) {
 			return;
 		}
-		NLParticleManager particle = Singleton<NLParticleManager>.Instance;
 		bool buffAttack = false;
 		foreach (SlammerStatus buff in slammer.BuffList) {
 			if (buff.StatusType == SlammerStatusTypes.Attack) {
@@ -213,26 +171,8 @@ public class BattlePlayerIcon : MonoBehaviour {
 			}
 		}
 		SetActive(buffAttackObject, buffAttack);
-
-		if (buffImage) {
-			if (slammer.BuffList.Count > 0 && particle) {
-				buffImage.sprite = particle.GetBuffStatusTypeImage(slammer.BuffList[0].StatusType);
-			}
-			buffImage.gameObject.SetActive(slammer.BuffList.Count > 0);
-		}
-		if (debuffImage) {
-			if (slammer.DeBuffList.Count > 0 && particle) {
-				debuffImage.sprite = particle.GetDeBuffStatusTypeImage(slammer.DeBuffList[0].StatusType);
-			}
-			debuffImage.gameObject.SetActive(slammer.DeBuffList.Count > 0);
-		}
-		if (enchantImage) {
-			if (slammer.EnchantList.Count > 0 && particle) {
-				enchantImage.sprite = particle.GetEnchantTypeImage(slammer.EnchantList[0].EnchantType);
-			}
-			enchantImage.gameObject.SetActive(slammer.EnchantList.Count > 0);
-		}
-		UpdateStatusText(slammer);
+		statusInfo.ShowStatus();
+		statusInfo.UpdateBuffDebuff(slammer);
 	}
 
 	/// <summary>
@@ -243,52 +183,9 @@ public class BattlePlayerIcon : MonoBehaviour {
 		UpdateBuffDebuff(slammer);
 	}
 
-	void UpdateStatusText(SlammerComponent slammer) {
-		if (!statusText) {
-			return;
-		}
-		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		if (slammer.IsPoison) {
-			sb.Append(PoisonName(slammer.PoisonLevel)).Append(slammer.PoisonTurn).Append(' ');
-		}
-		if (slammer.IsParalysis) {
-			sb.Append("麻痺").Append(slammer.ParalysisTurn).Append(' ');
-		}
-		if (slammer.IsStun) {
-			sb.Append("スタン").Append(slammer.StunTurn).Append(' ');
-		}
-		if (slammer.BuffList.Count > 0) {
-			sb.Append("強化").Append(slammer.BuffList.Count).Append(' ');
-		}
-		if (slammer.DeBuffList.Count > 0) {
-			sb.Append("弱体").Append(slammer.DeBuffList.Count).Append(' ');
-		}
-		if (slammer.EnchantList.Count > 0) {
-			sb.Append("Enchant").Append(' ');
-		}
-		statusText.text = sb.ToString().TrimEnd();
-	}
-
-	static string PoisonName(PoisonTypes poisonType) {
-		switch (poisonType) {
-		case PoisonTypes.Level2:
-			return "猛毒";
-		case PoisonTypes.Level3:
-			return "激毒";
-		default:
-			return "毒";
-		}
-	}
-
 	static void SetActive(GameObject target, bool active) {
 		if (target) {
 			target.SetActive(active);
-		}
-	}
-
-	static void SetActive(Component target, bool active) {
-		if (target) {
-			target.gameObject.SetActive(active);
 		}
 	}
 }

@@ -2,16 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// コンボ数の表示エフェクト.
+/// コンボ数の表示エフェクト. 消えるのはプレハブのAutoDestroy.
 /// </summary>
 public class BattleComboWordEffect : MonoBehaviour
 {
     [SerializeField]
     private Text numberText;
-
-    // 表示時間.
-    [SerializeField]
-    private float lifeTime = 1.0f;
 
     /// <summary>
     /// コンボ数を設定.
@@ -22,15 +18,5 @@ public class BattleComboWordEffect : MonoBehaviour
         numberText.text = comboCount.ToString();
 
         iTween.PunchScale(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 0.5f));
-    }
-
-    void Start()
-    {
-        Invoke("Dead", lifeTime);
-    }
-
-    void Dead()
-    {
-        Destroy(gameObject);
     }
 }

@@ -2,16 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 攻撃時の擬音・文字画像のエフェクト（リバース等）.
+/// 攻撃時の擬音・文字画像のエフェクト（リバース等）. 消えるのはプレハブのAutoDestroy.
 /// </summary>
 public class BattleWordEffect : MonoBehaviour
 {
     [SerializeField]
     private Image wordImage;
-
-    // 表示時間.
-    [SerializeField]
-    private float lifeTime = 1.0f;
 
     /// <summary>
     /// 表示する文字画像を設定.
@@ -22,15 +18,5 @@ public class BattleWordEffect : MonoBehaviour
         wordImage.sprite = wordSprite;
 
         iTween.PunchScale(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 0.5f));
-    }
-
-    void Start()
-    {
-        Invoke("Dead", lifeTime);
-    }
-
-    void Dead()
-    {
-        Destroy(gameObject);
     }
 }
