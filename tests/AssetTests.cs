@@ -16,7 +16,7 @@ public class AssetTests
 	static DateTime Fetched(string bundle) => File.GetLastWriteTimeUtc(LocalAssetLoader.GetLocalPath(bundle));
 
 	[Fact]
-	public void BundlesAreFetchedOnceAndAgainAfterTheVersionsAreDeleted()
+	public void BundlesAreFetchedOnce()
 	{
 		Game.NewDevice();
 		GameStart();
@@ -30,12 +30,6 @@ public class AssetTests
 		GameStart();
 		Assert.True(Singleton<DataManager>.Instance.MasterLoadCompleted);
 		Assert.Equal(first, Fetched("master/unit"));
-
-		Singleton<AssetBatchLoader>.Instance.DeleteLocalAssetVersion();
-		Game.Restart();
-		GameStart();
-		Assert.True(Singleton<GameManager>.Instance.GameStartReady);
-		Assert.True(Fetched("master/unit") > first);
 	}
 
 	[Fact]

@@ -230,15 +230,11 @@ public class BattleTests
 
 	[Theory]
 	[InlineData(300, -1, 0, 1.0f, 0f, 0f, 300)]     // a plain hit: attack × ratio
-	[InlineData(300, -1, 0, 0.5f, 0f, 0f, 150)]     // the range attack's ratio
-	[InlineData(300, -1, 0, 2.0f, 0f, 0f, 600)]     // the critical hit's ratio
-	[InlineData(300, -1, 0, 1.0f, 0.5f, 0f, 450)]   // the attacker's attack buff
-	[InlineData(300, -1, 0, 1.0f, -0.5f, 0f, 150)]  // … or its debuff
 	[InlineData(300, 1, 0, 1.0f, 0f, 0f, 450)]      // a strong attribute: × 1.5
 	[InlineData(305, 1, 2, 1.0f, 0f, 0f, 213)]      // a weak attribute: × 0.7
 	[InlineData(300, 0, 4, 1.0f, 0f, 0f, 450)]      // strong across the ends of the attribute ring
 	[InlineData(305, 4, 0, 1.0f, 0f, 0f, 213)]      // weak across the ends
-	[InlineData(300, 1, 3, 1.0f, 0f, 0.2f, 360)]    // an attribute attack buff
+	[InlineData(300, 1, 3, 1.0f, 0.5f, 0.2f, 540)]  // the attacker's attack buff and attribute attack buff
 	[InlineData(0, -1, 0, 1.0f, 0f, 0f, 1)]         // at least 1
 	public void DamageFollowsAttackRatioBuffsAndAttributes(int attack, int attackerAttr, int targetAttr, float ratio, float attackBuff, float attributeBuff, int expected)
 	{

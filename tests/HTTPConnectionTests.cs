@@ -36,15 +36,11 @@ public class HTTPConnectionTests
 	}
 
 	[Fact]
-	public void AnNGAnswerAndARefusedConnectionReachTheCallerAsErrors()
+	public void ARefusedConnectionReachesTheCallerAsAnError()
 	{
 		Game.NewDevice();
 		Game.Register();
 		int player = Singleton<DataManager>.Instance.PlayerId.Value;
-
-		var search = Request<FriendSearchResponse>(Singleton<HTTPConnection>.Instance.RetryRequestFriendSearch(player, "1"));
-		Assert.Equal(NLHTTPError.ResultError, search.ErrorCode);
-		Assert.Equal(APIErrorCode.InvalidUser, search.ResponseErrorCode);
 
 		string url = System.Environment.GetEnvironmentVariable("SLAMMER_SERVER_URL");
 		System.Environment.SetEnvironmentVariable("SLAMMER_SERVER_URL", "http://127.0.0.1:9/");

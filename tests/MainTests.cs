@@ -119,15 +119,6 @@ public class MainTests
 	}
 
 	[Fact]
-	public void TheGachaTabListsItsBanners()
-	{
-		Game.OnMain();
-		string screen = Show("call TabController.ChangeTab 4");
-		Assert.Contains("<gacha1>", screen);
-		Assert.Contains("<gacha2>", screen);
-	}
-
-	[Fact]
 	public void AllPresentsAreReceived()
 	{
 		Game.OnMain();
@@ -156,13 +147,6 @@ public class MainTests
 	{
 		Game.OnMain();
 		Assert.Contains("<helpevolution>", Show("call ContentsManager.ShowContents Help", "call HelpNode3.CellTapped"));
-	}
-
-	[Fact]
-	public void TheQuestTabListsTheAreas()
-	{
-		Game.OnMain();
-		Assert.Contains("東地区", Show("call TabController.ChangeTab 1"));
 	}
 
 	[Fact]

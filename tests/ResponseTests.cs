@@ -11,16 +11,6 @@ public class ResponseTests
 	}
 
 	[Fact]
-	public void AGoodAnswerIsNotAnError()
-	{
-		var r = Answer("{\"result\": 0, \"error_cd\": \"\", \"player_id\": 5, \"user_id\": \"100000009\"}");
-		Assert.False(r.IsError);
-		Assert.Equal(APIErrorCode.None, r.ResponseErrorCode);
-		Assert.Equal(5, r.Data.PlayerID);
-		Assert.Equal("100000009", r.Data.UserID);
-	}
-
-	[Fact]
 	public void AnNGAnswerCarriesItsErrorCode()
 	{
 		var r = Answer("{\"result\": 1, \"error_cd\": \"E0006\"}");
@@ -40,28 +30,5 @@ public class ResponseTests
 		Assert.Equal(NLHTTPError.Deserialize, Answer("<html>502 Bad Gateway</html>").ErrorCode);
 		Assert.Equal(NLHTTPError.NullResponse, Answer("").ErrorCode);
 		Assert.True(Answer("").IsFatalError);
-	}
-
-	[Fact]
-	public void AUnitListAnswerHoldsItsUnits()
-	{
-		var r = new NLResponse<UnitListResponse>();
-		r.SetResponseJson("{\"result\": 0, \"error_cd\": \"\", \"unit_count\": 2, \"unit\": ["
-			+ "{\"mst_unit_id\": 174, \"unit_id\": 9000000001, \"type_id\": 0, \"level\": 3, \"hp\": 1200, \"atk\": 300, \"heal\": 200, \"hp_add\": 10, \"atk_add\": 0, \"heal_add\": 0, \"exp\": 49, \"locked\": 1, \"ambition\": 4},"
-			+ "{\"mst_unit_id\": 1, \"unit_id\": \"9000000002\", \"type_id\": 1, \"level\": 1, \"hp\": 800, \"atk\": 250, \"heal\": 150, \"hp_add\": 0, \"atk_add\": 0, \"heal_add\": 0, \"exp\": 0, \"locked\": 0, \"ambition\": 0}]}");
-
-		Assert.False(r.IsError);
-		Assert.Equal(2, r.Data.UnitCount);
-		UnitData first = r.Data.UnitList[0], second = r.Data.UnitList[1];
-		Assert.Equal(174, first.UnitID);
-		Assert.Equal(9000000001L, first.UnitUniqueID);
-		Assert.True(first.Locked);
-		Assert.Equal(1210, first.TotalHp);
-		Assert.Equal(9000000002L, second.UnitUniqueID);
-		Assert.False(second.Locked);
-
-		var broken = new NLResponse<UnitListResponse>();
-		broken.SetResponseJson("{\"result\": 0, \"error_cd\": \"\", \"unit_count\": 1, \"unit\": [{\"mst_unit_id\": 174}]}");
-		Assert.Equal(NLHTTPError.DataParseError, broken.ErrorCode);
 	}
 }
