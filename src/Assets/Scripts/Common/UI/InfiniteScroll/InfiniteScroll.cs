@@ -28,9 +28,9 @@ public class InfiniteScroll : MonoBehaviour
 	[SerializeField]
 	private float itemScale = 100f;
 
-	/// <summary>並べるノード数の上限 (終わりのないリストの歯止め)</summary>
+	/// <summary>並べるノード数 (ノードを非表示にしないリストの数はシーンが決める)</summary>
 	[SerializeField]
-	private int maxItemCount = 200;
+	private int maxItemCount = int.MaxValue;
 	#endregion
 
 	/// <summary>作ったノード (データ番号順)</summary>
