@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using UnityEngine;
 
@@ -32,47 +33,12 @@ public class ShopContent : NLContents
 	}
 
 	/// <summary>
-	/// スタミナ回復ボタン.
+	/// スタミナ回復ボタン (スタミナが満タンかどうかはサーバーが判定する).
 	/// </summary>
 	public void StaminaRepairButtonTapped()
 	{
-		if (repairCoroutine != null)
-		{
-			return;
-		}
-		Singleton<NLSoundManager>.Instance.SEButtonPlay();
-		repairCoroutine = StartCoroutine(this.StaminaRepair());
-	}
-
-	/// <summary>
-	/// ダイヤを使ってスタミナを回復する (スタミナが満タンかどうかはサーバーが判定する).
-	/// </summary>
-	private IEnumerator StaminaRepair()
-	{
 		int point = Singleton<DataManager>.Instance.StaminaRepairPoint;
-		if (!Singleton<DataManager>.Instance.IsCheckDia(point))
-		{
-			using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
-			{
-				yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator("\nダイヤが足りません。\n", "OK"));
-			}
-
-			repairCoroutine = null;
-			yield break;
-		}
-
-		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
-		{
-			yield return StartCoroutine(window.ShowDoubleButtonWindowEnumerator(string.Format("\nダイヤを{0}個使って\nスタミナを全回復しますか？", point), "はい", "いいえ"));
-			if (window.ButtonIndex != 0)
-			{
-				repairCoroutine = null;
-				yield break;
-			}
-		}
-
-		yield return StartCoroutine(Singleton<DataManager>.Instance.StaminaRepairEnumerator());
-		repairCoroutine = null;
+		this.SpendDiaButtonTapped(point, null, string.Format("\nダイヤを{0}個使って\nスタミナを全回復しますか？", point), Singleton<DataManager>.Instance.StaminaRepairEnumerator);
 	}
 
 	/// <summary>
@@ -80,26 +46,27 @@ public class ShopContent : NLContents
 	/// </summary>
 	public void BoxExtensionButtonTapped()
 	{
+		int point = Singleton<DataManager>.Instance.SlammerBoxExtensionPoint;
+		string refusal = Singleton<DataManager>.Instance.IsSlammerBoxMaxExtension ? Utility.GetAPIErrorMessage(APIErrorCode.FrameMax) : null;
+		this.SpendDiaButtonTapped(point, refusal, string.Format("\nダイヤを{0}個使って\nスラマーBOXを{1}枠拡張しますか？", point, Singleton<DataManager>.Instance.SlammerBoxExtensionCount), this.BoxExtensionRequest);
+	}
+
+	private void SpendDiaButtonTapped(int point, string refusal, string question, Func<IEnumerator> request)
+	{
 		if (repairCoroutine != null)
 		{
 			return;
 		}
 		Singleton<NLSoundManager>.Instance.SEButtonPlay();
-		repairCoroutine = StartCoroutine(this.BoxExtension());
+		repairCoroutine = StartCoroutine(this.SpendDia(point, refusal, question, request));
 	}
 
 	/// <summary>
-	/// ダイヤを使ってスラマーBOXを拡張する.
+	/// 断る理由がなくダイヤが足りていれば、確認してからダイヤを使う通信をする.
 	/// </summary>
-	private IEnumerator BoxExtension()
+	private IEnumerator SpendDia(int point, string refusal, string question, Func<IEnumerator> request)
 	{
-		int point = Singleton<DataManager>.Instance.SlammerBoxExtensionPoint;
-		string refusal = null;
-		if (Singleton<DataManager>.Instance.IsSlammerBoxMaxExtension)
-		{
-			refusal = Utility.GetAPIErrorMessage(APIErrorCode.FrameMax);
-		}
-		else if (!Singleton<DataManager>.Instance.IsCheckDia(point))
+		if (refusal == null && !Singleton<DataManager>.Instance.IsCheckDia(point))
 		{
 			refusal = "\nダイヤが足りません。\n";
 		}
@@ -116,7 +83,7 @@ public class ShopContent : NLContents
 
 		using (var window = Singleton<UIModalManager>.Instance.CreateModalWindow())
 		{
-			yield return StartCoroutine(window.ShowDoubleButtonWindowEnumerator(string.Format("\nダイヤを{0}個使って\nスラマーBOXを{1}枠拡張しますか？", point, Singleton<DataManager>.Instance.SlammerBoxExtensionCount), "はい", "いいえ"));
+			yield return StartCoroutine(window.ShowDoubleButtonWindowEnumerator(question, "はい", "いいえ"));
 			if (window.ButtonIndex != 0)
 			{
 				repairCoroutine = null;
@@ -124,7 +91,7 @@ public class ShopContent : NLContents
 			}
 		}
 
-		yield return StartCoroutine(this.BoxExtensionRequest());
+		yield return StartCoroutine(request());
 		repairCoroutine = null;
 	}
 
