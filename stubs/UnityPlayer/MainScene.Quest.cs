@@ -3,8 +3,6 @@
 // area's button to the event list.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -14,7 +12,7 @@ public static partial class Scenes
 		screens[ContentTypes.QuestArea] = p =>
 		{
 			NLContents s = area(p);
-			QuestButton(s, "eventButton", "イベント", () => Singleton<ContentsManager>.Instance.ShowContents(ContentTypes.EventList));
+			OtherButton(s, "eventButton", "イベント", GoTo(ContentTypes.EventList));
 			return s;
 		};
 		screens[ContentTypes.QuestSchool] = p => ListScreen<QuestSchoolContent>(p, ContentTypes.QuestSchool, "SchoolNode", typeof(ListNodeController));
@@ -26,22 +24,16 @@ public static partial class Scenes
 			var s = ListScreen<DeckSelectContent>(p, ContentTypes.DeckSelect, "DeckNode", typeof(DeckSelectListNodeController));
 			// a page a deck: as many nodes as decks
 			Set(Get<InfiniteScroll>(Get<DeckSelectListContent>(s, "listContent"), "scroll"), "maxItemCount", 5);
-			QuestButton(s, "prevButton", "<", s.PrevButtonTapped);
-			QuestButton(s, "nextButton", ">", s.NextButtonTapped);
-			QuestButton(s, "decideButton", "決定", s.DecideButtonTapped);
+			OtherButton(s, "prevButton", "<", s.PrevButtonTapped);
+			OtherButton(s, "nextButton", ">", s.NextButtonTapped);
+			OtherButton(s, "decideButton", "決定", s.DecideButtonTapped);
 			return s;
 		};
 		screens[ContentTypes.QuestDetail] = p =>
 		{
 			var s = Screen<QuestDetailContent>(p, ContentTypes.QuestDetail);
-			QuestButton(s, "startButton", "出撃", s.StartButtonTapped);
+			OtherButton(s, "startButton", "出撃", s.StartButtonTapped);
 			return s;
 		};
-	}
-
-	/// <summary>A labelled button on a screen, wired to its handler.</summary>
-	static void QuestButton(NLContents screen, string name, string label, UnityAction tapped)
-	{
-		LabelledButton(Obj(name, screen.transform), label, tapped);
 	}
 }

@@ -31,13 +31,13 @@ public static partial class Scenes
 		Common();
 		GameObject canvas = Obj("MainCanvas", null, typeof(Canvas));
 		GameObject header = Obj("Header", canvas.transform, typeof(HeaderController));
-		Set(Get<RankSpriteNumber>(Engine.Fill(header).GetComponent<HeaderController>(), "playerRank"), "numberSprites", Array.ConvertAll("0123456789".ToCharArray(), c => (Sprite)Asset.Blank(typeof(Sprite), c.ToString())));
+		HeaderController headerController = Engine.Fill(header).GetComponent<HeaderController>();
+		Set(Get<RankSpriteNumber>(headerController, "playerRank"), "numberSprites", Array.ConvertAll("0123456789".ToCharArray(), c => (Sprite)Asset.Blank(typeof(Sprite), c.ToString())));
 		ContentHeader contentHeader = Engine.Fill(Obj("ContentHeader", header.transform, typeof(ContentHeader))).GetComponent<ContentHeader>();
 		ContentsManager contents = Obj("ContentsManager", canvas.transform, typeof(ContentsManager)).GetComponent<ContentsManager>();
 		GameObject back = Get<GameObject>(contentHeader, "returnButton");
 		back.AddComponent<Text>().text = "戻る";
 		back.AddComponent<Button>().onClick.AddListener(() => contents.ReturnContents());
-		HeaderController headerController = header.GetComponent<HeaderController>();
 		LabelledButton(Obj("consumptionButton", header.transform), "スタミナ消費", headerController.ConsumptionButtonTapped);
 		LabelledButton(Obj("repairButton", header.transform), "スタミナ全回復", headerController.RepairButtonTapped);
 
