@@ -31,4 +31,14 @@ public class ResponseTests
 		Assert.Equal(NLHTTPError.NullResponse, Answer("").ErrorCode);
 		Assert.True(Answer("").IsFatalError);
 	}
+
+	[Fact]
+	public void ReceivedPresentsNeedNoUnits()
+	{
+		var r = new NLResponse<PresentGetResponse>();
+		r.SetResponseJson("{\"result\": 0, \"error_cd\": \"\", \"money\": 100, \"free_point\": 0, \"paid_point\": 0, \"point\": 0, \"friend_point\": 0, \"present_list\": {\"money\": 100, \"point\": 0, \"friend_point\": 0}}");
+		Assert.False(r.IsError);
+		Assert.Equal(100, r.Data.PresentMoney);
+		Assert.Empty(r.Data.UnitList);
+	}
 }

@@ -32,6 +32,7 @@ public class UnitDataTests
 		Assert.Equal(300, Unit(7, 1, 3).GetMixedMoney());
 		Assert.Equal(30, Unit(7, 1, 3).GetGainExp(1));
 		Assert.Equal(45, Unit(7, 1, 3).GetGainExp(2));
+		Assert.Equal(0, Utility.AddtionalParameterValue(1, 900, 1));   // a unit of one level grows nothing
 	}
 
 	[Fact]

@@ -76,7 +76,7 @@ public class IconController : ScrollLongPressButton
         var characterId = unitData.Unit.UnitCharacter.CharacterParam.character_id;
         iconImage.sprite = Singleton<NLResourceManager>.Instance.GetSlammerIcon(characterId);
 
-        tapDisabled = unitData.Disable || unitData.SelectOver;
+        tapDisabled = unitData.Disable || (unitData.SelectOver && !unitData.SelectNumber.HasValue);
         iconImage.color = tapDisabled ? Color.gray : Color.white;
         iconButton.interactable = !tapDisabled;
 

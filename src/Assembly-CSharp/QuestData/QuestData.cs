@@ -247,6 +247,7 @@ public class QuestStartResponse : APIResponse
 		jsonDic.Add ("boss_bgm", "boss_bgm1");
 		jsonDic.Add ("quest_bg", "background1");
 		jsonDic.Add ("battle_count", 2);
+		jsonDic.Add ("identifier", "test");
 		jsonDic.Add ("parameters", battleList);
 
 		return DeserializeResponse( jsonDic );

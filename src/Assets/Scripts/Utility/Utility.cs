@@ -781,7 +781,7 @@ public static class Utility {
 
         try {
             // y = 値の増分/最大レベル/最大レベル * (対象レベル - 初期値(基本1)) *  2
-            double addValue = valueRange / (maxLevel - 1d) / maxLevel * (level - 1d) * 2d;
+            double addValue = (maxLevel <= 1) ? 0d : valueRange / (maxLevel - 1d) / maxLevel * (level - 1d) * 2d;
 
             value = Round(addValue);
         } catch (OverflowException) {

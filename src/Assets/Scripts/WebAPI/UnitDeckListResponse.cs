@@ -165,13 +165,13 @@ public class UnitDeckListResponse : APIResponse
         json.Add("result", 0);
         json.Add("error_cd", string.Empty);
         json.Add("selected_deck", 1);
-        json.Add("deck_list", new List<object>()
+        json.Add("deck_list", new Dictionary<string, object>()
         {
-            this.GetDeckJson(1, 2, 3, 1),
-            this.GetDeckJson(1, null, null, 1),
-            this.GetDeckJson(null, null, null, null),
-            this.GetDeckJson(1, 2, null, 2),
-            this.GetDeckJson(null, null, null, null),
+            { "1", this.GetDeckJson(1, 2, 3, 1) },
+            { "2", this.GetDeckJson(1, null, null, 1) },
+            { "3", this.GetDeckJson(null, null, null, null) },
+            { "4", this.GetDeckJson(1, 2, null, 2) },
+            { "5", this.GetDeckJson(null, null, null, null) },
         });
         return this.DeserializeResponse(json);
     }

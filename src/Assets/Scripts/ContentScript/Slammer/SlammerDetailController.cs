@@ -146,6 +146,7 @@ public class SlammerDetailController : MonoBehaviour
 
         lockButton.SetActive(true);
         SetUnitLock(unit.Locked);
+        SetPlayer(null, 0, null);
     }
 
     /// <summary>
@@ -227,6 +228,7 @@ public class SlammerDetailController : MonoBehaviour
         lockButton.SetActive(false);
         lockText.text = string.Empty;
         lockIcon.SetActive(false);
+        SetPlayer(null, 0, null);
     }
     #endregion
 
@@ -272,12 +274,23 @@ public class SlammerDetailController : MonoBehaviour
             typeText.text = character.TypeParam.name;
             typeImage.sprite = Singleton<NLResourceManager>.Instance.GetUnitTypeIconImage(character.TypeParam.type_id);
         }
+        else
+        {
+            typeText.text = string.Empty;
+            typeImage.sprite = null;
+        }
 
         if (character.SkillParam != null)
         {
             skillNameText.text = character.SkillParam.name;
             skillTurnText.text = string.Format("{0}ターン", character.SkillParam.turn);
             skillDetailText.text = character.SkillParam.description;
+        }
+        else
+        {
+            skillNameText.text = string.Empty;
+            skillTurnText.text = string.Empty;
+            skillDetailText.text = string.Empty;
         }
     }
 

@@ -143,7 +143,7 @@ public class PresentGetResponse : APIResponse
 				
 				//ユニット
 				this.unitList = new List<UnitData>();
-				IList _unitList = _presentDic["unit"] as IList;
+				IList _unitList = _presentDic.ContainsKey("unit") ? _presentDic["unit"] as IList : null;
 				if (_unitList != null)
 				{
 					foreach (var item in _unitList)

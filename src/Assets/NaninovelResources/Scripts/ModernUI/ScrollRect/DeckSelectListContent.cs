@@ -103,7 +103,7 @@ public class DeckSelectListContent : InfiniteScrollSetup
         var page = CalcPage(itemCount);
 
         var mynode = node as DeckSelectListNodeController;
-        if (nodeList.Count > 0)
+        if (nodeList != null && nodeList.Count > 0)
         {
             var find = nodeList.Find(item => item.Id == page);
             mynode.UpdateItem(itemCount, find);

@@ -217,9 +217,10 @@ public class FriendListResponse : APIResponse
 				sb.Append( string.Format( "{0}:[", "leader_unit" ) );
 				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", flv.LeaderUnit.UnitID ) );
 				sb.Append( string.Format( "{0}:{1},", "type_id", flv.LeaderUnit.UnitType ) );
+				sb.Append( string.Format( "{0}:{1},", "level", flv.LeaderUnit.Level ) );
 				sb.Append( string.Format( "{0}:{1},", "hp", flv.LeaderUnit.Hp ) );
 				sb.Append( string.Format( "{0}:{1},", "atk", flv.LeaderUnit.Attack ) );
-				sb.AppendLine( string.Format( "{0}:{1}", "heal", flv.LeaderUnit.Heal ) );
+				sb.Append( string.Format( "{0}:{1},", "heal", flv.LeaderUnit.Heal ) );
 				sb.Append( string.Format( "{0}:{1},", "hp_add", flv.LeaderUnit.HpAdd ) );
 				sb.Append( string.Format( "{0}:{1},", "atk_add", flv.LeaderUnit.AttackAdd ) );
 				sb.Append( string.Format( "{0}:{1},", "heal_add", flv.LeaderUnit.HealAdd ) );

@@ -351,7 +351,6 @@ public class EvolutionContent : NLContents
     /// </summary>
     public void EvolutiionLongPressIcon(int unitId)
     {
-        Singleton<NLSoundManager>.Instance.SEButtonPlay();
         EvolutionIconTapped(unitId);
     }
 

@@ -340,6 +340,11 @@ public class ContentsManager : Singleton<ContentsManager>
 	/// <summary>返却演出時の表示切替</summary>
 	public bool ReturnContents()
 	{
+		// 切り替え時に操作を受け付けない (履歴は取り出さない)
+		if (isActiveContents == false || showModalContents)
+		{
+			return false;
+		}
 		ContentsArgument arg = null;
 		if (currentContent != null)
 		{

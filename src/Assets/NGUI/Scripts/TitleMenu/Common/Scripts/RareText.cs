@@ -36,5 +36,6 @@ public class RareText : MonoBehaviour {
 	void Awake ()
 	{
 		this.isSetup = true;
+		this.Rare = this.rare;
 	}
 }
