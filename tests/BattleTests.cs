@@ -147,6 +147,16 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ABattleWithoutQuestDataGoesBackToTheTitle()
+	{
+		Game.OnMain();
+		SceneManager.LoadScene("Battle");
+		Game.Play("wait 1");
+		Assert.Contains("タイトル画面へ戻ります", Game.Message());
+		Assert.StartsWith("== Title ==", Game.Play("call NLModalWindow.okButtonTapped", "wait 5"));
+	}
+
+	[Fact]
 	public void TheMenuRetiresFromTheQuest()
 	{
 		StartQuest();

@@ -92,7 +92,6 @@ public class BattleController : MonoBehaviour {
 		LeanTouch.OnFingerDown  -= OnFingerDown;
 		LeanTouch.OnFingerTap   -= OnFingerTap;
 		LeanTouch.OnFingerSwipe -= OnFingerSwipe;
-		finishCoroutine = null;
 		isControl = false;
 	}
 

@@ -44,9 +44,9 @@ public class SlammerDamage : MonoBehaviour
 	}
 
 
-	private void UpdateDamage(int damage)
+	private void UpdateDamage(float damage)
 	{
-		DamageText.text = damage.ToString("N0");
+		DamageText.text = Mathf.RoundToInt(damage).ToString("N0");
 	}
 
 

@@ -1155,8 +1155,13 @@ public class BattleManager : IBattleManager
         // ローディング再開
         UIModalManager.Instance.StartLoadingAlpha(0.2f);
 
-        // ゲーム終了に伴って再取得、キャッシュしておきたいデータを持ってくる APIコール
-        yield return StartCoroutine(BattleEndRequestAPI());
+        // ゲーム終了に伴って再取得、キャッシュしておきたいデータを持ってくる APIコール (エラー時はタイトルへ戻る)
+        var battleEndRequest = BattleEndRequestAPI();
+        yield return StartCoroutine(battleEndRequest);
+        if (!(battleEndRequest.Current is bool))
+        {
+            yield break;
+        }
 
         // ユニット情報、選択したデッキ3ユニットデータ
         var deckImageLoad = DataManager.Instance.LoadSelectedDeckImage();
@@ -1176,7 +1181,7 @@ public class BattleManager : IBattleManager
         NLSoundManager.Instance.ClearBattleBGM();
         NLSoundManager.Instance.ClearBattleSE();
 
-        if (!DataManager.Instance.PlayerId.HasValue)
+        if (!DataManager.Instance.PlayerId.HasValue || questData == null)
         {
             using (var window = UIModalManager.Instance.CreateModalWindow())
             {
@@ -1208,8 +1213,13 @@ public class BattleManager : IBattleManager
         // ローディング再開
         UIModalManager.Instance.StartLoadingAlpha(0.2f);
 
-        // ゲーム終了に伴って再取得、キャッシュしておきたいデータを持ってくる APIコール
-        yield return StartCoroutine(BattleEndRequestAPI());
+        // ゲーム終了に伴って再取得、キャッシュしておきたいデータを持ってくる APIコール (エラー時はタイトルへ戻る)
+        var battleEndRequest = BattleEndRequestAPI();
+        yield return StartCoroutine(battleEndRequest);
+        if (!(battleEndRequest.Current is bool))
+        {
+            yield break;
+        }
 
         // ユニット情報、選択したデッキ3ユニットデータ
         var deckImageLoad = DataManager.Instance.LoadSelectedDeckImage();
@@ -1285,5 +1295,6 @@ public class BattleManager : IBattleManager
             yield break;
         }
         DataManager.Instance.SetFriendList(friendListResponse.Data);
+        yield return true;
     }
 }

@@ -179,6 +179,14 @@ public class BattleUnitInfoController : MonoBehaviour {
           healAddText.color    = Color.yellow;
         }
       }
+      else {
+        nameText.text      = string.Empty;
+        typeText.text      = string.Empty;
+        typeImage.sprite   = null;
+        skillNameText.text = string.Empty;
+        skillDetailText.text = string.Empty;
+        skillTurnText.text = string.Empty;
+      }
 
       hpSlider.value     = Mathf.Min( ( (float)unitData.TotalHp / 30000f ), 1f );
       attackSlider.value = Mathf.Min( ( (float)unitData.TotalAttack / 30000f ), 1f );

@@ -1596,7 +1596,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
         if (Prefab_RangeAttackEffectBoss == null) { return null; }
         var go = Instantiate(Prefab_RangeAttackEffectBoss, point, Quaternion.identity) as GameObject;
         go.transform.localScale = Vector3.one;
-        go.transform.localRotation = Prefab_RangeAttackEffect.transform.localRotation;
+        go.transform.localRotation = Prefab_RangeAttackEffectBoss.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         return go;
     }
