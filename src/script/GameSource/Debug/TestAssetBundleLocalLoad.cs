@@ -53,7 +53,10 @@ public class TestAssetBundleLocalLoad : MonoBehaviour
 		AssetBundleLoadOperationLocalAsset request = LocalAssetLoader.Instance.LoadAsset<Sprite>(assetbundleName, assetName);
 
 		if (request == null)
+		{
+			ResetButton.interactable = true;
 			yield break;
+		}
 
 		yield return StartCoroutine(request);
 
@@ -62,6 +65,7 @@ public class TestAssetBundleLocalLoad : MonoBehaviour
 		if (image == null)
 		{
 			NLDebug.Log("Sprite Asset Load Null");
+			ResetButton.interactable = true;
 			yield break;
 		}
 

@@ -17,7 +17,10 @@ public class TestGacha : MonoBehaviour
 	{
 		yield return StartCoroutine(GameManager.Instance.GameStart());
 		if(!GameManager.Instance.GameStartReady)
+		{
+			coroutine = null;
 			yield break;
+		}
 
 		coroutine = null;
 	}
