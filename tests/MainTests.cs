@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The Main scene's jobs (issue 6 of the work: header, tabs and the screens that have classes), played through the host.
+// The Main scene's jobs (header, tabs and the screens that have classes), played through the host.
 public class MainTests
 {
 	static string Show(params string[] commands) => Game.Play(commands);
