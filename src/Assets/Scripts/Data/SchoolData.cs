@@ -101,14 +101,14 @@ public class SchoolData
 			IList questListObject = dic[ "quest" ] as IList;
 			if ( questListObject != null )
 			{
-				int index2 = 0;
+				int questIndex = 0;
 				foreach ( object questObject in questListObject )
 				{
 					QuestData questData = new QuestData ();
-					if ( questData.DeserializeResponse (questObject as Dictionary<string, object> , index2) )
+					if ( questData.DeserializeResponse (questObject as Dictionary<string, object> , questIndex) )
 					{
 						this.questList.Add( questData );
-						index2++;
+						questIndex++;
 					}
 					else
 					{

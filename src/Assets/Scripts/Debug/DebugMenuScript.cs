@@ -103,11 +103,11 @@ public class DebugMenuScript : Singleton<DebugMenuScript>
     void Update()
     {
         m_Frame++;
-        float fps = Time.realtimeSinceStartup - m_OldTime;
-        if (fps < Interval)
+        float elapsed = Time.realtimeSinceStartup - m_OldTime;
+        if (elapsed < Interval)
             return;
 
-        m_FPSText.text = "FPS " + (float)m_Frame / fps;
+        m_FPSText.text = "FPS " + (float)m_Frame / elapsed;
         m_OldTime = Time.realtimeSinceStartup;
         m_Frame = 0;
         m_MonoHeapSizeText.text = string.Format("MonoMemory: {0}MB", GC.GetTotalMemory(false) / 1048576);
@@ -137,8 +137,8 @@ public class DebugMenuScript : Singleton<DebugMenuScript>
     {
         if (!m_IsLoadStart)
             return;
-        TimeSpan cal = DateTime.Now.Subtract(m_StartLoadTime);
-        m_ABLoadTimeText.text = "Total LoadTime: " + Utility.GetCountDownString(cal);
+        TimeSpan loadTime = DateTime.Now.Subtract(m_StartLoadTime);
+        m_ABLoadTimeText.text = "Total LoadTime: " + Utility.GetCountDownString(loadTime);
     }
     public void LoadSize(int size)
     {

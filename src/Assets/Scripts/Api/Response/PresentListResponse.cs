@@ -128,9 +128,9 @@ public class PresentListResponse : APIResponse
 		
 		#region present_list		
 		
-		string candyListName = "present_list";
+		string presentListName = "present_list";
 		
-		List<object> candyList = new List<object>();
+		List<object> presentList = new List<object>();
 		
 		Dictionary<string,object> data = new Dictionary<string, object>();
 		data.Add("present_id",  1);
@@ -141,9 +141,9 @@ public class PresentListResponse : APIResponse
 		data.Add("num",  1);
 		data.Add("date",  System.DateTime.Now.ToString());
 
-		candyList.Add(data);
+		presentList.Add(data);
 		
-		json.Add(candyListName, candyList);
+		json.Add(presentListName, presentList);
 
 		#endregion
 
