@@ -140,9 +140,7 @@ public class MissionData
 	/// <param name="unitMaster">ユニットマスタ</param>
 	public MissionData MissionDataCopy(Entity_MissionMaster.Param masterData, UnitCharacterData unitMaster)
 	{
-		MissionData _data = new MissionData(this.missionID, this.missionType, this.count, this.status,masterData, unitMaster);
-
-		return _data;
+		return new MissionData(this.missionID, this.missionType, this.count, this.status,masterData, unitMaster);
 	}
 
 	#endregion MethodPublic

@@ -167,9 +167,7 @@ public class PresentData
 	/// <param name="unitMaster">ユニットマスタ</param>
 	public PresentData PresentDataCopy(UnitCharacterData unitMaster)
 	{
-		PresentData _data = new PresentData(this.presentID, this.title, this.comment, this.presentType, this.unitID, this.num, this.presentDate, unitMaster);
-		
-		return _data;
+		return new PresentData(this.presentID, this.title, this.comment, this.presentType, this.unitID, this.num, this.presentDate, unitMaster);
 	}
 	#endregion MethodPublic
 }

@@ -150,9 +150,7 @@ public class QuestData
 		if(param == null)
 			return null;
 
-		QuestData _data = new QuestData(this.index, this.questID, this.needStamina, this.achievement, this.isClear, this.isRelease, param);
-
-		return _data;
+		return new QuestData(this.index, this.questID, this.needStamina, this.achievement, this.isClear, this.isRelease, param);
 	}
 
 	/// <summary>
@@ -340,9 +338,7 @@ public class QuestHelperData
 	public QuestHelperData QuestHelperDataCopy(UnitCharacterData masterData)
 	{
 		UnitCoreData leaderUnit = this.leaderUnit.UnitCoreDataCopy(masterData);
-		QuestHelperData _data = new QuestHelperData(this.playerID, this.nickName, this.playerLevel, this.isFriend, this.friendPoint, leaderUnit);
-		
-		return _data;
+		return new QuestHelperData(this.playerID, this.nickName, this.playerLevel, this.isFriend, this.friendPoint, leaderUnit);
 	}
 	#endregion PublicMethod
 }
