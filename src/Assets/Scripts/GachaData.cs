@@ -60,7 +60,7 @@ public class GachaData
 	protected string bannerID;
 	public string BannerID {get{ return bannerID;}}
 
-	public bool IsDiaGacha {get { return this.costType == 2; }}
+	public bool IsDiaGacha {get { return this.costType == (int)GachaCostType.dia; }}
 	#endregion
 
 	//-------------------------------------------------------

@@ -1023,7 +1023,7 @@ public class BattleManager : IBattleManager
         // API-34-013
         // ローディング
         UIModalManager.Instance.StartLoadingAlpha(0.2f);
-        var continueRequest = HTTPConnection.Instance.RetryRequestQuestContinue(DataManager.Instance.PlayerId.Value, questId, 62f);
+        var continueRequest = HTTPConnection.Instance.RetryRequestQuestContinue(DataManager.Instance.PlayerId.Value, questId, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(continueRequest);
         UIModalManager.Instance.StopLoading();
                 
@@ -1082,7 +1082,7 @@ public class BattleManager : IBattleManager
         // API-34-013
         // ローディング
         UIModalManager.Instance.StartLoadingAlpha(0.2f);
-        var continueRequest = HTTPConnection.Instance.RetryRequestQuestContinue(DataManager.Instance.PlayerId.Value, questId, 62f);
+        var continueRequest = HTTPConnection.Instance.RetryRequestQuestContinue(DataManager.Instance.PlayerId.Value, questId, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(continueRequest);
         UIModalManager.Instance.StopLoading();
 
@@ -1128,7 +1128,7 @@ public class BattleManager : IBattleManager
         UIModalManager.Instance.StartLoadingAlpha(0.2f);
 
         // APIコール
-        var questClearRequest = HTTPConnection.Instance.RetryRequestQuestResultClear(DataManager.Instance.PlayerId.Value, questId, turnCount, 0, 0, continueCount, DataManager.Instance.TotalAmbition, DataManager.Instance.IsEventQuest,questData.QuestIdentifier,dropList ?? new List<int>(), 62f);
+        var questClearRequest = HTTPConnection.Instance.RetryRequestQuestResultClear(DataManager.Instance.PlayerId.Value, questId, turnCount, 0, 0, continueCount, DataManager.Instance.TotalAmbition, DataManager.Instance.IsEventQuest,questData.QuestIdentifier,dropList ?? new List<int>(), HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(questClearRequest);
 
         // ローディング終了
@@ -1193,7 +1193,7 @@ public class BattleManager : IBattleManager
 
         // ローディング
         UIModalManager.Instance.StartLoadingAlpha(0.2f);
-        var questFailedRequest = HTTPConnection.Instance.RetryRequestQuestResultFailed(DataManager.Instance.PlayerId.Value, questId, continueCount, DataManager.Instance.TotalAmbition, DataManager.Instance.IsEventQuest,questData.QuestIdentifier, 62f);
+        var questFailedRequest = HTTPConnection.Instance.RetryRequestQuestResultFailed(DataManager.Instance.PlayerId.Value, questId, continueCount, DataManager.Instance.TotalAmbition, DataManager.Instance.IsEventQuest,questData.QuestIdentifier, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(questFailedRequest);
 
         // ローディング終了
@@ -1233,7 +1233,7 @@ public class BattleManager : IBattleManager
     private IEnumerator BattleEndRequestAPI()
     {
         // ユーザ情報（プレイヤー情報、ミニデッキ用）
-        var userInfoRequest = HTTPConnection.Instance.RetryRequestUserInfo(DataManager.Instance.PlayerId.Value, 62f);
+        var userInfoRequest = HTTPConnection.Instance.RetryRequestUserInfo(DataManager.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(userInfoRequest);
 
         var userInfoResponse = userInfoRequest.Current as NLResponse<UserInfoResponse>;
@@ -1249,7 +1249,7 @@ public class BattleManager : IBattleManager
         DataManager.Instance.SetUserInfo(userInfoResponse.Data);
 
         // ミッションリスト（ミッション）
-        var missionListRequest = HTTPConnection.Instance.RetryRequestMissionList(DataManager.Instance.PlayerId.Value, 62f);
+        var missionListRequest = HTTPConnection.Instance.RetryRequestMissionList(DataManager.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(missionListRequest);
 
         var missionListResponse = missionListRequest.Current as NLResponse<MissionListResponse>;
@@ -1265,7 +1265,7 @@ public class BattleManager : IBattleManager
         DataManager.Instance.SetMissionList(missionListResponse.Data);
 
         // プレゼントリスト（お知らせ用）
-        var presentListRequest = HTTPConnection.Instance.RetryRequestPresentList(DataManager.Instance.PlayerId.Value, 62f);
+        var presentListRequest = HTTPConnection.Instance.RetryRequestPresentList(DataManager.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(presentListRequest);
 
         var presentListResponse = presentListRequest.Current as NLResponse<PresentListResponse>;
@@ -1281,7 +1281,7 @@ public class BattleManager : IBattleManager
         DataManager.Instance.SetPresentList(presentListResponse.Data);
 
         // フレンドリスト（フレンド通知）
-        var friendListRequest = HTTPConnection.Instance.RetryRequestFriendList(DataManager.Instance.PlayerId.Value, 62f);
+        var friendListRequest = HTTPConnection.Instance.RetryRequestFriendList(DataManager.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(friendListRequest);
 
         var friendListResponse = friendListRequest.Current as NLResponse<FriendListResponse>;

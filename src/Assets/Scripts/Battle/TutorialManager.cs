@@ -607,7 +607,7 @@ public class TutorialManager : IBattleManager
 			yield break;
 		}
 
-		var request = Singleton<HTTPConnection>.Instance.RetryRequestTutorialEnd(Singleton<DataManager>.Instance.PlayerId.Value, 1, 62f);
+		var request = Singleton<HTTPConnection>.Instance.RetryRequestTutorialEnd(Singleton<DataManager>.Instance.PlayerId.Value, 1, HTTPConnection.DefaultTimeout);
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
 
 		yield return StartCoroutine(request);

@@ -513,7 +513,7 @@ public class EvolutionContent : NLContents
 
         long baseId = baseUnit.UnitUniqueID;
         List<long> materialList = materialUnits.Select(x => x.UnitUniqueID).ToList();
-        IEnumerator evolutionRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitEvolution(Singleton<DataManager>.Instance.PlayerId.Value, evolutionData.unit_evolution_id, baseId, materialList, evolutionData.cost, 62f);
+        IEnumerator evolutionRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitEvolution(Singleton<DataManager>.Instance.PlayerId.Value, evolutionData.unit_evolution_id, baseId, materialList, evolutionData.cost, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(evolutionRequest);
         Singleton<UIModalManager>.Instance.StopLoading();
         NLResponse<UnitEvolutionResponse> unitEvolutionResponse = evolutionRequest.Current as NLResponse<UnitEvolutionResponse>;
