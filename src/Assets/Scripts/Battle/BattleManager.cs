@@ -527,10 +527,10 @@ public class BattleManager : IBattleManager
             prefab = Prefab_TreasureRare;
         }
         
-        var obj = (GameObject)Instantiate(prefab);
-        obj.transform.SetParent(BattleBridgeManager.Instance.Canvas_SlammerEffect);
-        obj.transform.localScale = Vector3.one;
-        obj.transform.position = BattleBridgeManager.Instance.WorldToScreenPoint(dropPosition);
+        var treasure = Instantiate(prefab);
+        treasure.transform.SetParent(BattleBridgeManager.Instance.Canvas_SlammerEffect);
+        treasure.transform.localScale = Vector3.one;
+        treasure.transform.position = BattleBridgeManager.Instance.WorldToScreenPoint(dropPosition);
 
         if (star >= 4)
         {

@@ -391,8 +391,7 @@ public class PlayerManager : Singleton<PlayerManager> {
 	}
 
 	public SlammerPlayer GetPlayerOfNo(int playerNo) {
-		SlammerPlayer player = players.Find(x => x.PlayerNo == playerNo);
-		return player;
+		return players.Find(x => x.PlayerNo == playerNo);
 	}
 
 	public void WinningMove() {
@@ -419,13 +418,12 @@ public class PlayerManager : Singleton<PlayerManager> {
 	}
 
 	SlammerPlayer GeneratePlayer() {
-		GameObject generate = Instantiate(Prefab_SlammerPlayer) as GameObject;
+		GameObject generate = Instantiate(Prefab_SlammerPlayer);
 		generate.transform.SetParent(Parent_SlammerPlayer);
 		generate.transform.position = Vector3.zero;
 		generate.transform.rotation = Quaternion.identity;
 		generate.transform.localScale = Vector3.one;
-		SlammerPlayer player = generate.GetComponent<SlammerPlayer>();
-		return player;
+		return generate.GetComponent<SlammerPlayer>();
 	}
 
 	public void ShowEffectBuffAttack(List<SlammerComponent> targets) {
