@@ -70,7 +70,7 @@ public class BattlePlayerInfo : MonoBehaviour {
 		iTween.Stop(gameObject, "value");
 		iTween.Stop(gameObject, "punch");
 
-		float parent = (float)System.Math.Round((double)hp / (double)maxHp ,3);
+		float ratio = (float)System.Math.Round((double)hp / (double)maxHp ,3);
 
 		hpText.text = string.Format("{0} / {1}", hp.ToString("N0"), maxHp.ToString("N0"));
 
@@ -79,7 +79,7 @@ public class BattlePlayerInfo : MonoBehaviour {
 						
 		iTween.ValueTo(gameObject, iTween.Hash(
 			"from", hpSlider.value, 
-			"to", parent, 
+			"to", ratio, 
 			"time", 0.75f,
 			"onupdate", "UpdateHandler",
 			"onupdatetarget", gameObject

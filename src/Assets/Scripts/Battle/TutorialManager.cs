@@ -123,23 +123,23 @@ public class TutorialManager : IBattleManager
 
 		battleList = new List<BattleData>();
 		var enemyList1 = new List<EnemyData>();
-		var list1_1 = new EnemyData();
-		list1_1.SetTutorialEnemyData(4, new Vector2(0, 0), 100, 100, 0, new List<EnemyAction> {
+		var enemy1_1 = new EnemyData();
+		enemy1_1.SetTutorialEnemyData(4, new Vector2(0, 0), 100, 100, 0, new List<EnemyAction> {
 			new EnemyAction(EnemyActionTypes.Action1, 2)
 		});
-		enemyList1.Add(list1_1);
+		enemyList1.Add(enemy1_1);
 
-		var list1_2 = new EnemyData();
-		list1_2.SetTutorialEnemyData(4, new Vector2(-3, 4), 1000, 100, 0, new List<EnemyAction> {
+		var enemy1_2 = new EnemyData();
+		enemy1_2.SetTutorialEnemyData(4, new Vector2(-3, 4), 1000, 100, 0, new List<EnemyAction> {
 			new EnemyAction(EnemyActionTypes.Action1, 1)
 		});
-		enemyList1.Add(list1_2);
+		enemyList1.Add(enemy1_2);
 
-		var list1_3 = new EnemyData();
-		list1_3.SetTutorialEnemyData(4, new Vector2(3, 4), 4000, 100, 1, new List<EnemyAction> {
+		var enemy1_3 = new EnemyData();
+		enemy1_3.SetTutorialEnemyData(4, new Vector2(3, 4), 4000, 100, 1, new List<EnemyAction> {
 			new EnemyAction(EnemyActionTypes.Action17, 1)
 		});
-		enemyList1.Add(list1_3);
+		enemyList1.Add(enemy1_3);
 
 		var battleData1 = new BattleData();
 		battleData1.SetBattleData(1, enemyList1);
@@ -147,23 +147,23 @@ public class TutorialManager : IBattleManager
 
 	
 		var enemyList2 = new List<EnemyData>();
-		var list2_1 = new EnemyData();
-		list2_1.SetTutorialEnemyData(4, new Vector2(0, -2), 12000, 100, 0, new List<EnemyAction> {
+		var enemy2_1 = new EnemyData();
+		enemy2_1.SetTutorialEnemyData(4, new Vector2(0, -2), 12000, 100, 0, new List<EnemyAction> {
 			new EnemyAction(EnemyActionTypes.Action1, 2)
 		});
-		enemyList2.Add(list2_1);
+		enemyList2.Add(enemy2_1);
 
-		var list2_2 = new EnemyData();
-		list2_2.SetTutorialEnemyData(4, new Vector2(-3, 4), 800, 100, 0, new List<EnemyAction> {
+		var enemy2_2 = new EnemyData();
+		enemy2_2.SetTutorialEnemyData(4, new Vector2(-3, 4), 800, 100, 0, new List<EnemyAction> {
 			new EnemyAction(EnemyActionTypes.Action1, 1)
 		});
-		enemyList2.Add(list2_2);
+		enemyList2.Add(enemy2_2);
 
-		var list2_3 = new EnemyData();
-		list2_3.SetTutorialEnemyData(4, new Vector2(3, 4), 800, 100, 0, new List<EnemyAction> {
+		var enemy2_3 = new EnemyData();
+		enemy2_3.SetTutorialEnemyData(4, new Vector2(3, 4), 800, 100, 0, new List<EnemyAction> {
 			new EnemyAction(EnemyActionTypes.Action17, 1)
 		});
-		enemyList2.Add(list2_3);
+		enemyList2.Add(enemy2_3);
 
 		var battleData2 = new BattleData();
 		battleData2.SetBattleData(2, enemyList2);
@@ -707,8 +707,8 @@ public class TutorialManager : IBattleManager
 	private void OnfingerSwipe(LeanFinger finger)
 	{
 		//ICONをスワイプしたらSkill発動
-		GameObject templateObject = GetRaycastIcon(finger.StartScreenPosition);
-		if(templateObject)
+		GameObject iconObject = GetRaycastIcon(finger.StartScreenPosition);
+		if(iconObject)
 		{
 			swipeObject.SetActive(false);
 			isSkillSwipe = true;
