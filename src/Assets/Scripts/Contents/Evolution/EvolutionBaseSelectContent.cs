@@ -45,10 +45,10 @@ public class EvolutionBaseSelectContent : NLContents
 
 		// データリストの取得
 		listData = DataManager.Instance.GetUnitIconList(contentType);
-		bool isFirst = (listData.Count == 0 && DataManager.Instance.GetUnitCount() > 0);
+		bool isFilterEmpty = (listData.Count == 0 && DataManager.Instance.GetUnitCount() > 0);
 		
 		// リストのアクティブ状態
-		listContent.Active(listData,contentType,selectedIcon,longPressIcon, isFirst, resetScroll);
+		listContent.Active(listData,contentType,selectedIcon,longPressIcon, isFilterEmpty, resetScroll);
 
 		//カウント用ラベルを変更
 		listContent.SetCountText(DataManager.Instance.GetUnitCount(), DataManager.Instance.MaxUnitCount);

@@ -34,9 +34,9 @@ public class MixedBaseSelectContent : NLContents {
 
 		listData = Singleton<DataManager>.Instance.GetUnitIconList (this.contentType, -1);
 
-		bool animeFlag = listData.Count == 0 && Singleton<DataManager>.Instance.GetUnitCount () > 0;
+		bool isFilterEmpty = listData.Count == 0 && Singleton<DataManager>.Instance.GetUnitCount () > 0;
 
-		listContent.Active (listData, this.contentType, selectedIcon, longPressIcon, animeFlag);
+		listContent.Active (listData, this.contentType, selectedIcon, longPressIcon, isFilterEmpty);
 		listContent.SetCountText (Singleton<DataManager>.Instance.GetUnitCount (), Singleton<DataManager>.Instance.MaxUnitCount);
 
 		orderText.text = Utility.GetSortString (Singleton<DataManager>.Instance.SortType);
