@@ -60,9 +60,9 @@ public class QuestStartResponse : APIResponse
 			IList battleListObject = dic[ "parameters" ] as IList;
 			if ( battleListObject != null ) {
 				foreach ( object battleObject in battleListObject ) {
-					BattleData bossData = new BattleData();
-					if ( bossData.DeserializeResponse( battleObject as Dictionary<string, object> ) ) {
-						battleList.Add( bossData );
+					BattleData battleData = new BattleData();
+					if ( battleData.DeserializeResponse( battleObject as Dictionary<string, object> ) ) {
+						battleList.Add( battleData );
 					} else {
 						return false;
 					}
