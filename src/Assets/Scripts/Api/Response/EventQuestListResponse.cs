@@ -46,9 +46,9 @@ using System.Text;
 			if( list != null ) {
 				int cnt = 0;
 				foreach( object row in list ) {
-					EventQuestData flv = new EventQuestData();
-					if( flv.DeserializeResponse( row as Dictionary<string, object>, cnt ) ) {
-						this.questList.Add( flv );
+					EventQuestData questData = new EventQuestData();
+					if( questData.DeserializeResponse( row as Dictionary<string, object>, cnt ) ) {
+						this.questList.Add( questData );
 						cnt++;
 					} else {
 						ret = false;
@@ -232,9 +232,9 @@ public class EventQuestListResponse : APIResponse
 			if( list != null ) {
 				int cnt = 0;
 				foreach( object row in list ) {
-					EventData flv = new EventData();
-					if( flv.DeserializeResponse( row as Dictionary<string, object>, cnt ) ) {
-						this.eventList.Add( flv );
+					EventData eventData = new EventData();
+					if( eventData.DeserializeResponse( row as Dictionary<string, object>, cnt ) ) {
+						this.eventList.Add( eventData );
 						cnt++;
 					} else {
 						ret = false;
