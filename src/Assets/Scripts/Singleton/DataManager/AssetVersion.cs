@@ -114,9 +114,9 @@ public class AssetVersion : ISaveData
 	{
 		Dictionary< string , object > save = new Dictionary< string , object >() ;
 		
-		foreach( KeyValuePair< string , uint > fl in AssetVersionList )
+		foreach( KeyValuePair< string , uint > pair in AssetVersionList )
 		{
-			save.Add( fl.Key , fl.Value );
+			save.Add( pair.Key , pair.Value );
 		}
 		return save;
 	}
@@ -132,18 +132,18 @@ public class AssetVersion : ISaveData
 	{
 		if( dic == null )
 			return false ;
-		var result = false ;
+		var isError = false ;
 		AssetVersionList = new Dictionary<string, uint>();
-		foreach ( KeyValuePair< string , object> fl in dic )
+		foreach ( KeyValuePair< string , object> pair in dic )
 		{
 			uint data ;
-			if ( ! uint.TryParse ( fl.Value.ToString() , out data) ) {
-				result = true ;
+			if ( ! uint.TryParse ( pair.Value.ToString() , out data) ) {
+				isError = true ;
 				break ;
 			}
-			AssetVersionList.Add ( fl.Key , data );
+			AssetVersionList.Add ( pair.Key , data );
 		}
-		return ! result ; 
+		return ! isError ; 
 	}
 
 	#endregion
