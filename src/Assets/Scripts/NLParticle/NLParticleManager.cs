@@ -2807,7 +2807,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             if (material.HasProperty("_TintColor"))
             {
                 // Hueで作った変化前色に、取ってきたマテリアルの_TintColorを指定
-                Color nowColor = (Color)material.GetColor("_TintColor");
+                Color nowColor = material.GetColor("_TintColor");
 
                 // 取ってきた色のh値=色相（0～1）、今回だけstatic修飾子をつけて宣言した構造体の色相に代入
                 HSBColor nhsb = ColorToHSV(nowColor);
@@ -2826,7 +2826,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             if (material.HasProperty("_CoreColor"))
             {
                 // Hueで作った変化前色に、取ってきたマテリアルの_CoreColorを指定
-                Color nowColor = (Color)material.GetColor("_CoreColor");
+                Color nowColor = material.GetColor("_CoreColor");
 
                 // 取ってきた色のh値=色相（0～1）、今回だけstatic修飾子をつけて宣言した構造体の色相に代入
                 HSBColor nhsb = ColorToHSV(nowColor);
@@ -2853,7 +2853,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             if (material.HasProperty("_TintColor"))
             {
                 // Hueで作った変化前色に、取ってきたマテリアルの_TintColorを指定
-                Color nowColor = (Color)material.GetColor("_TintColor");
+                Color nowColor = material.GetColor("_TintColor");
 
                 // 取ってきた色のh値=色相（0～1）、今回だけstatic修飾子をつけて宣言した構造体の色相に代入
                 HSBColor nhsb = ColorToHSV(nowColor);
