@@ -68,9 +68,9 @@ using System.Text;
 		List<EventQuestData> copyQuest = new List<EventQuestData>();
 		foreach(var item in questList)
 		{
-			var temp = item.EventQuestDataCopy();
-			if(temp!=null)
-				copyQuest.Add(temp);
+			var questCopy = item.EventQuestDataCopy();
+			if(questCopy!=null)
+				copyQuest.Add(questCopy);
 		}
 
 		return new EventData( this.index, this.eventID, this.restTime, copyQuest, master );
