@@ -191,10 +191,10 @@ public class GameStarter : MonoBehaviour
         {
             Singleton<UIModalManager>.Instance.StopLoading();
 
-            using (NLModalWindow window2 = Singleton<UIModalManager>.Instance.CreateModalWindow())
+            using (NLModalWindow window = Singleton<UIModalManager>.Instance.CreateModalWindow())
             {
                 // 強制アップデートのウィンドウを表示する
-                yield return StartCoroutine(window2.ShowSingleButtonWindowEnumerator("\n新しいバージョンがあります。\nアップデートを行ってください。", "更新する"));
+                yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator("\n新しいバージョンがあります。\nアップデートを行ってください。", "更新する"));
             }
 
             Application.OpenURL(Singleton<GameManager>.Instance.StoreURL_Android);
@@ -215,9 +215,9 @@ public class GameStarter : MonoBehaviour
             {
                 maintenanceText = string.Format("ただいまメンテナンス中です。\n\n{0}", appInfo.Maintenance.Message);
             }
-            using (NLModalWindow window3 = Singleton<UIModalManager>.Instance.CreateModalWindow())
+            using (NLModalWindow window = Singleton<UIModalManager>.Instance.CreateModalWindow())
             {
-                yield return StartCoroutine(window3.ShowSingleButtonWindowEnumerator(maintenanceText, "OK"));
+                yield return StartCoroutine(window.ShowSingleButtonWindowEnumerator(maintenanceText, "OK"));
             }
 
             yield return new WaitForSeconds(1f);

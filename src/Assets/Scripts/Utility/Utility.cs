@@ -242,15 +242,15 @@ public static class Utility {
         // 文字列をbyte型配列に変換する
         byte[] cryptBytes = Convert.FromBase64String(cryptText);
 
-        string strBytes = null;
+        string text = null;
 
         // 復号化する
         using (ICryptoTransform decryptor = rijndael.CreateDecryptor()) {
-            byte[] cb = decryptor.TransformFinalBlock(cryptBytes, 0, cryptBytes.Length);
-            strBytes = Encoding.UTF8.GetString(cb);
+            byte[] textBytes = decryptor.TransformFinalBlock(cryptBytes, 0, cryptBytes.Length);
+            text = Encoding.UTF8.GetString(textBytes);
         }
 
-        return strBytes;
+        return text;
     }
 
     /// <summary>

@@ -93,16 +93,16 @@ public class AreaData
 		IList schoolListObject = dic["school"] as IList;
 		if (schoolListObject != null)
 		{
-			int index2 = 0;
+			int schoolIndex = 0;
 			foreach (object schoolObject in schoolListObject)
 			{
 				SchoolData schoolData = new SchoolData();
-				if (!schoolData.DeserializeResponse(schoolObject as Dictionary<string, object>, index2))
+				if (!schoolData.DeserializeResponse(schoolObject as Dictionary<string, object>, schoolIndex))
 				{
 					return false;
 				}
 				this.schoolList.Add(schoolData);
-				index2++;
+				schoolIndex++;
 			}
 		}
 		return true;

@@ -79,20 +79,20 @@ public class QuestListResponse : APIResponse
 				sb.Append(string.Format("{0}:{1},", "release_flag", area.IsRelease.ToString()));
 
 				sb.AppendLine(string.Format("{0}:[", "school"));
-				foreach (var arenaSchool in area.SchoolList)
+				foreach (var school in area.SchoolList)
 				{
 					sb.Append("{");
-					sb.Append(string.Format("{0}:{1},", "school_id", arenaSchool.SchoolID));
-					sb.Append(string.Format("{0}:{1},", "release_flag", arenaSchool.IsRelease.ToString()));
+					sb.Append(string.Format("{0}:{1},", "school_id", school.SchoolID));
+					sb.Append(string.Format("{0}:{1},", "release_flag", school.IsRelease.ToString()));
 					sb.AppendLine(string.Format("{0}:[", "quest"));
-					foreach (var browserQuestData in arenaSchool.QuestList)
+					foreach (var quest in school.QuestList)
 					{
 						sb.Append("{");
-						sb.Append(string.Format("{0}:{1},", "quest_id", browserQuestData.QuestID));
-						sb.Append(string.Format("{0}:{1},", "need_stamina", browserQuestData.NeedStamina));
-						sb.Append(string.Format("{0}:{1},", "achievement", Enum.GetName(typeof(QuestAchievementTypes), browserQuestData.Achievement)));
-						sb.Append(string.Format("{0}:{1},", "is_clear", browserQuestData.IsClear.ToString()));
-						sb.Append(string.Format("{0}:{1}", "release_flag", browserQuestData.IsRelease.ToString()));
+						sb.Append(string.Format("{0}:{1},", "quest_id", quest.QuestID));
+						sb.Append(string.Format("{0}:{1},", "need_stamina", quest.NeedStamina));
+						sb.Append(string.Format("{0}:{1},", "achievement", Enum.GetName(typeof(QuestAchievementTypes), quest.Achievement)));
+						sb.Append(string.Format("{0}:{1},", "is_clear", quest.IsClear.ToString()));
+						sb.Append(string.Format("{0}:{1}", "release_flag", quest.IsRelease.ToString()));
 						sb.AppendLine("}");
 					}
 					sb.Append("]}");
