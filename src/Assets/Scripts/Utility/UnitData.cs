@@ -514,10 +514,10 @@ public class UnitData : UnitCoreData
             }
 
             // 野望上限チェック
-            if (attainedParameter.Ambition > 99)
+            if (attainedParameter.Ambition > DataManager.UNIT_MAX_AMBITION)
             {
                 attainedParameter.IsAmbitionAddOver = true;
-                attainedParameter.Ambition = 99;
+                attainedParameter.Ambition = DataManager.UNIT_MAX_AMBITION;
             }
         }
         catch (SystemException)
@@ -561,8 +561,7 @@ public class UnitData : UnitCoreData
         {
             return 0;
         }
-        int exp = Mathf.Max(Utility.NextLevelTotalExp(this.Level, this.UnitCharacter.CharacterParam.exp_base) - this.Exp, 0);
-        return exp;
+        return Mathf.Max(Utility.NextLevelTotalExp(this.Level, this.UnitCharacter.CharacterParam.exp_base) - this.Exp, 0);
     }
 
     /// <summary>
