@@ -1056,7 +1056,7 @@ public class DataManager : Singleton<DataManager> {
 				if (missionMaster != null) {
 					UnitCharacterData unitCharData = null;
 					// アイテムがユニットの場合
-					if (missionMaster.reward_type == 0) {
+					if (missionMaster.reward_type == RewardType.Unit) {
 						unitCharData = GetUnitCharacterDataOfId(missionMaster.unit_id);
 						if (unitCharData == null) {
 							continue;
@@ -1221,7 +1221,7 @@ public class DataManager : Singleton<DataManager> {
 					if (lbInfoMaster != null) {
 						UnitCharacterData unitCharData = null;
 						// アイテムがユニットの場合
-						if (lbInfoMaster.reward_type == 0) {
+						if (lbInfoMaster.reward_type == RewardType.Unit) {
 							unitCharData = GetUnitCharacterDataOfId(lbInfoMaster.unit_id);
 							if (unitCharData == null) {
 								continue;
@@ -1342,8 +1342,8 @@ public class DataManager : Singleton<DataManager> {
 		List<BannerListNodeData> list = new List<BannerListNodeData>();
 		int no = 0;
 		foreach (var item in gachaList) {
-			BannerListNodeData dummy = new BannerListNodeData(no, item.GachaID, GetGachaBadgeCount(item.CostType, item.CostNum), GetGachaBannerImage(item.GachaID));
-			list.Add(dummy);
+			BannerListNodeData data = new BannerListNodeData(no, item.GachaID, GetGachaBadgeCount(item.CostType, item.CostNum), GetGachaBannerImage(item.GachaID));
+			list.Add(data);
 			no++;
 		}
 		return list;
@@ -1357,8 +1357,8 @@ public class DataManager : Singleton<DataManager> {
 			return 0;
 		}
 		switch (costType) {
-			case 1: result = FriendPoint / cost; break;
-			case 2: result = Dia / cost; break;
+			case (int)GachaCostType.topaz: result = FriendPoint / cost; break;
+			case (int)GachaCostType.dia: result = Dia / cost; break;
 		}
 		return result;
 	}
@@ -1373,14 +1373,12 @@ public class DataManager : Singleton<DataManager> {
 	}
 	public bool IsDeckMember(long id) {
 		return deckList.Exists (x => {
-			bool flag = true;
-			return x.IsDeckMember(id) == flag;
+			return x.IsDeckMember(id);
 		});
 	}
 	public bool IsDeckMember(long id, int deckNo) {
 		return deckList.Exists (x => {
-			bool flag = true;
-			return x.DeckNo == deckNo && x.IsDeckMember(id) == flag;
+			return x.DeckNo == deckNo && x.IsDeckMember(id);
 		});
 	}
 	public List<DeckSelectListNodeData> GetDeckSelectNodeData(QuestHelperData helper) {
@@ -1429,8 +1427,7 @@ public class DataManager : Singleton<DataManager> {
 
 	public bool IsEditDeckMember(long id, int deckNo) {
 		return editDeckList.Exists (x => {
-			bool flag = true;
-			return x.DeckNo == deckNo && x.IsDeckMember(id) == flag;
+			return x.DeckNo == deckNo && x.IsDeckMember(id);
 		});
 	}
 
@@ -1702,7 +1699,7 @@ public class DataManager : Singleton<DataManager> {
 		}
 
 		List<UnitData> list = unitList.Where(x => attributeFilter.Contains(x.UnitCharacter.CharacterParam.attribute))
-			.Where((x) => typeFilter.Contains((int)x.UnitType)).ToList();
+			.Where((x) => typeFilter.Contains(x.UnitType)).ToList();
 		// ソート
 		switch (SortType) {
 			case SortTypes.Attribute: list.Sort(UnitData.CompareByAttribute); break;
@@ -2000,8 +1997,8 @@ public class DataManager : Singleton<DataManager> {
 	public QuestData GetQuestDataOfId(int id) {
 		QuestData quest = null;
 		foreach (var item in normalQuestList) {
-			foreach (var item2 in item.SchoolList) {
-				quest = item2.QuestList.Find (x => x.QuestID == id);
+			foreach (var school in item.SchoolList) {
+				quest = school.QuestList.Find (x => x.QuestID == id);
 				if (quest != null) {
 					break;
 				}
@@ -2079,7 +2076,7 @@ public class DataManager : Singleton<DataManager> {
 		List<PlayerListNodeData> list = new List<PlayerListNodeData>();
 		int no = 0;
 		foreach (var item in helperList) {
-		    PlayerListNodeData data = new PlayerListNodeData(no, item.PlayerID, string.Empty, item.NickName, item.PlayerLevel, 0, item.FriendPoint, item.IsFriend ? FriendCondition.Friend : (FriendCondition)(-1), item.LeaderUnit);
+		    PlayerListNodeData data = new PlayerListNodeData(no, item.PlayerID, string.Empty, item.NickName, item.PlayerLevel, 0, item.FriendPoint, item.IsFriend ? FriendCondition.Friend : FriendCondition.Unknown, item.LeaderUnit);
 			list.Add(data);
 			no++;
 		}
@@ -2132,13 +2129,13 @@ public class DataManager : Singleton<DataManager> {
 			statusType = MissionStatusTypes.NotAchieved;
 		}
 
-		var data = missionList.Where(x => x.Status == statusType).ToList();
+		var missions = missionList.Where(x => x.Status == statusType).ToList();
 
 		List<MissionPageListNodeData> list = new List<MissionPageListNodeData>();
 		int no = 0;
-		foreach (var item in data) {
-			MissionPageListNodeData d = new MissionPageListNodeData(no, item.MissionID, item);
-			list.Add(d);
+		foreach (var item in missions) {
+			MissionPageListNodeData data = new MissionPageListNodeData(no, item.MissionID, item);
+			list.Add(data);
 			no++;
 		}
 		return list;
@@ -2176,8 +2173,8 @@ public class DataManager : Singleton<DataManager> {
 		List<PresentPageListNodeData> list = new List<PresentPageListNodeData>();
 		int no = 0;
 		foreach (var item in presentList) {
-			PresentPageListNodeData d = new PresentPageListNodeData(no, item.PresentID, item);
-			list.Add(d);
+			PresentPageListNodeData data = new PresentPageListNodeData(no, item.PresentID, item);
+			list.Add(data);
 			no++;
 		}
 		return list;
