@@ -67,7 +67,7 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	public bool CheckAppVersion(string appVersion, string reviewVersion) {
-		if ("1.0" != appVersion && "1.0" != reviewVersion) {
+		if (PlayerSettingsValue.BUNDLE_VERSION != appVersion && PlayerSettingsValue.BUNDLE_VERSION != reviewVersion) {
 			return false;
 		}
 		return true;

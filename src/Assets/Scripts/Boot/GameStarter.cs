@@ -38,7 +38,7 @@ public class GameStarter : MonoBehaviour
 
     private IEnumerator Start()
     {
-        versionText.text = string.Format("VER.{0}", "1.0");
+        versionText.text = string.Format("VER.{0}", PlayerSettingsValue.BUNDLE_VERSION);
 
         while (Application.isShowingSplashScreen)
         {
