@@ -42,11 +42,11 @@ public class FriendRequestContent : NLContents
 		Singleton<NLSoundManager>.Instance.SEButtonPlay();
 		if (node is PlayerListNodeController)
 		{
-			var node2 = node as PlayerListNodeController;
-			if (node2.Id.HasValue)
+			var nodeController = node as PlayerListNodeController;
+			if (nodeController.Id.HasValue)
 			{
 				var arg = new FriendInfoArgument();
-				arg.SetData(nodeDataList.Find(x => x.Id == node2.Id.Value), FriendInfoTypes.Cancel);
+				arg.SetData(nodeDataList.Find(x => x.Id == nodeController.Id.Value), FriendInfoTypes.Cancel);
 				arg.Sender = this.contentType;
 				Singleton<ContentsManager>.Instance.ShowContents(ContentTypes.FriendInfo, arg);
 			}

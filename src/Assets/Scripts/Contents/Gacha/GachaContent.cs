@@ -50,12 +50,12 @@ public class GachaContent : NLContents
 		Singleton<NLSoundManager>.Instance.SEButtonPlay();
 		if (node is BannerListNodeController)
 		{
-			var node2 = node as BannerListNodeController;
-			if (node2.Id.HasValue)
+			var nodeController = node as BannerListNodeController;
+			if (nodeController.Id.HasValue)
 			{
 				var arg = new GachaDetailArgument();
 				arg.Sender = this.contentType;
-				arg.GachaId = node2.Id.Value;
+				arg.GachaId = nodeController.Id.Value;
 				Singleton<ContentsManager>.Instance.ShowContents(ContentTypes.GachaDetail, arg);
 			}
 		}
