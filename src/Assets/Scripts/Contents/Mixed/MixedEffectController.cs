@@ -292,7 +292,7 @@ public class MixedEffectController : MonoBehaviour
 	/// <returns>The particle.</returns>
 	public GameObject GenerateParticle()
 	{
-		GameObject effect = Instantiate(mixedEffect) as GameObject;
+		GameObject effect = Instantiate(mixedEffect);
 		
 		effect.transform.SetParent(this.parentCanvas.transform);
 		effect.transform.localScale = Vector3.one;
