@@ -1049,8 +1049,7 @@ public class SlammerComponent : MonoBehaviour
   {
     float add = buffList.Where(x => x.StatusType == SlammerStatusTypes.Attack).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.Attack).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   /// <summary>
@@ -1068,8 +1067,7 @@ public class SlammerComponent : MonoBehaviour
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.AttackAttribute
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   /// <summary>
@@ -1087,8 +1085,7 @@ public class SlammerComponent : MonoBehaviour
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.DefenceAttribute
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   /// <summary>
@@ -1099,8 +1096,7 @@ public class SlammerComponent : MonoBehaviour
   {
     float add = buffList.Where(x => x.StatusType == SlammerStatusTypes.Heal).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.Heal).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   private void ShowBuffFlyText(SlammerStatus buffInfo)
@@ -1653,7 +1649,7 @@ public class SlammerComponent : MonoBehaviour
       return;
     }
 
-    GameObject clone = Instantiate(Prefab_StatusUI) as GameObject;
+    GameObject clone = Instantiate(Prefab_StatusUI);
     clone.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_SlammerInfo);
     RectTransform rect = clone.GetComponent<RectTransform>();
     TransformExtensions.SetLocalScale(rect, transform.localScale.x, transform.localScale.x, transform.localScale.x);
@@ -1674,7 +1670,7 @@ public class SlammerComponent : MonoBehaviour
       return;
     }
 
-    GameObject clone = Instantiate(Prefab_DamageUI) as GameObject;
+    GameObject clone = Instantiate(Prefab_DamageUI);
     clone.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_SlammerEffect);
     RectTransform rect = clone.GetComponent<RectTransform>();
     rect.localScale = Vector3.one;
