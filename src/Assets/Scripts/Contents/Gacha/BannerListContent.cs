@@ -94,8 +94,7 @@ public class BannerListContent : InfiniteScrollSetup
 		{
 			node.ObjectActivate();
 			var controller = node as BannerListNodeController;
-			var data = this.nodeDataList.Find((item) => item.Index == itemCount);
-			controller.UpdateItem(itemCount, data);
+			controller.UpdateItem(itemCount, this.nodeDataList.Find((item) => item.Index == itemCount));
 		}
 	}
 

@@ -105,8 +105,7 @@ public class DeckSelectListContent : InfiniteScrollSetup
         var mynode = node as DeckSelectListNodeController;
         if (nodeList != null && nodeList.Count > 0)
         {
-            var find = nodeList.Find(item => item.Id == page);
-            mynode.UpdateItem(itemCount, find);
+            mynode.UpdateItem(itemCount, nodeList.Find(item => item.Id == page));
         }
         else
         {
