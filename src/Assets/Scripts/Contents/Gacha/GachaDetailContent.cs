@@ -171,7 +171,7 @@ public class GachaDetailContent : NLContents
 
 		Singleton<NLSoundManager>.Instance.SEGachaStartPlay();
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha();
-		var playRequest = Singleton<HTTPConnection>.Instance.RetryRequestGachaPlay(Singleton<DataManager>.Instance.PlayerId.Value, this.gacha.GachaID, 62f);
+		var playRequest = Singleton<HTTPConnection>.Instance.RetryRequestGachaPlay(Singleton<DataManager>.Instance.PlayerId.Value, this.gacha.GachaID, HTTPConnection.DefaultTimeout);
 		yield return StartCoroutine(playRequest);
 		Singleton<UIModalManager>.Instance.StopLoading();
 		var gachaPlayResponse = playRequest.Current as NLResponse<GachaPlayResponse>;
