@@ -3900,13 +3900,13 @@ public class SlammerComponent : MonoBehaviour
 
     Singleton<NLParticleManager>.Instance.ShowWithinRange(Hypocenter, radius * 2.0f);
 
-    foreach (var obj in targets)
+    foreach (var hit in targets)
     {
-      if (obj.isTrigger)
+      if (hit.isTrigger)
       {
         continue;
       }
-      GameObject go = obj.gameObject;
+      GameObject go = hit.gameObject;
 
       if (go)
       {
@@ -4549,13 +4549,13 @@ public class SlammerComponent : MonoBehaviour
 
     var targets = Physics.SphereCastAll(hypocenter, radius, Vector3.down, distance, layerMask);
 
-    foreach (var obj in targets)
+    foreach (var hit in targets)
     {
-      if (obj.collider.isTrigger)
+      if (hit.collider.isTrigger)
       {
         continue;
       }
-      GameObject go = obj.transform.gameObject;
+      GameObject go = hit.transform.gameObject;
       if (go)
       {
         if (go.tag == "SlammerEnemy" || go.tag == "SlammerPlayer")
@@ -4579,8 +4579,8 @@ public class SlammerComponent : MonoBehaviour
 
     if (isForward || isBack || isRight || isLeft)
     {
-      var hits1 = Physics.OverlapBox(transform.position, Vector3.one * limit_distance, transform.rotation, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.OverlapBox(transform.position, Vector3.one * limit_distance, transform.rotation, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.isTrigger)
         {
@@ -4602,8 +4602,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isForward)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.forward, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.forward, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
@@ -4625,8 +4625,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isBack)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.back, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.back, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
@@ -4648,8 +4648,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isRight)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.right, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.right, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
@@ -4671,8 +4671,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isLeft)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.left, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.left, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
