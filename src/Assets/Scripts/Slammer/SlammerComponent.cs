@@ -1049,8 +1049,7 @@ public class SlammerComponent : MonoBehaviour
   {
     float add = buffList.Where(x => x.StatusType == SlammerStatusTypes.Attack).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.Attack).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   /// <summary>
@@ -1068,8 +1067,7 @@ public class SlammerComponent : MonoBehaviour
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.AttackAttribute
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   /// <summary>
@@ -1087,8 +1085,7 @@ public class SlammerComponent : MonoBehaviour
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.DefenceAttribute
       && (x.AttackAttribute == attackAttr || x.AttackAttribute == -1)).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   /// <summary>
@@ -1099,8 +1096,7 @@ public class SlammerComponent : MonoBehaviour
   {
     float add = buffList.Where(x => x.StatusType == SlammerStatusTypes.Heal).Sum(x => x.CorrectionValue);
     float sub = deBuffList.Where(x => x.StatusType == SlammerStatusTypes.Heal).Sum(x => x.CorrectionValue);
-    float rtn = add - sub;
-    return rtn;
+    return add - sub;
   }
 
   private void ShowBuffFlyText(SlammerStatus buffInfo)
@@ -1653,7 +1649,7 @@ public class SlammerComponent : MonoBehaviour
       return;
     }
 
-    GameObject clone = Instantiate(Prefab_StatusUI) as GameObject;
+    GameObject clone = Instantiate(Prefab_StatusUI);
     clone.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_SlammerInfo);
     RectTransform rect = clone.GetComponent<RectTransform>();
     TransformExtensions.SetLocalScale(rect, transform.localScale.x, transform.localScale.x, transform.localScale.x);
@@ -1674,7 +1670,7 @@ public class SlammerComponent : MonoBehaviour
       return;
     }
 
-    GameObject clone = Instantiate(Prefab_DamageUI) as GameObject;
+    GameObject clone = Instantiate(Prefab_DamageUI);
     clone.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_SlammerEffect);
     RectTransform rect = clone.GetComponent<RectTransform>();
     rect.localScale = Vector3.one;
@@ -3904,13 +3900,13 @@ public class SlammerComponent : MonoBehaviour
 
     Singleton<NLParticleManager>.Instance.ShowWithinRange(Hypocenter, radius * 2.0f);
 
-    foreach (var obj in targets)
+    foreach (var hit in targets)
     {
-      if (obj.isTrigger)
+      if (hit.isTrigger)
       {
         continue;
       }
-      GameObject go = obj.gameObject;
+      GameObject go = hit.gameObject;
 
       if (go)
       {
@@ -4553,13 +4549,13 @@ public class SlammerComponent : MonoBehaviour
 
     var targets = Physics.SphereCastAll(hypocenter, radius, Vector3.down, distance, layerMask);
 
-    foreach (var obj in targets)
+    foreach (var hit in targets)
     {
-      if (obj.collider.isTrigger)
+      if (hit.collider.isTrigger)
       {
         continue;
       }
-      GameObject go = obj.transform.gameObject;
+      GameObject go = hit.transform.gameObject;
       if (go)
       {
         if (go.tag == "SlammerEnemy" || go.tag == "SlammerPlayer")
@@ -4583,8 +4579,8 @@ public class SlammerComponent : MonoBehaviour
 
     if (isForward || isBack || isRight || isLeft)
     {
-      var hits1 = Physics.OverlapBox(transform.position, Vector3.one * limit_distance, transform.rotation, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.OverlapBox(transform.position, Vector3.one * limit_distance, transform.rotation, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.isTrigger)
         {
@@ -4606,8 +4602,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isForward)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.forward, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.forward, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
@@ -4629,8 +4625,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isBack)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.back, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.back, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
@@ -4652,8 +4648,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isRight)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.right, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.right, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
@@ -4675,8 +4671,8 @@ public class SlammerComponent : MonoBehaviour
     }
     if (isLeft)
     {
-      var hits1 = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.left, Quaternion.identity, 20.0f, layerMask);
-      foreach (var hit in hits1)
+      var hits = Physics.BoxCastAll(transform.position, Vector3.one * limit_distance, rotate * Vector3.left, Quaternion.identity, 20.0f, layerMask);
+      foreach (var hit in hits)
       {
         if (hit.collider.isTrigger)
         {
