@@ -506,7 +506,7 @@ public class EnemyManager : Singleton<EnemyManager>
     /// </summary>
     private GameObject GenerateEnemy()
     {
-        GameObject go = GameObject.Instantiate(Prefab_SlammerEnemy) as GameObject;
+        GameObject go = GameObject.Instantiate(Prefab_SlammerEnemy);
         go.transform.SetParent(Parent_SlammerEnemy);
         go.transform.position = Vector3.zero;
         go.transform.rotation = Quaternion.identity;

@@ -14,7 +14,7 @@ public class NLGameObjectLoader : Singleton<NLGameObjectLoader>
         {
             if(GameObject.FindGameObjectWithTag(go.tag) == null)
             {
-                GameObject lo = Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject lo = Instantiate(go, Vector3.zero, Quaternion.identity);
                 lo.name = go.name;
                 lo.transform.parent = this.gameObject.transform;
             }

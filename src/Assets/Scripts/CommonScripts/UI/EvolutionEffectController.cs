@@ -100,7 +100,7 @@ public class EvolutionEffectController : MonoBehaviour
 
 	private GameObject GenerateLightParticle()
 	{
-		GameObject obj = Instantiate(lightEffect) as GameObject;
+		GameObject obj = Instantiate(lightEffect);
 		obj.transform.SetParent(frontParticleCanvas.transform);
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = lightEffect.transform.localPosition;
@@ -110,7 +110,7 @@ public class EvolutionEffectController : MonoBehaviour
 
 	private GameObject GenerateAura1Particle()
 	{
-		GameObject obj = Instantiate(aura1Effect) as GameObject;
+		GameObject obj = Instantiate(aura1Effect);
 		obj.transform.SetParent(particleCanvas.transform);
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = aura1Effect.transform.localPosition;
@@ -120,7 +120,7 @@ public class EvolutionEffectController : MonoBehaviour
 
 	private GameObject GenerateAura2Particle()
 	{
-		GameObject obj = Instantiate(aura2Effect) as GameObject;
+		GameObject obj = Instantiate(aura2Effect);
 		obj.transform.SetParent(particleCanvas.transform);
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = aura2Effect.transform.localPosition;
@@ -175,7 +175,7 @@ public class EvolutionEffectController : MonoBehaviour
 	/// <param name="origin_logo">ロゴの元</param>
 	private GameObject GenerateUltraRareLogoImpl(GameObject origin_logo)
 	{
-        GameObject logo = Instantiate(origin_logo) as GameObject;
+        GameObject logo = Instantiate(origin_logo);
 		logo.transform.SetParent(this.transform);
 		logo.transform.localScale = Vector3.one;
 		// ロゴのサイズ取得

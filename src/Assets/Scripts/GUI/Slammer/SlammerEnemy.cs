@@ -230,7 +230,7 @@ public class SlammerEnemy : MonoBehaviour
 			}
 		}
 
-		var enemyInfo = Instantiate(Prefab_EnemyInfo) as GameObject;
+		var enemyInfo = Instantiate(Prefab_EnemyInfo);
 		enemyInfo.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_SlammerInfo);
 
 		var rt = enemyInfo.GetComponent<RectTransform>();
