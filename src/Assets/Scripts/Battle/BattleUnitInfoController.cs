@@ -145,7 +145,7 @@ public class BattleUnitInfoController : MonoBehaviour {
       }
 
       ambitionText.text  = unitData.Ambition.ToString();
-      if ( unitData.Ambition >= 99 ) {
+      if ( unitData.Ambition >= DataManager.UNIT_MAX_AMBITION ) {
         ambitionText.color = Color.red;
       }
       else {
@@ -188,9 +188,9 @@ public class BattleUnitInfoController : MonoBehaviour {
         skillTurnText.text = string.Empty;
       }
 
-      hpSlider.value     = Mathf.Min( ( (float)unitData.TotalHp / 30000f ), 1f );
-      attackSlider.value = Mathf.Min( ( (float)unitData.TotalAttack / 30000f ), 1f );
-      healSlider.value   = Mathf.Min( ( (float)unitData.TotalHeal / 30000f ), 1f );
+      hpSlider.value     = Mathf.Min( ( (float)unitData.TotalHp / DataManager.UNIT_MAX_HP ), 1f );
+      attackSlider.value = Mathf.Min( ( (float)unitData.TotalAttack / DataManager.UNIT_MAX_ATTACK ), 1f );
+      healSlider.value   = Mathf.Min( ( (float)unitData.TotalHeal / DataManager.UNIT_MAX_HEAL ), 1f );
 
     }
     else {

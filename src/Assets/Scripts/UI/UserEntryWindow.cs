@@ -105,7 +105,7 @@ public class UserEntryWindow : MonoBehaviour, IDisposable
         Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
 
         this.userEntryCompleted = false;
-        IEnumerator requestEnumerator = Singleton<HTTPConnection>.Instance.RetryRequestUserEntry(name, 62f);
+        IEnumerator requestEnumerator = Singleton<HTTPConnection>.Instance.RetryRequestUserEntry(name, HTTPConnection.DefaultTimeout);
 
         yield return this.StartCoroutine(requestEnumerator);
 

@@ -204,7 +204,7 @@ public class SellSlammerContent : NLContents
 			yield break;
 		}
 
-		IEnumerator sellRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitSell(Singleton<DataManager>.Instance.PlayerId.Value, sellList, totalPrice, 62f);
+		IEnumerator sellRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitSell(Singleton<DataManager>.Instance.PlayerId.Value, sellList, totalPrice, HTTPConnection.DefaultTimeout);
 		yield return StartCoroutine(sellRequest);
 		Singleton<UIModalManager>.Instance.StopLoading();
 		NLResponse<UnitSellResponse> unitSellResponse = sellRequest.Current as NLResponse<UnitSellResponse>;

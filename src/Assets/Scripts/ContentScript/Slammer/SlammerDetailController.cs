@@ -250,7 +250,7 @@ public class SlammerDetailController : MonoBehaviour
         attackAddText.text = (unit.AttackAdd > 0) ? string.Format("+{0}", unit.AttackAdd) : string.Empty;
         healAddText.text = (unit.HealAdd > 0) ? string.Format("+{0}", unit.HealAdd) : string.Empty;
         ambitionText.text = unit.Ambition.ToString();
-        ambitionText.color = (unit.Ambition >= 99) ? Color.red : Color.white;
+        ambitionText.color = (unit.Ambition >= DataManager.UNIT_MAX_AMBITION) ? Color.red : Color.white;
 
         if (character == null)
         {

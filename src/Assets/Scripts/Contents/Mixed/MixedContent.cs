@@ -384,7 +384,7 @@ public class MixedContent : NLContents
                 }
                 beforeLevelText.text = baseUnit.IsLevelMax() ? "MAX" : baseUnit.Level.ToString();
                 beforeAmbitionText.text = baseUnit.Ambition.ToString();
-                if (baseUnit.Ambition >= 99)
+                if (baseUnit.Ambition >= DataManager.UNIT_MAX_AMBITION)
                 {
                     beforeAmbitionText.color = Color.red;
                 }
@@ -445,7 +445,7 @@ public class MixedContent : NLContents
                 }
                 beforeLevelText.text = baseUnit.IsLevelMax() ? "MAX" : baseUnit.Level.ToString();
                 beforeAmbitionText.text = baseUnit.Ambition.ToString();
-                if (baseUnit.Ambition >= 99)
+                if (baseUnit.Ambition >= DataManager.UNIT_MAX_AMBITION)
                 {
                     beforeAmbitionText.color = Color.red;
                 }
@@ -597,7 +597,7 @@ public class MixedContent : NLContents
         IEnumerator mixedRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitMixed(
                  Singleton<DataManager>.Instance.PlayerId.Value,
                  baseUnit.UnitUniqueID, materialList,
-                 totalPrice, 62f);
+                 totalPrice, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(mixedRequest);
 
         Singleton<UIModalManager>.Instance.StopLoading();
