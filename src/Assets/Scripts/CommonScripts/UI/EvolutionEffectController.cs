@@ -149,23 +149,17 @@ public class EvolutionEffectController : MonoBehaviour
 
 	private GameObject GenerateRareLogo()
 	{
-        GameObject logo = GenerateUltraRareLogoImpl(rareLogo);
-
-        return logo;
+        return GenerateLogoImpl(rareLogo);
 	}
 
 	private GameObject GenerateSuperRareLogo()
 	{
-        GameObject logo = GenerateUltraRareLogoImpl(superRareLogo);
-
-        return logo;
+        return GenerateLogoImpl(superRareLogo);
 	}
 
 	private GameObject GenerateUltraRareLogo()
 	{
-        GameObject logo = GenerateUltraRareLogoImpl(ultraRareLogo);
-
-        return logo;
+        return GenerateLogoImpl(ultraRareLogo);
 	}
 
 
@@ -173,7 +167,7 @@ public class EvolutionEffectController : MonoBehaviour
 	/// ロゴ生成
 	/// </summary>
 	/// <param name="origin_logo">ロゴの元</param>
-	private GameObject GenerateUltraRareLogoImpl(GameObject origin_logo)
+	private GameObject GenerateLogoImpl(GameObject origin_logo)
 	{
         GameObject logo = Instantiate(origin_logo);
 		logo.transform.SetParent(this.transform);
