@@ -622,9 +622,9 @@ public class MixedContent : NLContents
 
             if (HTTPConnection.IsDataUpdateError(unitMixedResponse.ResponseErrorCode))
             {
-                IEnumerator apiRequest2 = Singleton<GameManager>.Instance.RecoveryAPIError(unitMixedResponse.ResponseErrorCode, false);
-                yield return StartCoroutine(apiRequest2);
-                RecoveryAPIErrorResponse rAPIErrorResponse = apiRequest2.Current as RecoveryAPIErrorResponse;
+                IEnumerator recoveryApiRequest = Singleton<GameManager>.Instance.RecoveryAPIError(unitMixedResponse.ResponseErrorCode, false);
+                yield return StartCoroutine(recoveryApiRequest);
+                RecoveryAPIErrorResponse rAPIErrorResponse = recoveryApiRequest.Current as RecoveryAPIErrorResponse;
                 if (rAPIErrorResponse.ChangeTitleScene)
                 {
                     StartCoroutine(Singleton<GameManager>.Instance.ChangeScene("Title"));
