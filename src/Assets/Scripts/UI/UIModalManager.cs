@@ -175,7 +175,7 @@ public class UIModalManager : Singleton<UIModalManager>
         this.webViewWindow.LoadURL(this.informationURL);
     }
 
-    public void ShowLKiyajkuView()
+    public void ShowKiyakuView()
     {
         webViewModalWindow.SetActive(true);
         this.webViewWindow.LoadURL(this.kiyakuURL);

@@ -26,7 +26,7 @@ public class UserTermsWindow : MonoBehaviour, IDisposable
     public void TermsButtonTapped()
     {
         Singleton<NLSoundManager>.Instance.SEButtonPlay();
-        Singleton<UIModalManager>.Instance.ShowLKiyajkuView();
+        Singleton<UIModalManager>.Instance.ShowKiyakuView();
     }
 
     /// <summary>
