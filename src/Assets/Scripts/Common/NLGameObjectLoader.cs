@@ -14,9 +14,9 @@ public class NLGameObjectLoader : Singleton<NLGameObjectLoader>
         {
             if(GameObject.FindGameObjectWithTag(go.tag) == null)
             {
-                GameObject lo = Instantiate(go, Vector3.zero, Quaternion.identity);
-                lo.name = go.name;
-                lo.transform.parent = this.gameObject.transform;
+                GameObject loadedObject = Instantiate(go, Vector3.zero, Quaternion.identity);
+                loadedObject.name = go.name;
+                loadedObject.transform.parent = this.gameObject.transform;
             }
         }
     }

@@ -45,15 +45,15 @@ public static class StringExtensions
     /// <returns></returns>
     public static bool IsSurrogate(this string self)
     {
-        var flag = false;
+        var isSurrogate = false;
         for (var i = 0; i < self.Length; i++)
         {
             if (char.IsSurrogate(self[i]))
             {
-                flag = true;
+                isSurrogate = true;
                 break;
             }
         }
-        return flag;
+        return isSurrogate;
     }
 }
