@@ -21,10 +21,8 @@ public static class CanvasExtensions
         
         //  Canvasの比率計算を行う
         var rectTransform = canvas.GetComponent<RectTransform>();
-        var canvasRect = new Vector2(
+        return new Vector2(
             viewPos.x * rectTransform.sizeDelta.x - rectTransform.sizeDelta.x * 0.5f,
             viewPos.y * rectTransform.sizeDelta.y - rectTransform.sizeDelta.y * 0.5f);
-        
-        return canvasRect;
     }
 }

@@ -17,8 +17,7 @@ public class NLTime : MonoBehaviour
     {
         get
         {
-            TimeSpan span = System.DateTime.UtcNow.Subtract(m_StartTime);
-            return (float)span.TotalSeconds;
+            return (float)System.DateTime.UtcNow.Subtract(m_StartTime).TotalSeconds;
         }
     }
 }

@@ -245,9 +245,7 @@ public class MixedContent : NLContents
         sb.AppendLine();
         sb.AppendLine("本当によろしいですか？");
 
-        string message = sb.ToString();
-
-        win.ShowDoubleButtonWindow(message, "合成する", "キャンセル",
+        win.ShowDoubleButtonWindow(sb.ToString(), "合成する", "キャンセル",
         () => CallbackOKButtonTapped(), () => CallBackNGButtonTapped());
     }
 
