@@ -100,51 +100,51 @@ public class EvolutionEffectController : MonoBehaviour
 
 	private GameObject GenerateLightParticle()
 	{
-		GameObject obj = Instantiate(lightEffect);
-		obj.transform.SetParent(frontParticleCanvas.transform);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = lightEffect.transform.localPosition;
+		GameObject effect = Instantiate(lightEffect);
+		effect.transform.SetParent(frontParticleCanvas.transform);
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = lightEffect.transform.localPosition;
 
-		return obj;
+		return effect;
 	}
 
 	private GameObject GenerateAura1Particle()
 	{
-		GameObject obj = Instantiate(aura1Effect);
-		obj.transform.SetParent(particleCanvas.transform);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = aura1Effect.transform.localPosition;
+		GameObject effect = Instantiate(aura1Effect);
+		effect.transform.SetParent(particleCanvas.transform);
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = aura1Effect.transform.localPosition;
 
-		return obj;
+		return effect;
 	}
 
 	private GameObject GenerateAura2Particle()
 	{
-		GameObject obj = Instantiate(aura2Effect);
-		obj.transform.SetParent(particleCanvas.transform);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = aura2Effect.transform.localPosition;
+		GameObject effect = Instantiate(aura2Effect);
+		effect.transform.SetParent(particleCanvas.transform);
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = aura2Effect.transform.localPosition;
 
-		return obj;
+		return effect;
 	}
 
     private GameObject GenerateLogo(int rarity)
     {
-        GameObject obj = null;
+        GameObject logo = null;
         if (rarity > 4)
         {
-            obj = GenerateUltraRareLogo();
+            logo = GenerateUltraRareLogo();
         }
         else if (rarity == 4)
         {
-            obj = GenerateSuperRareLogo();
+            logo = GenerateSuperRareLogo();
         }
         else if (rarity == 3)
         {
-            obj = GenerateRareLogo();
+            logo = GenerateRareLogo();
         }
 
-        return obj;
+        return logo;
     }
 
 	private GameObject GenerateRareLogo()
