@@ -100,72 +100,66 @@ public class EvolutionEffectController : MonoBehaviour
 
 	private GameObject GenerateLightParticle()
 	{
-		GameObject obj = Instantiate(lightEffect) as GameObject;
-		obj.transform.SetParent(frontParticleCanvas.transform);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = lightEffect.transform.localPosition;
+		GameObject effect = Instantiate(lightEffect);
+		effect.transform.SetParent(frontParticleCanvas.transform);
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = lightEffect.transform.localPosition;
 
-		return obj;
+		return effect;
 	}
 
 	private GameObject GenerateAura1Particle()
 	{
-		GameObject obj = Instantiate(aura1Effect) as GameObject;
-		obj.transform.SetParent(particleCanvas.transform);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = aura1Effect.transform.localPosition;
+		GameObject effect = Instantiate(aura1Effect);
+		effect.transform.SetParent(particleCanvas.transform);
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = aura1Effect.transform.localPosition;
 
-		return obj;
+		return effect;
 	}
 
 	private GameObject GenerateAura2Particle()
 	{
-		GameObject obj = Instantiate(aura2Effect) as GameObject;
-		obj.transform.SetParent(particleCanvas.transform);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = aura2Effect.transform.localPosition;
+		GameObject effect = Instantiate(aura2Effect);
+		effect.transform.SetParent(particleCanvas.transform);
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = aura2Effect.transform.localPosition;
 
-		return obj;
+		return effect;
 	}
 
     private GameObject GenerateLogo(int rarity)
     {
-        GameObject obj = null;
+        GameObject logo = null;
         if (rarity > 4)
         {
-            obj = GenerateUltraRareLogo();
+            logo = GenerateUltraRareLogo();
         }
         else if (rarity == 4)
         {
-            obj = GenerateSuperRareLogo();
+            logo = GenerateSuperRareLogo();
         }
         else if (rarity == 3)
         {
-            obj = GenerateRareLogo();
+            logo = GenerateRareLogo();
         }
 
-        return obj;
+        return logo;
     }
 
 	private GameObject GenerateRareLogo()
 	{
-        GameObject logo = GenerateUltraRareLogoImpl(rareLogo);
-
-        return logo;
+        return GenerateLogoImpl(rareLogo);
 	}
 
 	private GameObject GenerateSuperRareLogo()
 	{
-        GameObject logo = GenerateUltraRareLogoImpl(superRareLogo);
-
-        return logo;
+        return GenerateLogoImpl(superRareLogo);
 	}
 
 	private GameObject GenerateUltraRareLogo()
 	{
-        GameObject logo = GenerateUltraRareLogoImpl(ultraRareLogo);
-
-        return logo;
+        return GenerateLogoImpl(ultraRareLogo);
 	}
 
 
@@ -173,9 +167,9 @@ public class EvolutionEffectController : MonoBehaviour
 	/// ロゴ生成
 	/// </summary>
 	/// <param name="origin_logo">ロゴの元</param>
-	private GameObject GenerateUltraRareLogoImpl(GameObject origin_logo)
+	private GameObject GenerateLogoImpl(GameObject origin_logo)
 	{
-        GameObject logo = Instantiate(origin_logo) as GameObject;
+        GameObject logo = Instantiate(origin_logo);
 		logo.transform.SetParent(this.transform);
 		logo.transform.localScale = Vector3.one;
 		// ロゴのサイズ取得

@@ -245,9 +245,7 @@ public class MixedContent : NLContents
         sb.AppendLine();
         sb.AppendLine("本当によろしいですか？");
 
-        string message = sb.ToString();
-
-        win.ShowDoubleButtonWindow(message, "合成する", "キャンセル",
+        win.ShowDoubleButtonWindow(sb.ToString(), "合成する", "キャンセル",
         () => CallbackOKButtonTapped(), () => CallBackNGButtonTapped());
     }
 
@@ -384,7 +382,7 @@ public class MixedContent : NLContents
                 }
                 beforeLevelText.text = baseUnit.IsLevelMax() ? "MAX" : baseUnit.Level.ToString();
                 beforeAmbitionText.text = baseUnit.Ambition.ToString();
-                if (baseUnit.Ambition >= 99)
+                if (baseUnit.Ambition >= DataManager.UNIT_MAX_AMBITION)
                 {
                     beforeAmbitionText.color = Color.red;
                 }
@@ -445,7 +443,7 @@ public class MixedContent : NLContents
                 }
                 beforeLevelText.text = baseUnit.IsLevelMax() ? "MAX" : baseUnit.Level.ToString();
                 beforeAmbitionText.text = baseUnit.Ambition.ToString();
-                if (baseUnit.Ambition >= 99)
+                if (baseUnit.Ambition >= DataManager.UNIT_MAX_AMBITION)
                 {
                     beforeAmbitionText.color = Color.red;
                 }
@@ -597,7 +595,7 @@ public class MixedContent : NLContents
         IEnumerator mixedRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitMixed(
                  Singleton<DataManager>.Instance.PlayerId.Value,
                  baseUnit.UnitUniqueID, materialList,
-                 totalPrice, 62f);
+                 totalPrice, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(mixedRequest);
 
         Singleton<UIModalManager>.Instance.StopLoading();
@@ -622,9 +620,9 @@ public class MixedContent : NLContents
 
             if (HTTPConnection.IsDataUpdateError(unitMixedResponse.ResponseErrorCode))
             {
-                IEnumerator apiRequest2 = Singleton<GameManager>.Instance.RecoveryAPIError(unitMixedResponse.ResponseErrorCode, false);
-                yield return StartCoroutine(apiRequest2);
-                RecoveryAPIErrorResponse rAPIErrorResponse = apiRequest2.Current as RecoveryAPIErrorResponse;
+                IEnumerator recoveryApiRequest = Singleton<GameManager>.Instance.RecoveryAPIError(unitMixedResponse.ResponseErrorCode, false);
+                yield return StartCoroutine(recoveryApiRequest);
+                RecoveryAPIErrorResponse rAPIErrorResponse = recoveryApiRequest.Current as RecoveryAPIErrorResponse;
                 if (rAPIErrorResponse.ChangeTitleScene)
                 {
                     StartCoroutine(Singleton<GameManager>.Instance.ChangeScene("Title"));
