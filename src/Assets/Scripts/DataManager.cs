@@ -974,7 +974,7 @@ public class DataManager : Singleton<DataManager> {
 			yield break;
 		}
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-		var repairRequest = Singleton<HTTPConnection>.Instance.RetryRequestRecoveryPtAct(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+		var repairRequest = Singleton<HTTPConnection>.Instance.RetryRequestRecoveryPtAct(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 		yield return StartCoroutine(repairRequest);
 		Singleton<UIModalManager>.Instance.StopLoading();
 		var recoveryPtActResponse = repairRequest.Current as NLResponse<RecoveryPtActResponse>;
@@ -1491,7 +1491,7 @@ public class DataManager : Singleton<DataManager> {
 			yield break;
 		}
 		var editDeckRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitDeckEdit(playerId.Value,
-														   deck1, deck2, deck3, deck4, deck5, deckNo, 62f);
+														   deck1, deck2, deck3, deck4, deck5, deckNo, HTTPConnection.DefaultTimeout);
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
 		yield return StartCoroutine(editDeckRequest);
 		Singleton<UIModalManager>.Instance.StopLoading();

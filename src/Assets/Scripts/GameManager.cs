@@ -275,7 +275,7 @@ public class GameManager : Singleton<GameManager> {
 		VersionMaintenanceResponse response = new VersionMaintenanceResponse();
 
 		// アプリケーション情報の取得
-		IEnumerator appInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestAppInfo(62f);
+		IEnumerator appInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestAppInfo(HTTPConnection.DefaultTimeout);
 		yield return StartCoroutine(appInfoRequest);
 
 		var appInfoResponse = appInfoRequest.Current as NLResponse<AppInfoResponse>;
@@ -358,7 +358,7 @@ public class GameManager : Singleton<GameManager> {
 		// UserInfoのものが有ればUserInfoを再取得する
 		if (HTTPConnection.IsUserInfoUpdateError(apiError) == true) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator userInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestUserInfo(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator userInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestUserInfo(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(userInfoRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -378,7 +378,7 @@ public class GameManager : Singleton<GameManager> {
 		// Presentのものが有ればPresentのListを再取得する
 		if (HTTPConnection.IsPresentListUpdateError(apiError) == true) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator presentListRequest = Singleton<HTTPConnection>.Instance.RetryRequestPresentList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator presentListRequest = Singleton<HTTPConnection>.Instance.RetryRequestPresentList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(presentListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -401,7 +401,7 @@ public class GameManager : Singleton<GameManager> {
 		if (HTTPConnection.IsEventQuestListUpdateError(apiError) == true ||
 			(HTTPConnection.IsQuestListUpdateError(apiError) == true && isEvent == true)) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator eventQuestListRequest = Singleton<HTTPConnection>.Instance.RetryRequestEventQuestList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator eventQuestListRequest = Singleton<HTTPConnection>.Instance.RetryRequestEventQuestList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(eventQuestListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -421,7 +421,7 @@ public class GameManager : Singleton<GameManager> {
 		// Questのものが有ればQuestのListを再取得する(通常クエストの場合)
 		if (HTTPConnection.IsQuestListUpdateError(apiError) == true && isEvent == false) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator questListRequest = Singleton<HTTPConnection>.Instance.RetryRequestQuestList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator questListRequest = Singleton<HTTPConnection>.Instance.RetryRequestQuestList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(questListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -441,7 +441,7 @@ public class GameManager : Singleton<GameManager> {
 		// Gachaのものが有ればGachaのListを再取得する
 		if (HTTPConnection.IsGachaListUpdateError(apiError) == true) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator gachaListRequest = Singleton<HTTPConnection>.Instance.RetryRequestGachaList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator gachaListRequest = Singleton<HTTPConnection>.Instance.RetryRequestGachaList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(gachaListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -466,7 +466,7 @@ public class GameManager : Singleton<GameManager> {
 		// Friendのものが有ればFriendListを再取得する
 		if (HTTPConnection.IsFriendListUpdateError(apiError) == true) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator friendListRequest = Singleton<HTTPConnection>.Instance.RetryRequestFriendList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator friendListRequest = Singleton<HTTPConnection>.Instance.RetryRequestFriendList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(friendListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -487,7 +487,7 @@ public class GameManager : Singleton<GameManager> {
 		// Unitのものが有ればUnitListを再取得する
 		if (HTTPConnection.IsUnitListUpdateError(apiError) == true) {
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator unitListRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator unitListRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(unitListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
@@ -505,7 +505,7 @@ public class GameManager : Singleton<GameManager> {
 
 			// Unitが変わった可能性があるのでDeckListも取得と共に再取得する
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
-			IEnumerator deckRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitDeckList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator deckRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitDeckList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(deckRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 

@@ -163,7 +163,7 @@ public class GameStarter : MonoBehaviour
         Singleton<UIModalManager>.Instance.StartLoadingAlpha(0.2f);
 
         // リクエスト
-        IEnumerator appInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestAppInfo(62f);
+        IEnumerator appInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestAppInfo(HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(appInfoRequest);
         NLResponse<AppInfoResponse> appInfoResponse = appInfoRequest.Current as NLResponse<AppInfoResponse>;
 
@@ -351,7 +351,7 @@ public class GameStarter : MonoBehaviour
         float startTime = NLDebug.StartTime();
 
         // ログイン
-        IEnumerator loginRequest = Singleton<HTTPConnection>.Instance.RetryRequestUserLogin(Singleton<DataManager>.Instance.UserId, 62f);
+        IEnumerator loginRequest = Singleton<HTTPConnection>.Instance.RetryRequestUserLogin(Singleton<DataManager>.Instance.UserId, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(loginRequest);
         NLResponse<UserLoginResponse> loginResponse = loginRequest.Current as NLResponse<UserLoginResponse>;
         if (loginResponse.IsError == true)
@@ -365,7 +365,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetLoginInfo(loginResponse.Data);
 
         // ログインボーナス情報取得
-        IEnumerator loginBonusRequest = Singleton<HTTPConnection>.Instance.RetryRequestDailyCheck(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator loginBonusRequest = Singleton<HTTPConnection>.Instance.RetryRequestDailyCheck(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(loginBonusRequest);
         NLResponse<DailyCheckResponse> loginBonusResponse = loginBonusRequest.Current as NLResponse<DailyCheckResponse>;
         if (loginBonusResponse.IsError == true)
@@ -379,7 +379,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetLoginBonusData(loginBonusResponse.Data);
 
         // ユーザーステータス情報取得
-        IEnumerator userInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestUserInfo(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator userInfoRequest = Singleton<HTTPConnection>.Instance.RetryRequestUserInfo(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(userInfoRequest);
         NLResponse<UserInfoResponse> userInfoResponse = userInfoRequest.Current as NLResponse<UserInfoResponse>;
         if (userInfoResponse.IsError == true)
@@ -393,7 +393,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetUserInfo(userInfoResponse.Data);
 
         // ミッション情報取得
-        IEnumerator missionListRequest = Singleton<HTTPConnection>.Instance.RetryRequestMissionList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator missionListRequest = Singleton<HTTPConnection>.Instance.RetryRequestMissionList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(missionListRequest);
         NLResponse<MissionListResponse> missionListResponse = missionListRequest.Current as NLResponse<MissionListResponse>;
         if (missionListResponse.IsError == true)
@@ -407,7 +407,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetMissionList(missionListResponse.Data);
 
         // プレゼント情報取得
-        IEnumerator presentListRequest = Singleton<HTTPConnection>.Instance.RetryRequestPresentList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator presentListRequest = Singleton<HTTPConnection>.Instance.RetryRequestPresentList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(presentListRequest);
         NLResponse<PresentListResponse> presentListResponse = presentListRequest.Current as NLResponse<PresentListResponse>;
         if (presentListResponse.IsError == true)
@@ -421,7 +421,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetPresentList(presentListResponse.Data);
 
         // ガチャ情報取得
-        IEnumerator gachaListRequest = Singleton<HTTPConnection>.Instance.RetryRequestGachaList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator gachaListRequest = Singleton<HTTPConnection>.Instance.RetryRequestGachaList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(gachaListRequest);
         NLResponse<GachaListResponse> gachaListResponse = gachaListRequest.Current as NLResponse<GachaListResponse>;
         if (gachaListResponse.IsError == true)
@@ -435,7 +435,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetGachaList(gachaListResponse.Data);
 
         // クエスト情報取得
-        IEnumerator questListRequest = Singleton<HTTPConnection>.Instance.RetryRequestQuestList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator questListRequest = Singleton<HTTPConnection>.Instance.RetryRequestQuestList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(questListRequest);
         NLResponse<QuestListResponse> qestListResponse = questListRequest.Current as NLResponse<QuestListResponse>;
         if (qestListResponse.IsError == true)
@@ -449,7 +449,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetQuestList(qestListResponse.Data);
 
         // イベント情報取得
-        IEnumerator eventQuestListRequest = Singleton<HTTPConnection>.Instance.RetryRequestEventQuestList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator eventQuestListRequest = Singleton<HTTPConnection>.Instance.RetryRequestEventQuestList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(eventQuestListRequest);
         NLResponse<EventQuestListResponse> eventQuestListResponse = eventQuestListRequest.Current as NLResponse<EventQuestListResponse>;
         if (eventQuestListResponse.IsError == true)
@@ -463,7 +463,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetEventQuestList(eventQuestListResponse.Data);
 
         // フレンド一覧取得（ここはデータだけ持っていきフレンドへタップしたときにAPIをたたく）
-        IEnumerator friendListRequest = Singleton<HTTPConnection>.Instance.RetryRequestFriendList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator friendListRequest = Singleton<HTTPConnection>.Instance.RetryRequestFriendList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(friendListRequest);
         NLResponse<FriendListResponse> friendListResponse = friendListRequest.Current as NLResponse<FriendListResponse>;
         if (friendListResponse.IsError == true)
@@ -477,7 +477,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetFriendList(friendListResponse.Data);
 
         // ユニット一覧取得
-        IEnumerator unitListRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator unitListRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(unitListRequest);
         NLResponse<UnitListResponse> unitListResponse = unitListRequest.Current as NLResponse<UnitListResponse>;
         if (unitListResponse.IsError == true)
@@ -491,7 +491,7 @@ public class GameStarter : MonoBehaviour
         Singleton<DataManager>.Instance.SetUnitList(unitListResponse.Data);
 
         // デッキ一覧取得
-        IEnumerator deckRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitDeckList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+        IEnumerator deckRequest = Singleton<HTTPConnection>.Instance.RetryRequestUnitDeckList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
         yield return StartCoroutine(deckRequest);
         NLResponse<UnitDeckListResponse> deckResponse = deckRequest.Current as NLResponse<UnitDeckListResponse>;
         if (deckResponse.IsError == true)
