@@ -34,7 +34,7 @@ public class EventListContent : NLContents
 		if (Singleton<DataManager>.Instance.IsGetEventList())
 		{
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha();
-			IEnumerator eventQuestListRequest = Singleton<HTTPConnection>.Instance.RetryRequestEventQuestList(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator eventQuestListRequest = Singleton<HTTPConnection>.Instance.RetryRequestEventQuestList(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(eventQuestListRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 

@@ -105,7 +105,7 @@ public class QuestDetailContent : NLContents
 		int deckNo = questListArgument.DeckNo;
 
 		Singleton<UIModalManager>.Instance.StartLoadingAlpha();
-		IEnumerator questStartRequest = Singleton<HTTPConnection>.Instance.RetryRequestQuestStart(Singleton<DataManager>.Instance.PlayerId.Value, questId, deckNo, helper.PlayerID, isEvent, 62f);
+		IEnumerator questStartRequest = Singleton<HTTPConnection>.Instance.RetryRequestQuestStart(Singleton<DataManager>.Instance.PlayerId.Value, questId, deckNo, helper.PlayerID, isEvent, HTTPConnection.DefaultTimeout);
 		yield return StartCoroutine(questStartRequest);
 		Singleton<UIModalManager>.Instance.StopLoading();
 		NLResponse<QuestStartResponse> questStartResponse = questStartRequest.Current as NLResponse<QuestStartResponse>;

@@ -50,7 +50,7 @@ public class QuestHelperContent : NLContents
 		if (Singleton<DataManager>.Instance.IsGetHelper())
 		{
 			Singleton<UIModalManager>.Instance.StartLoadingAlpha();
-			IEnumerator helperRequest = Singleton<HTTPConnection>.Instance.RetryRequestGetQuestFriend(Singleton<DataManager>.Instance.PlayerId.Value, 62f);
+			IEnumerator helperRequest = Singleton<HTTPConnection>.Instance.RetryRequestGetQuestFriend(Singleton<DataManager>.Instance.PlayerId.Value, HTTPConnection.DefaultTimeout);
 			yield return StartCoroutine(helperRequest);
 			Singleton<UIModalManager>.Instance.StopLoading();
 
