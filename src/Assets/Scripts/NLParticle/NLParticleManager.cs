@@ -1232,7 +1232,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateRareDropEffect(Vector3 pos)
     {
         if (Prefab_RareDropEffect == null) { return null; }
-        var go = Instantiate(Prefab_RareDropEffect, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_RareDropEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_RareDropEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1246,7 +1246,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateComboEffect(Transform parent, bool bigSize)
     {
         if (Prefab_ComboEffect == null || Prefab_ComboEffect2x == null) { return null; }
-        var go = Instantiate((bigSize) ? Prefab_ComboEffect2x : Prefab_ComboEffect, Vector3.zero, Quaternion.identity) as GameObject;
+        var go = Instantiate((bigSize) ? Prefab_ComboEffect2x : Prefab_ComboEffect, Vector3.zero, Quaternion.identity);
         go.transform.SetParent(parent);
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;
@@ -1270,7 +1270,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
         {
             prefab = Prefab_PoisonEffect_Lv3;
         }
-        var go = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(prefab, pos, Quaternion.identity);
         go.transform.localScale = prefab.transform.localScale;
         go.transform.localRotation = prefab.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1307,7 +1307,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             }
         }
         if (prefab == null) { return null; }
-        var go = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(prefab, pos, Quaternion.identity);
         go.transform.localScale = prefab.transform.localScale;
         go.transform.localRotation = prefab.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1321,7 +1321,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateStunEffect(Vector3 pos)
     {
         if (Prefab_Stun == null) { return null; }
-        var go = Instantiate(Prefab_Stun, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Stun, pos, Quaternion.identity);
         go.transform.localScale = Prefab_Stun.transform.localScale;
         go.transform.localRotation = Prefab_Stun.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1344,7 +1344,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             prefab = Prefab_StunRange2x;
         }
         if (prefab == null) { return null; }
-        var go = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(prefab, pos, Quaternion.identity);
         go.transform.localScale = prefab.transform.localScale;
         go.transform.localRotation = prefab.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1369,7 +1369,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
                 prefab = Prefab_FireWork_Blue;
                 break;
         }
-        var go = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(prefab, pos, Quaternion.identity);
         go.transform.localScale = prefab.transform.localScale;
         go.transform.localRotation = prefab.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1383,7 +1383,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateDeadEffect(Vector3 pos)
     {
         if (Prefab_DeadEffect == null) { return null; }
-        var go = Instantiate(Prefab_DeadEffect, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_DeadEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_DeadEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1419,7 +1419,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateRepairEffect(Vector3 pos)
     {
         if (Prefab_RepairEffect == null) { return null; }
-        GameObject go = Instantiate(Prefab_RepairEffect, pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(Prefab_RepairEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_RepairEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1433,7 +1433,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateHealFeatherEffect(Vector3 pos)
     {
         if (Prefab_HealFeather == null) { return null; }
-        GameObject go = Instantiate(Prefab_HealFeather, pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(Prefab_HealFeather, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         return go;
@@ -1446,7 +1446,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateRecoveryEffect(Vector3 pos)
     {
         if (Prefab_RecoveryEffect == null) { return null; }
-        var go = Instantiate(Prefab_RecoveryEffect, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_RecoveryEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         return go;
@@ -1459,7 +1459,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateRecoveryUIEffect(Vector3 pos)
     {
         if (Prefab_RecoveryEffect_UI == null) { return null; }
-        var go = Instantiate(Prefab_RecoveryEffect_UI, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_RecoveryEffect_UI, pos, Quaternion.identity);
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_FrontParticle);
         go.transform.localScale = Vector3.one;
         go.transform.SetLocalPositionZ(-50f);
@@ -1494,7 +1494,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateBuffAttackUIEffect(Vector3 pos)
     {
         if (Prefab_Buff_Attack_UI == null) { return null; }
-        var go = Instantiate(Prefab_Buff_Attack_UI, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Buff_Attack_UI, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_FrontParticle);
         return go;
@@ -1528,7 +1528,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateEnchantUIEffect(Vector3 pos)
     {
         if (Prefab_Enchant_UI == null) { return null; }
-        var go = Instantiate(Prefab_Enchant_UI, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Enchant_UI, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_FrontParticle);
         return go;
@@ -1541,7 +1541,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateTargetEffect(Vector3 pos)
     {
         if (Prefab_TargetEffect == null) { return null; }
-        var go = Instantiate(Prefab_TargetEffect, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_TargetEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         return go;
@@ -1554,7 +1554,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateCriticalDirectAttackEffect(Vector3 pos)
     {
         if (Prefab_CriticalDirectAttackEffect == null) { return null; }
-        var go = Instantiate(Prefab_CriticalDirectAttackEffect, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_CriticalDirectAttackEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         return go;
@@ -1567,7 +1567,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateDirectAttackEffect(Vector3 pos)
     {
         if (Prefab_DirectAttackEffect == null) { return null; }
-        var go = Instantiate(Prefab_DirectAttackEffect, pos, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_DirectAttackEffect, pos, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         return go;
@@ -1580,7 +1580,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateRangeAttackEffect(Vector3 point)
     {
         if (Prefab_RangeAttackEffect == null) { return null; }
-        var go = Instantiate(Prefab_RangeAttackEffect, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_RangeAttackEffect, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_RangeAttackEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1594,7 +1594,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateRangeAttackEffectBoss(Vector3 point)
     {
         if (Prefab_RangeAttackEffectBoss == null) { return null; }
-        var go = Instantiate(Prefab_RangeAttackEffectBoss, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_RangeAttackEffectBoss, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_RangeAttackEffectBoss.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1608,7 +1608,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateSpawnEffect(Vector3 point, bool isBoss = false)
     {
         if (Prefab_SpawnEffect == null || Prefab_BossSpawnEffect == null) return null;
-        var go = Instantiate((isBoss) ? Prefab_BossSpawnEffect : Prefab_SpawnEffect, point, Quaternion.identity) as GameObject;
+        var go = Instantiate((isBoss) ? Prefab_BossSpawnEffect : Prefab_SpawnEffect, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = (isBoss) ? Prefab_BossSpawnEffect.transform.localRotation : Prefab_SpawnEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1622,7 +1622,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateReadyAttackEffect(Vector3 point)
     {
         if (Prefab_ReadyAttackEffect == null) { return null; }
-        var go = Instantiate(Prefab_ReadyAttackEffect, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_ReadyAttackEffect, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_ReadyAttackEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1779,7 +1779,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
 
         if (forward)
         {
-            GameObject goForward = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+            GameObject goForward = Instantiate(prefab, position, Quaternion.identity);
             goForward.transform.localScale = Vector3.one;
             goForward.transform.localRotation = Quaternion.Euler(Vector3.zero + rotate);
             goForward.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1792,7 +1792,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
         }
         if (back)
         {
-            GameObject goBack = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+            GameObject goBack = Instantiate(prefab, position, Quaternion.identity);
             goBack.transform.localScale = Vector3.one;
             goBack.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 0f) + rotate);
             goBack.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1805,7 +1805,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
         }
         if (right)
         {
-            GameObject goRight = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+            GameObject goRight = Instantiate(prefab, position, Quaternion.identity);
             goRight.transform.localScale = Vector3.one;
             goRight.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f) + rotate);
             goRight.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1818,7 +1818,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
         }
         if (left)
         {
-            GameObject goLeft = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+            GameObject goLeft = Instantiate(prefab, position, Quaternion.identity);
             goLeft.transform.localScale = Vector3.one;
             goLeft.transform.localRotation = Quaternion.Euler(new Vector3(0f, 270f, 0f) + rotate);
             goLeft.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -1859,7 +1859,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateSwordAttackYellowEffect(Transform target, Vector3 offset)
     {
         if (Prefab_SwordAttack_Yellow == null) { return null; }
-        var go = Instantiate(Prefab_SwordAttack_Yellow, target.position + offset, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_SwordAttack_Yellow, target.position + offset, Quaternion.identity);
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         go.transform.localScale = Vector3.one;
 
@@ -1878,7 +1878,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateSwordAttackDoubleEffect(Transform target, Vector3 offset)
     {
         if (Prefab_SwordAttack_Double == null) { return null; }
-        var go = Instantiate(Prefab_SwordAttack_Double, target.position + offset, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_SwordAttack_Double, target.position + offset, Quaternion.identity);
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         go.transform.localScale = Vector3.one;
 
@@ -1897,7 +1897,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateSwordAttackTripleEffect(Transform target, Vector3 offset)
     {
         if (Prefab_SwordAttack_Triple == null) { return null; }
-        var go = Instantiate(Prefab_SwordAttack_Triple, target.position + offset, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_SwordAttack_Triple, target.position + offset, Quaternion.identity);
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
         go.transform.localScale = Vector3.one;
 
@@ -2087,7 +2087,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateHealLv1Effect(Vector3 point)
     {
         if (Prefab_Heal_LV1 == null) { return null; }
-        var go = Instantiate(Prefab_Heal_LV1, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Heal_LV1, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Heal_LV1.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2097,7 +2097,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateHealLv5Effect(Vector3 point)
     {
         if (Prefab_Heal_LV5 == null) { return null; }
-        var go = Instantiate(Prefab_Heal_LV5, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Heal_LV5, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Heal_LV5.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2107,7 +2107,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateThunderLv2Effect(Vector3 point)
     {
         if (Prefab_Thunder_LV2 == null) { return null; }
-        var go = Instantiate(Prefab_Thunder_LV2, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Thunder_LV2, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Thunder_LV2.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2135,7 +2135,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateThunderLv5Effect(Vector3 point)
     {
         if (Prefab_Thunder_LV5 == null) { return null; }
-        var go = Instantiate(Prefab_Thunder_LV5, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Thunder_LV5, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Thunder_LV5.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2145,7 +2145,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateMeteoriteLv1Effect(Vector3 point)
     {
         if (Prefab_Meteorite_Lv1 == null) { return null; }
-        var go = Instantiate(Prefab_Meteorite_Lv1, new Vector3(point.x + Prefab_Meteorite_Lv1.transform.position.x, Prefab_Meteorite_Lv1.transform.position.y, point.z + Prefab_Meteorite_Lv1.transform.position.z), Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Meteorite_Lv1, new Vector3(point.x + Prefab_Meteorite_Lv1.transform.position.x, Prefab_Meteorite_Lv1.transform.position.y, point.z + Prefab_Meteorite_Lv1.transform.position.z), Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Meteorite_Lv1.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2155,7 +2155,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateMeteoriteLv1LargeEffect(Vector3 point)
     {
         if (Prefab_Meteorite_Lv1_Large == null) { return null; }
-        var go = Instantiate(Prefab_Meteorite_Lv1_Large, new Vector3(point.x + Prefab_Meteorite_Lv1_Large.transform.position.x, Prefab_Meteorite_Lv1_Large.transform.position.y, point.z + Prefab_Meteorite_Lv1_Large.transform.position.z), Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Meteorite_Lv1_Large, new Vector3(point.x + Prefab_Meteorite_Lv1_Large.transform.position.x, Prefab_Meteorite_Lv1_Large.transform.position.y, point.z + Prefab_Meteorite_Lv1_Large.transform.position.z), Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Meteorite_Lv1_Large.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2187,7 +2187,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateAbsoluteZeroEffect(Vector3 point)
     {
         if (Prefab_AbsoluteZero == null) { return null; }
-        var go = Instantiate(Prefab_AbsoluteZero, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_AbsoluteZero, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_AbsoluteZero.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2375,7 +2375,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateParalysisEffect(Vector3 point)
     {
         if (Prefab_Paralysis == null) { return null; }
-        var go = Instantiate(Prefab_Paralysis, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_Paralysis, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = Prefab_Paralysis.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2394,7 +2394,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             prefab = Prefab_ParalysisRange2x;
         }
         if (prefab == null) { return null; }
-        var go = Instantiate(prefab, point, Quaternion.identity) as GameObject;
+        var go = Instantiate(prefab, point, Quaternion.identity);
         go.transform.localScale = Vector3.one;
         go.transform.localRotation = prefab.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Parent_Effect);
@@ -2569,7 +2569,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateUIWordEffect(Vector3 point, Sprite wordSprite)
     {
         if (Prefab_WordEffect == null) { return null; }
-        var go = Instantiate(Prefab_WordEffect, Singleton<BattleBridgeManager>.Instance.WorldToScreenPoint(point), Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_WordEffect, Singleton<BattleBridgeManager>.Instance.WorldToScreenPoint(point), Quaternion.identity);
         go.transform.localScale = Prefab_WordEffect.transform.localScale;
         go.transform.localRotation = Prefab_WordEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_WordEffect);
@@ -2584,7 +2584,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public GameObject GenerateUIComboWordEffect(Vector3 point, int comboCount)
     {
         if (Prefab_ComboWordEffect == null) { return null; }
-        var go = Instantiate(Prefab_ComboWordEffect, Singleton<BattleBridgeManager>.Instance.WorldToScreenPoint(point), Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_ComboWordEffect, Singleton<BattleBridgeManager>.Instance.WorldToScreenPoint(point), Quaternion.identity);
         go.transform.localScale = Prefab_ComboWordEffect.transform.localScale;
         go.transform.localRotation = Prefab_ComboWordEffect.transform.localRotation;
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_WordEffect);
@@ -2653,7 +2653,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
     public void GenerateFlyTextUI(string message, Vector3 spawnPosition, Color textColor, int fontSize)
     {
         if (Prefab_FlyText == null) { return; }
-        var go = Instantiate(Prefab_FlyText, spawnPosition, Quaternion.identity) as GameObject;
+        var go = Instantiate(Prefab_FlyText, spawnPosition, Quaternion.identity);
         go.transform.SetParent(Singleton<BattleBridgeManager>.Instance.Canvas_FrontParticle);
 
         go.transform.localScale = Vector3.one;
@@ -2776,7 +2776,7 @@ public class NLParticleManager : Singleton<NLParticleManager>
             return null;
         }
 
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
 
         if (parent != null) { go.transform.SetParent(parent); }
 
