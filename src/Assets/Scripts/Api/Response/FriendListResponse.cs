@@ -111,9 +111,9 @@ public class FriendListResponse : APIResponse
 			IList list = dic[ "friend_list" ] as IList;
 			if( list != null ) {
 				foreach( object row in list ) {
-					FriendData flv = new FriendData();
-					if( flv.DeserializeResponse( row as Dictionary<string, object>, FriendCondition.Friend ) ) {
-						this.friendList.Add( flv );
+					FriendData friend = new FriendData();
+					if( friend.DeserializeResponse( row as Dictionary<string, object>, FriendCondition.Friend ) ) {
+						this.friendList.Add( friend );
 					} else {
 						NLDebug.Log( "friend_list FriendList DeserializeError" );
 					}
@@ -130,9 +130,9 @@ public class FriendListResponse : APIResponse
 			IList list = dic[ "request_list" ] as IList;
 			if( list != null ) {
 				foreach( object row in list ) {
-					FriendData flv = new FriendData();
-					if( flv.DeserializeResponse( row as Dictionary<string, object>, FriendCondition.Request ) ) {
-						this.requestList.Add( flv );
+					FriendData friend = new FriendData();
+					if( friend.DeserializeResponse( row as Dictionary<string, object>, FriendCondition.Request ) ) {
+						this.requestList.Add( friend );
 					} else {
 						NLDebug.Log( "friend_list RequestList DeserializeError" );
 					}
@@ -149,9 +149,9 @@ public class FriendListResponse : APIResponse
 			IList list = dic[ "confirm_list" ] as IList;
 			if( list != null ) {
 				foreach( object row in list ) {
-					FriendData flv = new FriendData();
-					if( flv.DeserializeResponse( row as Dictionary<string, object>, FriendCondition.Confirm ) ) {
-						this.confirmList.Add( flv );
+					FriendData friend = new FriendData();
+					if( friend.DeserializeResponse( row as Dictionary<string, object>, FriendCondition.Confirm ) ) {
+						this.confirmList.Add( friend );
 					} else {
 						NLDebug.Log( "friend_list ConfirmList DeserializeError" );
 					}
@@ -179,78 +179,78 @@ public class FriendListResponse : APIResponse
 			sb.AppendLine( string.Format( "{0}:{1},", "confirm_num", this.ConfirmCount ) );
 
 			sb.AppendLine( string.Format( "{0}:[", "friend_list" ) );
-			foreach( var flv in this.FriendList )
+			foreach( var friend in this.FriendList )
 			{
 				sb.Append( "{" );
 
-				sb.Append( string.Format( "{0}:{1},", "player_id", flv.PlayerID ) );
-				sb.Append( string.Format( "{0}:{1},", "user_id", flv.UserID ) );
-				sb.Append( string.Format( "{0}:{1},", "name", flv.NickName ) );
-				sb.Append( string.Format( "{0}:{1},", "level", flv.PlayerLevel ) );
-				sb.Append( string.Format( "{0}:{1},", "elapsed_time", flv.ElapsedTime ) );
+				sb.Append( string.Format( "{0}:{1},", "player_id", friend.PlayerID ) );
+				sb.Append( string.Format( "{0}:{1},", "user_id", friend.UserID ) );
+				sb.Append( string.Format( "{0}:{1},", "name", friend.NickName ) );
+				sb.Append( string.Format( "{0}:{1},", "level", friend.PlayerLevel ) );
+				sb.Append( string.Format( "{0}:{1},", "elapsed_time", friend.ElapsedTime ) );
 				sb.Append( string.Format( "{0}:[", "leader_unit" ) );
-				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", flv.LeaderUnit.UnitID ) );
-				sb.Append( string.Format( "{0}:{1},", "type_id", flv.LeaderUnit.UnitType ) );
-				sb.Append( string.Format( "{0}:{1},", "level", flv.LeaderUnit.Level ) );
-				sb.Append( string.Format( "{0}:{1},", "hp", flv.LeaderUnit.Hp ) );
-				sb.Append( string.Format( "{0}:{1},", "atk", flv.LeaderUnit.Attack ) );
-				sb.Append( string.Format( "{0}:{1},", "heal", flv.LeaderUnit.Heal ) );
-				sb.Append( string.Format( "{0}:{1},", "hp_add", flv.LeaderUnit.HpAdd ) );
-				sb.Append( string.Format( "{0}:{1},", "atk_add", flv.LeaderUnit.AttackAdd ) );
-				sb.Append( string.Format( "{0}:{1},", "heal_add", flv.LeaderUnit.HealAdd ) );
-				sb.Append( string.Format( "{0}:{1}]", "ambition", flv.LeaderUnit.Ambition ) );
+				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", friend.LeaderUnit.UnitID ) );
+				sb.Append( string.Format( "{0}:{1},", "type_id", friend.LeaderUnit.UnitType ) );
+				sb.Append( string.Format( "{0}:{1},", "level", friend.LeaderUnit.Level ) );
+				sb.Append( string.Format( "{0}:{1},", "hp", friend.LeaderUnit.Hp ) );
+				sb.Append( string.Format( "{0}:{1},", "atk", friend.LeaderUnit.Attack ) );
+				sb.Append( string.Format( "{0}:{1},", "heal", friend.LeaderUnit.Heal ) );
+				sb.Append( string.Format( "{0}:{1},", "hp_add", friend.LeaderUnit.HpAdd ) );
+				sb.Append( string.Format( "{0}:{1},", "atk_add", friend.LeaderUnit.AttackAdd ) );
+				sb.Append( string.Format( "{0}:{1},", "heal_add", friend.LeaderUnit.HealAdd ) );
+				sb.Append( string.Format( "{0}:{1}]", "ambition", friend.LeaderUnit.Ambition ) );
 
 				sb.AppendLine( "}" );
 			}
 			sb.AppendLine( "]" );
 
 			sb.AppendLine( string.Format( "{0}:[", "request_list" ) );
-			foreach( var flv in this.RequestList )
+			foreach( var friend in this.RequestList )
 			{
 				sb.Append( "{" );
 				
-				sb.Append( string.Format( "{0}:{1},", "player_id", flv.PlayerID ) );
-				sb.Append( string.Format( "{0}:{1},", "user_id", flv.UserID ) );
-				sb.Append( string.Format( "{0}:{1},", "name", flv.NickName ) );
-				sb.Append( string.Format( "{0}:{1},", "level", flv.PlayerLevel ) );
-				sb.Append( string.Format( "{0}:{1},", "elapsed_time", flv.ElapsedTime ) );
+				sb.Append( string.Format( "{0}:{1},", "player_id", friend.PlayerID ) );
+				sb.Append( string.Format( "{0}:{1},", "user_id", friend.UserID ) );
+				sb.Append( string.Format( "{0}:{1},", "name", friend.NickName ) );
+				sb.Append( string.Format( "{0}:{1},", "level", friend.PlayerLevel ) );
+				sb.Append( string.Format( "{0}:{1},", "elapsed_time", friend.ElapsedTime ) );
 				sb.Append( string.Format( "{0}:[", "leader_unit" ) );
-				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", flv.LeaderUnit.UnitID ) );
-				sb.Append( string.Format( "{0}:{1},", "type_id", flv.LeaderUnit.UnitType ) );
-				sb.Append( string.Format( "{0}:{1},", "level", flv.LeaderUnit.Level ) );
-				sb.Append( string.Format( "{0}:{1},", "hp", flv.LeaderUnit.Hp ) );
-				sb.Append( string.Format( "{0}:{1},", "atk", flv.LeaderUnit.Attack ) );
-				sb.Append( string.Format( "{0}:{1},", "heal", flv.LeaderUnit.Heal ) );
-				sb.Append( string.Format( "{0}:{1},", "hp_add", flv.LeaderUnit.HpAdd ) );
-				sb.Append( string.Format( "{0}:{1},", "atk_add", flv.LeaderUnit.AttackAdd ) );
-				sb.Append( string.Format( "{0}:{1},", "heal_add", flv.LeaderUnit.HealAdd ) );
-				sb.Append( string.Format( "{0}:{1}]", "ambition", flv.LeaderUnit.Ambition ) );
+				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", friend.LeaderUnit.UnitID ) );
+				sb.Append( string.Format( "{0}:{1},", "type_id", friend.LeaderUnit.UnitType ) );
+				sb.Append( string.Format( "{0}:{1},", "level", friend.LeaderUnit.Level ) );
+				sb.Append( string.Format( "{0}:{1},", "hp", friend.LeaderUnit.Hp ) );
+				sb.Append( string.Format( "{0}:{1},", "atk", friend.LeaderUnit.Attack ) );
+				sb.Append( string.Format( "{0}:{1},", "heal", friend.LeaderUnit.Heal ) );
+				sb.Append( string.Format( "{0}:{1},", "hp_add", friend.LeaderUnit.HpAdd ) );
+				sb.Append( string.Format( "{0}:{1},", "atk_add", friend.LeaderUnit.AttackAdd ) );
+				sb.Append( string.Format( "{0}:{1},", "heal_add", friend.LeaderUnit.HealAdd ) );
+				sb.Append( string.Format( "{0}:{1}]", "ambition", friend.LeaderUnit.Ambition ) );
 
 				sb.AppendLine( "}" );
 			}
 			sb.AppendLine( "]" );
 
 			sb.AppendLine( string.Format( "{0}:[", "confirm_list" ) );
-			foreach( var flv in this.ConfirmList )
+			foreach( var friend in this.ConfirmList )
 			{
 				sb.Append( "{" );
 				
-				sb.Append( string.Format( "{0}:{1},", "player_id", flv.PlayerID ) );
-				sb.Append( string.Format( "{0}:{1},", "user_id", flv.UserID ) );
-				sb.Append( string.Format( "{0}:{1},", "name", flv.NickName ) );
-				sb.Append( string.Format( "{0}:{1},", "level", flv.PlayerLevel ) );
-				sb.Append( string.Format( "{0}:{1},", "elapsed_time", flv.ElapsedTime ) );
+				sb.Append( string.Format( "{0}:{1},", "player_id", friend.PlayerID ) );
+				sb.Append( string.Format( "{0}:{1},", "user_id", friend.UserID ) );
+				sb.Append( string.Format( "{0}:{1},", "name", friend.NickName ) );
+				sb.Append( string.Format( "{0}:{1},", "level", friend.PlayerLevel ) );
+				sb.Append( string.Format( "{0}:{1},", "elapsed_time", friend.ElapsedTime ) );
 				sb.Append( string.Format( "{0}:[", "leader_unit" ) );
-				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", flv.LeaderUnit.UnitID ) );
-				sb.Append( string.Format( "{0}:{1},", "type_id", flv.LeaderUnit.UnitType ) );
-				sb.Append( string.Format( "{0}:{1},", "level", flv.LeaderUnit.Level ) );
-				sb.Append( string.Format( "{0}:{1},", "hp", flv.LeaderUnit.Hp ) );
-				sb.Append( string.Format( "{0}:{1},", "atk", flv.LeaderUnit.Attack ) );
-				sb.Append( string.Format( "{0}:{1},", "heal", flv.LeaderUnit.Heal ) );
-				sb.Append( string.Format( "{0}:{1},", "hp_add", flv.LeaderUnit.HpAdd ) );
-				sb.Append( string.Format( "{0}:{1},", "atk_add", flv.LeaderUnit.AttackAdd ) );
-				sb.Append( string.Format( "{0}:{1},", "heal_add", flv.LeaderUnit.HealAdd ) );
-				sb.Append( string.Format( "{0}:{1}]", "ambition", flv.LeaderUnit.Ambition ) );
+				sb.Append( string.Format( "{0}:{1},", "mst_unit_id", friend.LeaderUnit.UnitID ) );
+				sb.Append( string.Format( "{0}:{1},", "type_id", friend.LeaderUnit.UnitType ) );
+				sb.Append( string.Format( "{0}:{1},", "level", friend.LeaderUnit.Level ) );
+				sb.Append( string.Format( "{0}:{1},", "hp", friend.LeaderUnit.Hp ) );
+				sb.Append( string.Format( "{0}:{1},", "atk", friend.LeaderUnit.Attack ) );
+				sb.Append( string.Format( "{0}:{1},", "heal", friend.LeaderUnit.Heal ) );
+				sb.Append( string.Format( "{0}:{1},", "hp_add", friend.LeaderUnit.HpAdd ) );
+				sb.Append( string.Format( "{0}:{1},", "atk_add", friend.LeaderUnit.AttackAdd ) );
+				sb.Append( string.Format( "{0}:{1},", "heal_add", friend.LeaderUnit.HealAdd ) );
+				sb.Append( string.Format( "{0}:{1}]", "ambition", friend.LeaderUnit.Ambition ) );
 
 				sb.AppendLine( "}" );
 			}
